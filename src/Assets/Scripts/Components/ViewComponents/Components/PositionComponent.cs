@@ -1,0 +1,11 @@
+using UnityEngine;
+using Entitas;
+
+namespace BrataRen.Farmest
+{
+    [Game]
+    public class PositionComponent : Entitas.IComponent
+    {
+        public Vector3 value;
+    }
+}

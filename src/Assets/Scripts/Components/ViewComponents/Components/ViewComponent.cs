@@ -1,0 +1,11 @@
+using Entitas;
+
+namespace BrataRen.Farmest
+{
+    // Contain a view controller
+    [Game]
+    public class ViewComponent : IComponent
+    {
+        public IViewController controller;
+    }
+}

@@ -1,0 +1,16 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Newtonsoft.Json;
+
+namespace BrataRen.Farmest
+{
+	public static class DecorationFactory
+	{
+		public static Dictionary<string, DecorationConfigData> CreateDefault (string path)
+		{
+			TextAsset jsonFile = Resources.Load<TextAsset>(path);
+			Dictionary<string, DecorationConfigData> configData = JsonConvert.DeserializeObject<Dictionary<string, DecorationConfigData>>(jsonFile.text);
+			return configData;
+		}
+	}
+}

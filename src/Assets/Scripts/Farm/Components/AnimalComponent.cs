@@ -1,0 +1,10 @@
+using Entitas;
+
+namespace BrataRen.Farmest
+{
+	[Game]
+	public class AnimalComponent : IComponent
+	{
+		public AnimalGridData data;
+	}
+}

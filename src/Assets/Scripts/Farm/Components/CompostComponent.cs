@@ -1,0 +1,8 @@
+using Entitas;
+
+namespace BrataRen.Farmest
+{
+    [Game]
+    public class CompostComponent : IComponent
+    { }
+}

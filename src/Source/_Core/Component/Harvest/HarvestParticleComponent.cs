@@ -1,0 +1,9 @@
+namespace BrataRen.Farmest {
+	using Entitas;
+
+
+    [Game]
+    public class HarvestParticleComponent : IComponent {
+		public string type; 
+	}
+}

@@ -1,0 +1,8 @@
+namespace BrataRen.Farmest {
+    using Entitas;
+
+
+	[Game]
+    public class DraggedComponent : IComponent {
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrataRen.Farmest {
+    using Entitas;
+
+
+	[Game]
+    public class MergeComponent : IComponent {
+        public Entity otherEntity;
+    }
+}
