@@ -1,15 +1,21 @@
 using System;
 
-// The host's part of the start: Unity would load the first scene; this program runs the frames.
+// The host's part of the start: Unity would load the first scene and run the frames; this program builds the
+// scene, then carries out the commands read from standard input, one a line.
 public static class Program
 {
-	public static void Main(string[] args)
-	{
-		string line;
-		while ((line = Console.ReadLine()) != null)
-		{
-			if (line.Trim() == "quit")
-				break;
-		}
-	}
+    public static void Main(string[] args)
+    {
+        Scene.Build();
+        Host host = new Host();
+        string line;
+        while (!host.hasQuit && (line = Console.ReadLine()) != null)
+        {
+            string output = host.Run(line);
+            if (output.Length > 0)
+            {
+                Console.WriteLine(output);
+            }
+        }
+    }
 }

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Entitas;
 using MenuSystem;
-using BrataRen.Framework.Managers;
 
 namespace BrataRen.Farmest {
 	public class ItemDiscoveredMenu : Menu {

@@ -8,15 +8,12 @@ using BrataRen.DataBinding.UnityComponents;
 
 using BrataRen.DataBinding;
 
-using BrataRen.Farmest.Rest;
-using BrataRen.Framework.Animations;
 
 using MenuSystem;
 using Entitas;
 
 using UnityEngine.UI.Extensions;
 
-using Farmest;
 using Lean;
 
 

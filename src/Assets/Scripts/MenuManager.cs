@@ -46,7 +46,7 @@ namespace MenuSystem {
 
 		public void PopToRoot()
 		{
-			while (activeMenu.presentingMenu.type != MenuType.InGame) {
+			while (activeMenu.type != MenuType.InGame && activeMenu.presentingMenu != null) {
 				Pop ();
 			}
 
@@ -104,6 +104,11 @@ namespace MenuSystem {
 		}
 
 		private void Awake() {
+		}
+
+		private void Update() {
+			if (Input.GetKeyDown(KeyCode.Escape))
+				HandleBackButton();
 		}
 
 		private void Start() {

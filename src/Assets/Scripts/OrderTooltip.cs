@@ -1,4 +1,3 @@
-using BrataRen.Framework.Managers;
 using UnityEngine;
 
 namespace BrataRen.Farmest {

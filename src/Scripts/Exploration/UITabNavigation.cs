@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using BrataRen;
 using System.Linq;
-using BrataRen.Utils;
 
 namespace BrataRen.Farmest
 {

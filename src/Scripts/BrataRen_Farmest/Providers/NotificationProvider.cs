@@ -23,7 +23,7 @@ internal class NotificationProvider : INotification, IProvider, IService {
 			if( value != _isEnabled ) {
 				Debug.Log("[NotificationProvider] " + (value ? "Enabling" : "Disabling") + " notifications!");
 				_isEnabled = value;
-				GameServices.GetDB().SetBool(SettingsType.NOTIFICATIONS_ENABLED, value, true);
+				GameServices.GetDB().SetBool(SettingsType.NOTIFICATIONS_ENABLED.ToString(), value, true);
 				CancelAll();
 			}
 		}
@@ -72,7 +72,7 @@ internal class NotificationProvider : INotification, IProvider, IService {
 
 	#region IProvider
 	public void Init() {
-		_isEnabled = GameServices.GetDB().GetBool(SettingsType.NOTIFICATIONS_ENABLED, true);
+		_isEnabled = GameServices.GetDB().GetBool(SettingsType.NOTIFICATIONS_ENABLED.ToString(), true);
 
 		day1timestamp = GameServices.GetDB().GetLong(KEY_D1_TIMESTAMP, 0);
 		day3timestamp = GameServices.GetDB().GetLong(KEY_D3_TIMESTAMP, 0);
@@ -92,7 +92,8 @@ internal class NotificationProvider : INotification, IProvider, IService {
 		SceneAttachment.RemovePauseListener(OnPause);
 
 		CancelAll();
-		SetNotifications();
+		if(_isEnabled)
+			SetNotifications();
 
 		GameServices.GetDB().SetLong(KEY_D1_TIMESTAMP, day1timestamp, true);
 		GameServices.GetDB().SetLong(KEY_D3_TIMESTAMP, day3timestamp, true);

@@ -45,7 +45,7 @@ namespace BrataRen.Farmest
 		{
 			string id = e.crop.data.id;
 			int level = e.crop.data.level - 1;
-			int yieldInterval = CropUtils.GetCropConfig(e.crop.data).yieldInterval[level];
+			int yieldInterval = CropUtils.GetCropConfig(e.crop.data.id).yieldInterval[level];
 			int capacity = CropUtils.GetCropConfig(id).capacity[level];
 
 			if (e.crop.data.timer + timeDiff > yieldInterval)

@@ -1,4 +1,3 @@
-using BrataRen.Farmest.GameElements;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,6 +1,3 @@
-using BrataRen.Farmest.GameElements;
-using BrataRen.Farmest.UiUtils.GamePC;
-using BrataRen.Farmest.UiUtils.Scripts.Gram.Ui;
 using UnityEngine;
 using System;
 using System.Linq;

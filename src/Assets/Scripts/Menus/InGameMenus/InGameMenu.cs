@@ -3,7 +3,6 @@ using BrataRen.DataBinding.UnityComponents;
 using BrataRen.Framework.Services.AudioService;
 using BrataRen.Framework.Services.Advertising;
 using BrataRen.Framework.Services.StoreSystem;
-using BrataRen.Framework.Services.AnalyticsSystem;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1687,7 +1687,7 @@ namespace BrataRen.Farmest
 			}
 		}
 
-		public static void ShowCustomPopup(string title, string text, string button1Text, Action option1, string button2Text, Action option2, float popupHeight, bool showCloseButton = true)
+		public static void ShowCustomPopup(string title, string text, string button1Text, Action option1, string button2Text, Action option2, float popupHeight = 0f, bool showCloseButton = true)
 		{
 			uiContext.SetValue("custompopup.title", title);
 			uiContext.SetValue("custompopup.text", text);

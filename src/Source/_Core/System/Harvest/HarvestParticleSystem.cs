@@ -1,5 +1,6 @@
 namespace BrataRen.Farmest {
     using Entitas;
+    using UnityEngine;
 
 
 	public class HarvestParticleSystem : ISetPool, IInitializeSystem, IExecuteSystem {

@@ -42,7 +42,7 @@ namespace BrataRen.Farmest
                     tileInputController.DeSelectTileEntity();
                     
                 fingerMoved = false;
-                worldDelta = InputUtils.GetWorldPosition(finger) - lastFingerWorldPosition;
+                worldDelta = (Vector2)InputUtils.GetWorldPosition(finger) - lastFingerWorldPosition;
                 Camera.main.transform.Translate(-worldDelta.x, 0, 0, Space.World);
 
                 CheckBounds();

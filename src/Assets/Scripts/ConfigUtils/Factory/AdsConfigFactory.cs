@@ -1,0 +1,15 @@
+using UnityEngine;
+using Newtonsoft.Json;
+
+namespace BrataRen.Farmest
+{
+	public static class AdsConfigFactory
+	{
+		public static AdsConfigData CreateDefault (string path)
+		{
+			TextAsset jsonFile = Resources.Load<TextAsset>(path);
+			AdsConfigData configData = JsonConvert.DeserializeObject<AdsConfigData>(jsonFile.text);
+			return configData;
+		}
+	}
+}

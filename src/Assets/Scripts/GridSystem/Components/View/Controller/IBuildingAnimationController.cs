@@ -1,0 +1,17 @@
+using Entitas;
+
+namespace BrataRen.Farmest
+{
+    public interface IBuildingAnimationController
+    {
+        void Idle();
+
+        void Ready();
+
+        void Crafting();
+
+        void UpdateVisual(Entity e);
+
+        void SetSortinglayer(int sortingOrder);
+    }
+}

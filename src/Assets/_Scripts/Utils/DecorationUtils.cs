@@ -1,0 +1,89 @@
+using Entitas;
+
+namespace BrataRen.Farmest
+{
+    public static class DecorationUtils
+    {
+        public static DecorationConfigData GetDecorationConfig(string id)
+        {
+            return ConfigUtils.config.decoration[id];
+        }
+
+        public static bool IsDecorationUnlocked(string id)
+        {
+            return PlayerUtils.game.player.xpLevel >= GetDecorationConfig(id).unlockLevel;
+        }
+
+        // Refreshes the locked / unlocked decorations of the shop when it shows them (after a level up).
+        public static void UpdateDecorationLocks()
+        {
+            if (UiUtils.Shop.GetCurrentTab().Equals("decoration"))
+            {
+                UiUtils.Shop.UpdateShopList("decoration");
+            }
+        }
+
+        // Buys the decoration for purchaseCost and puts it on random free bought tiles of its gridSize.
+        // False (with a popup) when the gold or the room is short.
+        public static bool BuyDecoration(string id)
+        {
+            Pool pool = Pools.sharedInstance.game;
+            DecorationConfigData config = GetDecorationConfig(id);
+
+            if (!IsDecorationUnlocked(id))
+            {
+                return false;
+            }
+
+            if (PlayerUtils.game.player.softCurrency < config.purchaseCost)
+            {
+                UiUtils.ShowCustomPopup("Info", "not enough gold!", string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
+                return false;
+            }
+
+            IntVector2 gridPosition = GridUtils.GetRandomEmptyTileWithSize(pool.gridEntity, config.gridSize);
+            if (gridPosition.Equals(IntVector2.one * -1))
+            {
+                UiUtils.ShowCustomPopup("Info", "not enough room!", string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
+                return false;
+            }
+
+            PlayerUtils.SpendSoftCurrency(config.purchaseCost);
+            AnalyticsUtils.SendEconSpendEvent("buy", id, 1, config.purchaseCost);
+
+            DecorationGridData data = new DecorationGridData();
+            data.id = id;
+
+            CreateDecorationEntity(pool, gridPosition, data);
+            GameServices.GetAudioService().PlayEffect("building_placed");
+            return true;
+        }
+
+        public static Entity CreateDecorationEntity(Pool pool, IntVector2 gridPosition, DecorationGridData data)
+        {
+            Entity gridEntity = pool.gridEntity;
+            IntVector2 size = GetDecorationConfig(data.id).gridSize;
+
+            Entity e = pool.CreateEntity();
+            e.AddDecoration(data);
+            e.AddGridElement(gridEntity, gridPosition, size);
+            GridUtils.Place(gridEntity, e, gridPosition);
+            e.AddPosition(GridUtils.GetWorldCenterOfNodes(gridEntity.gridConfig, gridPosition, size));
+            e.AddPrefab("Decoration");
+            return e;
+        }
+
+        // Pays the sellPrice and removes the decoration from the grid.
+        public static void SellDecoration(Entity e)
+        {
+            DecorationGridData data = e.decoration.data;
+            int reward = GetDecorationConfig(data.id).sellPrice;
+
+            PlayerUtils.EarnSoftCurrency(reward);
+            AnalyticsUtils.SendEconEarnEvent("sell", data.id, 1, reward);
+
+            GridUtils.Remove(e.gridElement.gridEntity, e.gridElement.origin);
+            e.IsDestroy(true);
+        }
+    }
+}

@@ -1,0 +1,49 @@
+using System;
+using System.Collections.Generic;
+
+namespace BrataRen.Farmest
+{
+    public static class Util
+    {
+        private static readonly DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+
+        // Calls back after the given (scaled) seconds; cancelled with the other tweens by LeanTween.cancelAll.
+        public static void DelayedCall(float seconds, Action callback)
+        {
+            LeanTween.delayedCall(seconds, callback);
+        }
+
+        // Picks a key with a probability proportional to its weight.
+        public static string weightedRandom(Dictionary<string, int> weights)
+        {
+            int total = 0;
+            foreach (var pair in weights)
+            {
+                total += pair.Value;
+            }
+
+            int roll = UnityEngine.Random.Range(0, total);
+            foreach (var pair in weights)
+            {
+                roll -= pair.Value;
+                if (roll < 0)
+                {
+                    return pair.Key;
+                }
+            }
+            return null;
+        }
+
+        // Seconds since 1970-01-01 UTC.
+        public static long GetTimestampFromDateTime(DateTime date)
+        {
+            return (long)(date.ToUniversalTime() - epoch).TotalSeconds;
+        }
+
+        // Now, in the unit of GetTimestampFromDateTime.
+        public static long GetTime()
+        {
+            return GetTimestampFromDateTime(DateTime.UtcNow);
+        }
+    }
+}

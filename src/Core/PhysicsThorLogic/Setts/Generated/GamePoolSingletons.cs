@@ -1,0 +1,221 @@
+// What Entitas' code generator (0.35) would write for the Game pool: the pool-level members of the
+// [SingleEntity] components (pool.xEntity, pool.x, pool.hasX, SetX, ReplaceX, RemoveX).
+// None of them is a flag component, so there is no pool.isX.
+using System;
+using BrataRen.Farmest;
+
+namespace Entitas
+{
+    public partial class Pool
+    {
+        // GameStatus
+        public Entity gameStatusEntity { get { return GetGroup(GameMatcher.GameStatus).GetSingleEntity(); } }
+        public GameStatusComponent gameStatus { get { return gameStatusEntity.gameStatus; } }
+        public bool hasGameStatus { get { return gameStatusEntity != null; } }
+
+        public Entity SetGameStatus(GameStatus newValue)
+        {
+            if (hasGameStatus)
+            {
+                throw new InvalidOperationException("Could not set gameStatus: the pool already has an entity with GameStatusComponent. Use pool.ReplaceGameStatus().");
+            }
+            var entity = CreateEntity();
+            entity.AddGameStatus(newValue);
+            return entity;
+        }
+
+        public Entity ReplaceGameStatus(GameStatus newValue)
+        {
+            var entity = gameStatusEntity;
+            if (entity == null)
+            {
+                entity = SetGameStatus(newValue);
+            }
+            else
+            {
+                entity.ReplaceGameStatus(newValue);
+            }
+            return entity;
+        }
+
+        public void RemoveGameStatus()
+        {
+            DestroyEntity(gameStatusEntity);
+        }
+
+        // Grid
+        public Entity gridEntity { get { return GetGroup(GameMatcher.Grid).GetSingleEntity(); } }
+        public GridComponent grid { get { return gridEntity.grid; } }
+        public bool hasGrid { get { return gridEntity != null; } }
+
+        public Entity SetGrid(Entity[,] newItems, Entity[,] newTiles)
+        {
+            if (hasGrid)
+            {
+                throw new InvalidOperationException("Could not set grid: the pool already has an entity with GridComponent. Use pool.ReplaceGrid().");
+            }
+            var entity = CreateEntity();
+            entity.AddGrid(newItems, newTiles);
+            return entity;
+        }
+
+        public Entity ReplaceGrid(Entity[,] newItems, Entity[,] newTiles)
+        {
+            var entity = gridEntity;
+            if (entity == null)
+            {
+                entity = SetGrid(newItems, newTiles);
+            }
+            else
+            {
+                entity.ReplaceGrid(newItems, newTiles);
+            }
+            return entity;
+        }
+
+        public void RemoveGrid()
+        {
+            DestroyEntity(gridEntity);
+        }
+
+        // HarvestAccelerate
+        public Entity harvestAccelerateEntity { get { return GetGroup(GameMatcher.HarvestAccelerate).GetSingleEntity(); } }
+        public HarvestAccelerateComponent harvestAccelerate { get { return harvestAccelerateEntity.harvestAccelerate; } }
+        public bool hasHarvestAccelerate { get { return harvestAccelerateEntity != null; } }
+
+        public Entity SetHarvestAccelerate(float newTimer)
+        {
+            if (hasHarvestAccelerate)
+            {
+                throw new InvalidOperationException("Could not set harvestAccelerate: the pool already has an entity with HarvestAccelerateComponent. Use pool.ReplaceHarvestAccelerate().");
+            }
+            var entity = CreateEntity();
+            entity.AddHarvestAccelerate(newTimer);
+            return entity;
+        }
+
+        public Entity ReplaceHarvestAccelerate(float newTimer)
+        {
+            var entity = harvestAccelerateEntity;
+            if (entity == null)
+            {
+                entity = SetHarvestAccelerate(newTimer);
+            }
+            else
+            {
+                entity.ReplaceHarvestAccelerate(newTimer);
+            }
+            return entity;
+        }
+
+        public void RemoveHarvestAccelerate()
+        {
+            DestroyEntity(harvestAccelerateEntity);
+        }
+
+        // InputStatus
+        public Entity inputStatusEntity { get { return GetGroup(GameMatcher.InputStatus).GetSingleEntity(); } }
+        public InputStatusComponent inputStatus { get { return inputStatusEntity.inputStatus; } }
+        public bool hasInputStatus { get { return inputStatusEntity != null; } }
+
+        public Entity SetInputStatus(string newStatus)
+        {
+            if (hasInputStatus)
+            {
+                throw new InvalidOperationException("Could not set inputStatus: the pool already has an entity with InputStatusComponent. Use pool.ReplaceInputStatus().");
+            }
+            var entity = CreateEntity();
+            entity.AddInputStatus(newStatus);
+            return entity;
+        }
+
+        public Entity ReplaceInputStatus(string newStatus)
+        {
+            var entity = inputStatusEntity;
+            if (entity == null)
+            {
+                entity = SetInputStatus(newStatus);
+            }
+            else
+            {
+                entity.ReplaceInputStatus(newStatus);
+            }
+            return entity;
+        }
+
+        public void RemoveInputStatus()
+        {
+            DestroyEntity(inputStatusEntity);
+        }
+
+        // SeedBoost
+        public Entity seedBoostEntity { get { return GetGroup(GameMatcher.SeedBoost).GetSingleEntity(); } }
+        public SeedBoostComponent seedBoost { get { return seedBoostEntity.seedBoost; } }
+        public bool hasSeedBoost { get { return seedBoostEntity != null; } }
+
+        public Entity SetSeedBoost(float newTimer)
+        {
+            if (hasSeedBoost)
+            {
+                throw new InvalidOperationException("Could not set seedBoost: the pool already has an entity with SeedBoostComponent. Use pool.ReplaceSeedBoost().");
+            }
+            var entity = CreateEntity();
+            entity.AddSeedBoost(newTimer);
+            return entity;
+        }
+
+        public Entity ReplaceSeedBoost(float newTimer)
+        {
+            var entity = seedBoostEntity;
+            if (entity == null)
+            {
+                entity = SetSeedBoost(newTimer);
+            }
+            else
+            {
+                entity.ReplaceSeedBoost(newTimer);
+            }
+            return entity;
+        }
+
+        public void RemoveSeedBoost()
+        {
+            DestroyEntity(seedBoostEntity);
+        }
+
+        // Tick
+        public Entity tickEntity { get { return GetGroup(GameMatcher.Tick).GetSingleEntity(); } }
+        public TickComponent tick { get { return tickEntity.tick; } }
+        public bool hasTick { get { return tickEntity != null; } }
+
+        public Entity SetTick(ulong newValue)
+        {
+            if (hasTick)
+            {
+                throw new InvalidOperationException("Could not set tick: the pool already has an entity with TickComponent. Use pool.ReplaceTick().");
+            }
+            var entity = CreateEntity();
+            entity.AddTick(newValue);
+            return entity;
+        }
+
+        public Entity ReplaceTick(ulong newValue)
+        {
+            var entity = tickEntity;
+            if (entity == null)
+            {
+                entity = SetTick(newValue);
+            }
+            else
+            {
+                entity.ReplaceTick(newValue);
+            }
+            return entity;
+        }
+
+        public void RemoveTick()
+        {
+            DestroyEntity(tickEntity);
+        }
+    }
+}

@@ -1,0 +1,20 @@
+// What Entitas' code generator (0.35) would write for the game's one pool, "Game":
+// pools.game and SetAllPools (Pools.sharedInstance is in the Entitas runtime).
+namespace Entitas
+{
+    public partial class Pools
+    {
+        public static Pool CreateGamePool()
+        {
+            return new Pool(GameComponentIds.TotalComponents,
+                new PoolMetaData("Game", GameComponentIds.componentNames, GameComponentIds.componentTypes));
+        }
+
+        public Pool game;
+
+        public void SetAllPools()
+        {
+            game = CreateGamePool();
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections;
+using UnityEngine;
+
+namespace BrataRen.Framework.CoroutineController
+{
+    public interface ICoroutineController
+    {
+        void StartCoroutine(IEnumerator routine);
+    }
+
+    // Runs coroutines for plain objects on a scene object of its own, made when first needed.
+    public class CoroutineContollerImpl : ICoroutineController
+    {
+        private CoroutineRunner runner;
+
+        public void StartCoroutine(IEnumerator routine)
+        {
+            if (runner == null)
+            {
+                runner = new GameObject("CoroutineController").AddComponent<CoroutineRunner>();
+            }
+            runner.StartCoroutine(routine);
+        }
+
+        private class CoroutineRunner : MonoBehaviour
+        {
+        }
+    }
+}

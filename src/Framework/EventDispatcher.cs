@@ -1,0 +1,37 @@
+using System.Collections.Generic;
+
+namespace BrataRen.Framework.Core.EventSystem
+{
+    public delegate void EventListener(string eventType, Dictionary<string, object> payload);
+
+    // Hands named events with their payload to the listeners added for that name.
+    public static class EventDispatcher
+    {
+        private static readonly Dictionary<string, EventListener> listeners = new Dictionary<string, EventListener>();
+
+        public static void AddEventListener(string eventType, EventListener listener)
+        {
+            EventListener current;
+            listeners.TryGetValue(eventType, out current);
+            listeners[eventType] = current + listener;
+        }
+
+        public static void RemoveEventListener(string eventType, EventListener listener)
+        {
+            EventListener current;
+            if (listeners.TryGetValue(eventType, out current))
+            {
+                listeners[eventType] = current - listener;
+            }
+        }
+
+        public static void DispatchEvent(string eventType, Dictionary<string, object> payload)
+        {
+            EventListener current;
+            if (listeners.TryGetValue(eventType, out current) && current != null)
+            {
+                current(eventType, payload);
+            }
+        }
+    }
+}

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+namespace BrataRen.Framework.Logger
+{
+    public static class GGLogger
+    {
+        public static LogWriter GetLogWriter(Type owner, bool enabled)
+        {
+            return new LogWriter(owner, enabled);
+        }
+    }
+
+    // Writes a class's log lines, tagged with the class name, when it is enabled.
+    public class LogWriter
+    {
+        private readonly string tag;
+        private readonly bool enabled;
+
+        public LogWriter(Type owner, bool enabled)
+        {
+            tag = "[" + owner.Name + "] ";
+            this.enabled = enabled;
+        }
+
+        public void Info(string message)
+        {
+            if (enabled)
+            {
+                Debug.Log(tag + message);
+            }
+        }
+    }
+}

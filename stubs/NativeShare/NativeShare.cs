@@ -1,0 +1,13 @@
+// Stands in for the NativeShare plugin (the phone's share sheet): it keeps every image it was asked to share.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class NativeShare
+{
+    public static readonly List<Texture2D> sharedImages = new List<Texture2D>();
+
+    public static void ShareImage(Texture2D texture)
+    {
+        sharedImages.Add(texture);
+    }
+}
