@@ -320,7 +320,7 @@ namespace BrataRen.Farmest
                 gridComponent.tiles[cellPos.x, cellPos.y + 1].tile.data.isUnlocked = true;
                 gridComponent.tiles[cellPos.x, cellPos.y + 1].view.controller.gameObject.GetComponent<TileViewController>().UpdateVisual();
             }
-            if (cellPos.y - 1 >= 1)
+            if (cellPos.y - 1 >= 0)
             {
                 gridComponent.tiles[cellPos.x, cellPos.y - 1].tile.data.isUnlocked = true;
                 gridComponent.tiles[cellPos.x, cellPos.y - 1].view.controller.gameObject.GetComponent<TileViewController>().UpdateVisual();

@@ -79,8 +79,7 @@ internal class NotificationProvider : INotification, IProvider, IService {
 		day7timestamp = GameServices.GetDB().GetLong(KEY_D7_TIMESTAMP, 0);
 
 		AndroidNotifications.clearAll();
-		if(_isEnabled == true)
-			StartService();
+		StartService();
 	}
 
 	private void StartService() {

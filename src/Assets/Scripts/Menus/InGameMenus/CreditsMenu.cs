@@ -33,8 +33,15 @@ namespace BrataRen.Farmest
             LeanTween.delayedCall(0.3f, LoadCredits);
         }
 
+        void OnDisable()
+        {
+            LeanTween.cancel(Credits.gameObject);
+        }
+
         void LoadCredits()
         {
+            if (!gameObject.activeInHierarchy)
+                return;
             Credits.gameObject.SetActive(true);
             LeanTween.moveY(Credits.gameObject, 60, 20)
                 .setOnComplete(OnBackButtonClicked);

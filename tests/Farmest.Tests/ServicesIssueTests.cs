@@ -1,0 +1,195 @@
+using System.Linq;
+using Area730.Notifications;
+using BrataRen.Farmest;
+using BrataRen.Framework.Services.DBService;
+using Entitas;
+using MenuSystem;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+// The maker's framework, the three menus that had no class, the store-error popup and the notification setting.
+public class ServicesIssueTests
+{
+	// GameServices' DB: values of every kind are read back after a restart; a flushed value survives a start without a quit.
+	[Fact]
+	public void DbKeptAcrossRestart()
+	{
+		using (TestGame game = new TestGame())
+		{
+			PlayerPrefsDB db = GameServices.GetDB();
+			db.SetString("tests_string", "kept", false);
+			db.SetInt("tests_int", 7, false);
+			db.SetBool("tests_bool", true, false);
+			db.SetLong("tests_long", 1L << 40, false);
+			game.Restart();
+			db = GameServices.GetDB();
+			Assert.Equal("kept", db.GetString("tests_string", ""));
+			Assert.Equal(7, db.GetInt("tests_int", 0));
+			Assert.True(db.GetBool("tests_bool", false));
+			Assert.Equal(1L << 40, db.GetLong("tests_long", 0));
+			Assert.False(db.HasKey("tests_missing"));
+			Assert.Equal(5L, db.GetLong("tests_missing", 5));
+
+			db.SetString("tests_flushed", "on disk", true);
+			game.Start();
+			Assert.Equal("on disk", GameServices.GetDB().GetString("tests_flushed", ""));
+		}
+	}
+
+	// The store manager: refused purchases of the starter pack and the harvest boost grant nothing, in the player's
+	// data or the DB, also after a restart.
+	[Fact]
+	public void StoreManagerUnpaidOnRefusal()
+	{
+		using (TestGame game = TestGame.Veteran(10))
+		{
+			Assert.Equal("$1.99", ServicesHelp.Find<StarterPackMenu>(game).priceText.text);
+			game.Click("purchaseButton");
+			game.Wait(0.5f);
+			Assert.Equal("Starter Pack", game.Ui("custompopup.title"));
+			Assert.Contains("\"type\":\"purchase_failed\"", game.Events("offers").Last());
+			game.Click("Button1");
+			game.Click("CloseButton");
+			game.Click("HarvestAccelerateButton");
+			game.Click("IAPButton");
+			game.Wait(0.5f);
+			Assert.Equal("Permanent Double Harvest", game.Ui("custompopup.title"));
+
+			game.Restart();
+			foreach (string product in new[] { "farmest_removeads", "farmest_starterpack", "farmest_boosterpack", "farmest_permanentseedboost", "farmest_permanentharvestboost", "farmest_permanentharvestboost_tier2" })
+				Assert.False(PlayerPrefs.HasKey(product), product);
+			Assert.False(GameServices.GetStoreManager().hasStarterPack || GameServices.GetStoreManager().hasBoosterPack || GameServices.GetStoreManager().hasRemoveAds);
+			Assert.Equal(1, game.player.permanentHarvestMultiplier);
+			Assert.Equal("readyX2", game.Ui("harvest.accelerate"));
+		}
+	}
+
+	// The event dispatcher: the privacy button's "gdpr-consent-change" reaches Main's handler, which passes it to the consent SDK.
+	[Fact]
+	public void ConsentChangeReachesMain()
+	{
+		GDPRManager.consentGranted = null;
+		using (TestGame game = TestGame.Veteran(2))
+		{
+			game.Click("SettingsButton");
+			Assert.Contains("Consent Status Changed To : DENY", ServicesHelp.Log(() => game.Click("PrivacyPolicyButton")));
+			Assert.False(GDPRManager.consentGranted);
+			Assert.Contains("\"type\":\"privacy_settings\"", game.Events("ui").Last());
+
+			GDPRManager.consentGranted = true;
+			Assert.Contains("Consent Status Changed To : ACCEPT", ServicesHelp.Log(() => game.Click("PrivacyPolicyButton")));
+			Assert.True(GDPRManager.consentGranted);
+		}
+		GDPRManager.consentGranted = null;
+	}
+
+	// The Building menu opens on a tap of a bought bakery with its values; its buttons end the construction and start
+	// a recipe; the back key closes it.
+	[Fact]
+	public void BuildingMenu()
+	{
+		using (TestGame game = TestGame.Veteran(10))
+		{
+			game.Click("CloseButton");
+			game.Drag(game.Cell(4, 4), game.Cell(5, 5));
+			game.Click("ShopButton");
+			game.Click("ShopItemButton");
+			Entity bakery = game.Items(GameMatcher.Building).Single();
+			game.Tap(game.Cell(bakery.gridElement.origin.x, bakery.gridElement.origin.y));
+			game.Wait(0.1f);
+			Assert.Equal(MenuType.Building, game.activeMenu);
+			Assert.Equal("Bakery", game.Ui("building.popup.title"));
+			Assert.Equal("Bakery", ServicesHelp.Find<BuildingMenu>(game).transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
+			Assert.Equal("construction", game.Ui("building.popup.state"));
+			Assert.Equal(true, game.Ui("building.accelerateButtonContainer"));
+			game.Click("AccelerateButton");
+			Assert.False(bakery.building.data.isUnderConstruction);
+			Assert.Equal("ready", game.Ui("building.popup.state"));
+			Assert.Equal("building.popup.list.item.0,building.popup.list.item.1", game.Ui("building.popup.list"));
+			Assert.Equal("Bread", game.Ui("building.popup.list.item.0.title"));
+
+			ProductUtils.AddRemoveProduct("wheat", 3);
+			game.Click("RecipeButton");
+			Assert.Equal("bread", bakery.building.data.activeRecipe.id);
+			Assert.Equal(0, game.Stored("wheat"));
+			Assert.Equal("crafting", game.Ui("building.popup.list.item.0.state"));
+			ServicesHelp.Back(game);
+			Assert.Equal(MenuType.InGame, game.activeMenu);
+		}
+	}
+
+	// The AnimalInfo menu opens on a tap of a bought chicken with its values; its buttons end the construction and
+	// feed the animal; the back key closes it.
+	[Fact]
+	public void AnimalInfoMenu()
+	{
+		using (TestGame game = TestGame.Veteran(10))
+		{
+			game.Click("CloseButton");
+			game.Drag(game.Cell(4, 4), game.Cell(5, 5));
+			game.Click("ShopButton");
+			game.Click("AnimalTab");
+			game.Click("ShopItemButton");
+			Entity chicken = game.Items(GameMatcher.Animal).Single();
+			game.Tap(game.Cell(chicken.gridElement.origin.x, chicken.gridElement.origin.y));
+			game.Wait(0.1f);
+			Assert.Equal(MenuType.AnimalInfo, game.activeMenu);
+			Assert.Equal("Chicken coop", game.Ui("animalInfoPanel.title"));
+			Assert.Equal("Under Construction", game.Ui("animalInfoPanel.harvestableText.text"));
+			Assert.True(ServicesHelp.Find<AnimalInfoMenu>(game).AccelerateButton.gameObject.activeInHierarchy);
+			game.Click("AccelerateButton");
+			Assert.False(chicken.animal.data.isUnderConstruction);
+			Assert.Equal(true, game.Ui("animalInfoPanel.feedButtonContainer"));
+			ProductUtils.AddRemoveProduct("wheat", 3);
+			game.Click("FeedButton");
+			Assert.True(chicken.animal.data.isActive);
+			Assert.Equal(0, game.Stored("wheat"));
+			Assert.Equal(false, game.Ui("animalInfoPanel.feedButtonContainer"));
+			ServicesHelp.Back(game);
+			Assert.Equal(MenuType.InGame, game.activeMenu);
+		}
+	}
+
+	// Issue 10: a refused purchase ends in the custom popup with the store's error text, shown by the popup's bindings.
+	[Fact]
+	public void StoreErrorPopup()
+	{
+		using (TestGame game = TestGame.Veteran(2))
+		{
+			game.Click("StorageButton");
+			game.Click("RemoveAdsButton");
+			game.Wait(0.5f);
+			CustomPopupMenu popup = ServicesHelp.Find<CustomPopupMenu>(game);
+			Assert.Equal(MenuType.CustomPopup, game.activeMenu);
+			Assert.Equal("Something went wrong with the purchase. Please try again later.", game.Ui("custompopup.text"));
+			Assert.Equal(game.Ui("custompopup.text"), popup.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+			Assert.True(popup.CloseButton.gameObject.activeInHierarchy);
+			Assert.True(popup.transform.Find("Button1Container/Button1").gameObject.activeInHierarchy);
+			Assert.False(popup.transform.Find("Button2Container/Button2").gameObject.activeInHierarchy);
+			game.Click("Button1");
+			Assert.Equal(MenuType.Storage, game.activeMenu);
+			Assert.False(GameServices.GetStoreManager().hasRemoveAds);
+		}
+	}
+
+	// Issue 10: notifications turned off in the settings are read by the provider: none on pause, still off after a restart.
+	[Fact]
+	public void NotificationsTurnedOff()
+	{
+		using (TestGame game = TestGame.Veteran(2))
+		{
+			game.Click("SettingsButton");
+			game.Click("NotificationsButton");
+			game.Click("CloseButton");
+			game.Run("pause");
+			Assert.Empty(AndroidNotifications.scheduled);
+			game.Run("resume");
+			game.Restart();
+			Assert.Empty(AndroidNotifications.scheduled);
+			Assert.False(GameServices.GetNotifications().isEnabled);
+			game.Run("pause");
+			Assert.Empty(AndroidNotifications.scheduled);
+		}
+	}
+}
