@@ -52,16 +52,9 @@ namespace BrataRen.Farmest
                 return false;
             }
 
-            if (PlayerUtils.game.player.softCurrency < config.purchaseCost)
+            IntVector2 gridPosition;
+            if (!Util.CanBuy(config.purchaseCost, BUILDING_SIZE, out gridPosition))
             {
-                UiUtils.ShowCustomPopup("Info", "not enough gold!", string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
-                return false;
-            }
-
-            IntVector2 gridPosition = GridUtils.GetRandomEmptyTileWithSize(pool.gridEntity, BUILDING_SIZE);
-            if (gridPosition.Equals(IntVector2.one * -1))
-            {
-                UiUtils.ShowCustomPopup("Info", "not enough room!", string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
                 return false;
             }
 

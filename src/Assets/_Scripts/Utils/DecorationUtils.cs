@@ -35,16 +35,9 @@ namespace BrataRen.Farmest
                 return false;
             }
 
-            if (PlayerUtils.game.player.softCurrency < config.purchaseCost)
+            IntVector2 gridPosition;
+            if (!Util.CanBuy(config.purchaseCost, config.gridSize, out gridPosition))
             {
-                UiUtils.ShowCustomPopup("Info", "not enough gold!", string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
-                return false;
-            }
-
-            IntVector2 gridPosition = GridUtils.GetRandomEmptyTileWithSize(pool.gridEntity, config.gridSize);
-            if (gridPosition.Equals(IntVector2.one * -1))
-            {
-                UiUtils.ShowCustomPopup("Info", "not enough room!", string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
                 return false;
             }
 

@@ -7,6 +7,20 @@ namespace BrataRen.Farmest
     {
         private static readonly DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
+        // Whether the player can pay the price and free bought cells for an item of the size exist (the origin comes
+        // back in gridPosition); if not, a popup says which is short.
+        public static bool CanBuy(int price, IntVector2 size, out IntVector2 gridPosition)
+        {
+            gridPosition = GridUtils.GetRandomEmptyTileWithSize(Entitas.Pools.sharedInstance.game.gridEntity, size);
+            string shortOf = PlayerUtils.game.player.softCurrency < price ? "not enough gold!"
+                : gridPosition.Equals(IntVector2.one * -1) ? "not enough room!" : null;
+            if (shortOf != null)
+            {
+                UiUtils.ShowCustomPopup("Info", shortOf, string.Empty, null, "okay", () => { Main.GetInstance().menuManager.Pop(); }, 500f, true);
+            }
+            return shortOf == null;
+        }
+
         // Calls back after the given (scaled) seconds; cancelled with the other tweens by LeanTween.cancelAll.
         public static void DelayedCall(float seconds, Action callback)
         {
