@@ -216,7 +216,7 @@ public class WorldRuleTests
 	}
 
 	// Buildings, animals and unidentified crops merge too; an unidentified crop past its top level becomes a seed of
-	// a crop in stock that still looks unidentified.
+	// a crop in stock that still looks unidentified, also after a reload.
 	[Fact]
 	public void MergeKinds()
 	{
@@ -248,6 +248,8 @@ public class WorldRuleTests
 			Assert.Equal(1, seed.crop.data.level);
 			Assert.True(seed.isUnidentifiedSeed);
 			Assert.Single(game.Items(GameMatcher.UnidentifiedCrop));
+			game.Restart();
+			Assert.True(game.ItemAt(6, 3).isUnidentifiedSeed);
 		}
 	}
 

@@ -109,6 +109,7 @@ namespace BrataRen.Farmest
 
             Entity e = pool.CreateEntity();
             e.AddCrop(data);
+            e.IsUnidentifiedSeed(data.isUnidentifiedSeed && data.level == 1);
             e.AddGridElement(gridEntity, gridPosition, size);
             GridUtils.Place(gridEntity, e, gridPosition);
             e.AddPosition(GridUtils.GetWorldCenterOfNodes(gridEntity.gridConfig, gridPosition, size));
@@ -152,10 +153,8 @@ namespace BrataRen.Farmest
             CropGridData data = e.crop.data;
             data.level += levels;
             data.timer = 0f;
-            if (e.isUnidentifiedSeed)
-            {
-                e.IsUnidentifiedSeed(false);
-            }
+            data.isUnidentifiedSeed = false;
+            e.IsUnidentifiedSeed(false);
 
             if (DiscoverLevel(data.id, data.level))
             {
@@ -209,9 +208,9 @@ namespace BrataRen.Farmest
             cropData.level = 1;
             cropData.timer = 0f;
             cropData.fruitAmount = 0;
+            cropData.isUnidentifiedSeed = true;
 
-            Entity crop = CreateCropEntity(Pools.sharedInstance.game, gridPosition, cropData);
-            crop.IsUnidentifiedSeed(true);
+            CreateCropEntity(Pools.sharedInstance.game, gridPosition, cropData);
         }
 
         // One yield of a grown crop (its timer passed yieldInterval): the fruit grows up to the capacity.

@@ -16,6 +16,7 @@ namespace BrataRen.Farmest
         public float timer;
         public int fruitAmount;
         public bool hasSeedBoost;
+        public bool isUnidentifiedSeed;
         public IntVector2 gridPosition;
     }
 
