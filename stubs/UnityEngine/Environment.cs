@@ -13,15 +13,12 @@ namespace UnityEngine
         internal static double m_Time;
         internal static double m_UnscaledTime;
         private static float m_DeltaTime;
-        private static float m_UnscaledDeltaTime;
         private static float m_TimeScale = 1f;
         private static int m_FrameCount;
 
         public static float time { get { return (float)m_Time; } }
         public static float deltaTime { get { return m_DeltaTime; } }
         public static float unscaledTime { get { return (float)m_UnscaledTime; } }
-        public static float unscaledDeltaTime { get { return m_UnscaledDeltaTime; } }
-        public static float realtimeSinceStartup { get { return (float)m_UnscaledTime; } }
         public static float timeScale { get { return m_TimeScale; } set { m_TimeScale = value; } }
         public static float fixedDeltaTime { get { return 0.02f; } }
         public static int frameCount { get { return m_FrameCount; } }
@@ -29,7 +26,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             m_FrameCount++;
-            m_UnscaledDeltaTime = dt;
             m_DeltaTime = dt * m_TimeScale;
             m_Time += m_DeltaTime;
             m_UnscaledTime += dt;
@@ -40,7 +36,6 @@ namespace UnityEngine
             m_Time = 0;
             m_UnscaledTime = 0;
             m_DeltaTime = 0f;
-            m_UnscaledDeltaTime = 0f;
             m_TimeScale = 1f;
             m_FrameCount = 0;
         }

@@ -256,9 +256,6 @@ namespace UnityEngine
     {
         private static System.Random generator = new System.Random();
 
-        // Unity's way to make the sequence repeatable (for a test).
-        public static void InitState(int seed) { generator = new System.Random(seed); }
-
         // In [min, max], both ends included.
         public static float Range(float min, float max) { return min + (max - min) * (float)(generator.Next(0, 16777217) / 16777216.0); }
 
