@@ -56,6 +56,7 @@ namespace BrataRen.Framework.Services.StoreSystem
                     break;
                 case PERMANENT_SEED_BOOST:
                     player.hasPermanentSeedBoost = true;
+                    Entitas.Pools.sharedInstance.game.ReplaceSeedBoost(-1);
                     UiUtils.UpdateSeedBoost();
                     break;
                 case PERMANENT_HARVEST_BOOST:

@@ -41,7 +41,8 @@ public class EconomyShopTests
 			game.Wait(30.5f);
 			Assert.Null(data.activeRecipe);
 			Assert.Equal(1, data.readyAmount);
-			game.Click("CollectButton");
+			game.Click("CloseButton");
+			game.Drag(Economy.Harvester(game), game.Cell(at.x, at.y));
 			Assert.Equal(0, data.readyAmount);
 			Assert.Equal(1, game.Stored("bread"));
 		}

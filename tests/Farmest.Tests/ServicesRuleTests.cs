@@ -5,6 +5,7 @@ using BrataRen.DataBinding.Core;
 using BrataRen.DataBinding.UnityComponents;
 using BrataRen.Farmest;
 using BrataRen.Framework.Services.StoreSystem;
+using Entitas;
 using MenuSystem;
 using TMPro;
 using UnityEngine;
@@ -93,6 +94,27 @@ public class ServicesRuleTests
 			game.Click("RewardedButton");
 			Assert.Equal(1, AdNetwork.rewardedShown);
 			Assert.True(game.pool.hasSeedBoost);
+		}
+	}
+
+	// A test-paid permanent seed boost starts the never-ending seed boost: it is kept across a restart and boosts a bought seed.
+	[Fact]
+	public void PermanentSeedBoostAfterPurchase()
+	{
+		using (TestGame game = Economy.Start(10, 100))
+		{
+			AndroidStoreAdapter.testPurchasesSucceed = true;
+			game.Click("SeedBoostButton");
+			game.Click("IAPButton");
+			game.Wait(0.5f);
+			Assert.Equal("Purchase successful. Thank you very much!", game.Ui("custompopup.text"));
+			Assert.Equal(-1f, game.pool.seedBoost.timer);
+
+			game.Restart();
+			game.Wait(2f);
+			Assert.Equal(-1f, game.pool.seedBoost.timer);
+			game.Click("CatalogueItemButton");
+			Assert.True(game.Items(GameMatcher.Crop).Last().crop.data.hasSeedBoost);
 		}
 	}
 

@@ -10,7 +10,6 @@ namespace BrataRen.Farmest
     {
         public Button CloseButton;
         public Button AccelerateButton;
-        public Button CollectButton;
         public ListComponentBinding recipeList;
 
         private BuildingRecipeListController recipeListController;
@@ -19,7 +18,6 @@ namespace BrataRen.Farmest
         {
             CloseButton.onClick.AddListener(onCloseButtonClicked);
             AccelerateButton.onClick.AddListener(onAccelerateButtonClicked);
-            CollectButton.onClick.AddListener(onCollectButtonClicked);
 
             recipeListController = new BuildingRecipeListController(recipeList);
         }
@@ -35,15 +33,6 @@ namespace BrataRen.Farmest
         public void onAccelerateButtonClicked()
         {
             recipeListController.OnAccelerateButtonClicked(null);
-        }
-
-        public void onCollectButtonClicked()
-        {
-            GameServices.GetAudioService().PlayEffect("uitap");
-
-            var building = UiUtils.Building.GetCurrentBuilding();
-            BuildingUtils.CollectProducts(building);
-            UiUtils.Building.UpdateBuildingMenu(building);
         }
 
         internal override void OnMenuWillAppear()
@@ -62,7 +51,6 @@ namespace BrataRen.Farmest
         {
             CloseButton.onClick.RemoveListener(onCloseButtonClicked);
             AccelerateButton.onClick.RemoveListener(onAccelerateButtonClicked);
-            CollectButton.onClick.RemoveListener(onCollectButtonClicked);
         }
     }
 }
