@@ -5,6 +5,7 @@ using System.Globalization;
 using System.Reflection;
 using System.Text;
 using BrataRen.DataBinding.Core;
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -17,7 +18,14 @@ public class Host
 
     static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
+    readonly Scene.Objects scene;
+
     public bool hasQuit { get; private set; }
+
+    public Host(Scene.Objects scene)
+    {
+        this.scene = scene;
+    }
 
     // Runs one command line and returns what it did (or an error line); the game's log goes to the console.
     public string Run(string line)
@@ -37,6 +45,10 @@ public class Host
                     return Tap(new Vector2(Number(words, 1), Number(words, 2)));
                 case "drag":
                     return Drag(new Vector2(Number(words, 1), Number(words, 2)), new Vector2(Number(words, 3), Number(words, 4)));
+                case "harvest":
+                    return Harvest(new Vector2(Number(words, 1), Number(words, 2)));
+                case "key":
+                    return Key(Word(words, 1));
                 case "click":
                     return Click(Word(words, 1), words.Length > 2 ? (int)Number(words, 2) : 1);
                 case "pause":
@@ -47,6 +59,8 @@ public class Host
                     return "resumed";
                 case "show":
                     return Show(words.Length > 1 ? words[1] : "");
+                case "look":
+                    return Look(Word(words, 1));
                 case "quit":
                     PlayerLoop.Quit();
                     hasQuit = true;
@@ -87,11 +101,21 @@ public class Host
         return string.Format(Invariant, "tapped ({0}, {1}) at screen ({2:0.#}, {3:0.#})", world.x, world.y, screen.x, screen.y);
     }
 
-    // Down at the first point, moves over DragFrames frames to the last point, up there.
     string Drag(Vector2 fromWorld, Vector2 toWorld)
     {
-        Vector2 from = Camera.main.WorldToScreenPoint(fromWorld);
-        Vector2 to = Camera.main.WorldToScreenPoint(toWorld);
+        Swipe(Camera.main.WorldToScreenPoint(fromWorld), Camera.main.WorldToScreenPoint(toWorld));
+        return string.Format(Invariant, "dragged ({0}, {1}) to ({2}, {3})", fromWorld.x, fromWorld.y, toWorld.x, toWorld.y);
+    }
+
+    string Harvest(Vector2 toWorld)
+    {
+        Swipe(scene.harvesterScreenPosition, Camera.main.WorldToScreenPoint(toWorld));
+        return string.Format(Invariant, "swiped from the harvester to ({0}, {1})", toWorld.x, toWorld.y);
+    }
+
+    // Down at the first screen point, moves over DragFrames frames to the last point, up there.
+    static void Swipe(Vector2 from, Vector2 to)
+    {
         PlayerLoop.SetPointer(from, true);
         Frames(1);
         for (int i = 1; i <= DragFrames; i++)
@@ -101,7 +125,21 @@ public class Host
         }
         PlayerLoop.SetPointer(to, false);
         Frames(1);
-        return string.Format(Invariant, "dragged ({0}, {1}) to ({2}, {3})", fromWorld.x, fromWorld.y, toWorld.x, toWorld.y);
+    }
+
+    // Down on one frame, up on the next.
+    string Key(string name)
+    {
+        KeyCode key;
+        if (!Enum.TryParse(name, out key))
+        {
+            throw new FormatException("'" + name + "' is not a key");
+        }
+        PlayerLoop.SetKey(key, true);
+        Frames(1);
+        PlayerLoop.SetKey(key, false);
+        Frames(1);
+        return "pressed " + key;
     }
 
     // The nth active button whose GameObject is named name.
@@ -147,6 +185,57 @@ public class Host
             ShowNode(child, child.NodeId, prefix, text);
         }
         return text.Length == 0 ? "nothing under '" + prefix + "'" : text.ToString().TrimEnd('\n');
+    }
+
+    // The active GameObject name and its children, one a line, with what their UI components show.
+    string Look(string name)
+    {
+        foreach (GameObject go in UnityEngine.Object.FindObjectsOfType<GameObject>())
+        {
+            if (go.name == name)
+            {
+                StringBuilder text = new StringBuilder();
+                LookAt(go.transform, "", text);
+                return text.ToString().TrimEnd('\n');
+            }
+        }
+        return "error: no active object " + name;
+    }
+
+    static void LookAt(Transform t, string indent, StringBuilder text)
+    {
+        text.Append(indent).Append(t.name);
+        if (!t.gameObject.activeInHierarchy)
+        {
+            text.Append(": inactive\n");
+            return;
+        }
+        Image image = t.GetComponent<Image>();
+        if (image != null)
+        {
+            text.AppendFormat(Invariant, ": image {0}, fill {1:0.###}", image.sprite == null ? "none" : image.sprite.name, image.fillAmount);
+        }
+        Text label = t.GetComponent<Text>();
+        TMP_Text meshLabel = t.GetComponent<TMP_Text>();
+        if (label != null || meshLabel != null)
+        {
+            text.Append(": text \"").Append(label != null ? label.text : meshLabel.text).Append('"');
+        }
+        Graphic graphic = t.GetComponent<Graphic>();
+        if (graphic != null)
+        {
+            text.Append(", colour ").Append(graphic.color);
+        }
+        Selectable selectable = t.GetComponent<Selectable>();
+        if (selectable != null)
+        {
+            text.Append(selectable.interactable ? ": interactable" : ": not interactable");
+        }
+        text.Append('\n');
+        for (int i = 0; i < t.childCount; i++)
+        {
+            LookAt(t.GetChild(i), indent + "  ", text);
+        }
     }
 
     static void ShowNode(DataNode node, string path, string prefix, StringBuilder text)

@@ -6,8 +6,7 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        Scene.Build();
-        Host host = new Host();
+        Host host = new Host(Scene.Build());
         string line;
         while (!host.hasQuit && (line = Console.ReadLine()) != null)
         {

@@ -1,5 +1,7 @@
-// Stands in for the Suru analytics back end: it sends nothing and keeps every event it is given, in order.
+// Stands in for the Suru analytics back end: it sends nothing, logs every event it is given and keeps them, in order.
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 
 namespace Suru.Analytics
 {
@@ -10,6 +12,7 @@ namespace Suru.Analytics
 
         public static void TrackEvent(string name, Dictionary<string, string> payload)
         {
+            Debug.Log("[Analytics] " + name + " {" + string.Join(", ", payload.Select(p => p.Key + ": " + p.Value).ToArray()) + "}");
             events.Add(new KeyValuePair<string, Dictionary<string, string>>(name, payload));
         }
     }

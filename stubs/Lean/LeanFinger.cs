@@ -1,5 +1,6 @@
 // Stands in for Lean Touch's LeanFinger (old API, namespace Lean): the finger that LeanTouch makes of the mouse.
 using UnityEngine;
+using UnityEngine.EventSystems;
 
 namespace Lean
 {
@@ -8,10 +9,9 @@ namespace Lean
         public Vector2 StartScreenPosition;
         public Vector2 ScreenPosition;
 
-        // The host taps and drags on the world, never on the UI (it clicks buttons by name).
         public bool IsOverGui
         {
-            get { return false; }
+            get { return EventSystem.current.IsOverGameObject(ScreenPosition); }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Stands in for the NativeShare plugin (the phone's share sheet): it keeps every image it was asked to share.
+// Stands in for the NativeShare plugin (the phone's share sheet): it logs and keeps every image it was asked to share.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +8,7 @@ public static class NativeShare
 
     public static void ShareImage(Texture2D texture)
     {
+        Debug.Log("[NativeShare] sharing an image of " + texture.width + " x " + texture.height);
         sharedImages.Add(texture);
     }
 }

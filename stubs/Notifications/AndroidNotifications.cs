@@ -1,6 +1,7 @@
-// Stands in for Area730's Android local notifications plugin: it keeps what is scheduled (one per id, as the
-// phone does), drops what is cancelled, and never shows anything.
+// Stands in for Area730's Android local notifications plugin: it logs and keeps what is scheduled (one per id, as the
+// phone does), logs and drops what is cancelled, and never shows anything.
 using System.Collections.Generic;
+using UnityEngine;
 
 namespace Area730.Notifications
 {
@@ -10,12 +11,14 @@ namespace Area730.Notifications
 
         public static void scheduleNotification(Notification notification)
         {
-            cancelNotification(notification.id);
+            Debug.Log(string.Format("[Notifications] scheduled {0} in {1}: {2}", notification.id, notification.delay, notification.title));
+            scheduled.RemoveAll(n => n.id == notification.id);
             scheduled.Add(notification);
         }
 
         public static void cancelNotification(int id)
         {
+            Debug.Log("[Notifications] cancelled " + id);
             scheduled.RemoveAll(n => n.id == id);
         }
 

@@ -81,10 +81,12 @@ namespace UnityEngine.EventSystems
         // The pointer (the finger) is over UI that takes raycasts.
         public bool IsPointerOverGameObject() { return IsPointerOverGameObject(-1); }
 
-        public bool IsPointerOverGameObject(int pointerId)
+        public bool IsPointerOverGameObject(int pointerId) { return IsOverGameObject(Input.mousePosition); }
+
+        internal bool IsOverGameObject(Vector2 screenPosition)
         {
             PointerEventData data = new PointerEventData(this);
-            data.position = Input.mousePosition;
+            data.position = screenPosition;
             List<RaycastResult> results = new List<RaycastResult>();
             RaycastAll(data, results);
             return results.Count > 0;

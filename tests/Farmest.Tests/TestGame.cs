@@ -35,7 +35,7 @@ public class TestGame : IDisposable
 		ForgetStaticState();
 		PlayerLoop.SetPersistentDataPath(dataPath);
 		scene = Scene.Build();
-		host = new Host();
+		host = new Host(scene);
 		Wait(0.5f);
 	}
 
