@@ -30,8 +30,6 @@ namespace Entitas
             _matcher = matcher;
         }
 
-        public IMatcher matcher { get { return _matcher; } }
-
         public int count { get { return _entities.Count; } }
 
         // A copy: entities may be added or removed while the caller loops over it.

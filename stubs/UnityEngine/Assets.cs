@@ -1,5 +1,5 @@
 // Stands in for Unity's engine: assets. ScriptableObject and TextAsset carry data; the art types (Sprite, Texture,
-// Material, Shader, Font, AudioClip) are blank holders, and nothing draws with them.
+// Material, Shader, Font) are blank holders, and nothing draws with them.
 using System;
 
 namespace UnityEngine
@@ -99,11 +99,6 @@ namespace UnityEngine
     public sealed class Font : Object
     {
         internal Font() { }
-    }
-
-    public sealed class AudioClip : Object
-    {
-        internal AudioClip() { }
     }
 
     public static class Graphics

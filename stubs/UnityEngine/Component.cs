@@ -41,9 +41,5 @@ namespace UnityEngine
         [NonSerialized] internal bool started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-
-        public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, routine, null); }
-
-        public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, null, routine); }
     }
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
         internal enum Wait { Running, NextFrame, Seconds, EndOfFrame, Routine }
 
         internal MonoBehaviour owner;
-        internal IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal Wait wait;
         internal int yieldFrame;
@@ -51,7 +50,6 @@ namespace UnityEngine
             }
             Coroutine co = new Coroutine();
             co.owner = owner;
-            co.routine = routine;
             co.stack.Push(routine);
             coroutines.Add(co);
             Advance(co);
@@ -148,14 +146,11 @@ namespace UnityEngine
             }
         }
 
-        // Stops the owner's coroutines: the one started with routine, the given one, or (both null) all of them.
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine coroutine)
+        internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (Coroutine co in coroutines.ToArray())
             {
                 if (!ReferenceEquals(co.owner, owner)) continue;
-                if (routine != null && co.routine != routine) continue;
-                if (coroutine != null && co != coroutine) continue;
                 co.done = true;
                 coroutines.Remove(co);
             }

@@ -1,6 +1,6 @@
 // Stands in for Unity's engine: UnityEngine.EventSystems. EventSystem.current is the enabled EventSystem of the scene;
 // RaycastAll asks every enabled raycaster (a GraphicRaycaster on a Canvas) for the UI under a screen point, topmost
-// first. The stand-in sends no pointer events itself: the host presses buttons (Button.OnPointerClick).
+// first.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,14 +20,8 @@ namespace UnityEngine.EventSystems
         void OnPointerUp(PointerEventData eventData);
     }
 
-    public interface IPointerClickHandler : IEventSystemHandler
-    {
-        void OnPointerClick(PointerEventData eventData);
-    }
-
     public abstract class UIBehaviour : MonoBehaviour
     {
-        public virtual bool IsActive() { return enableCalled; }
     }
 
     public class PointerEventData

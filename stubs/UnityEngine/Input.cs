@@ -10,8 +10,7 @@ namespace UnityEngine
         Began = 0,
         Moved = 1,
         Stationary = 2,
-        Ended = 3,
-        Canceled = 4
+        Ended = 3
     }
 
     public struct Touch
@@ -23,10 +22,7 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Return = 13,
-        Escape = 27,
-        Space = 32
+        Escape = 27
     }
 
     public static class Input

@@ -121,7 +121,7 @@ namespace UnityEngine
             Behaviour behaviour = c as Behaviour;
             if (behaviour != null && behaviour.enableCalled) DisableBehaviour(behaviour);
             MonoBehaviour b = c as MonoBehaviour;
-            if (b != null) StopCoroutines(b, null, null);
+            if (b != null) StopCoroutines(b);
         }
 
         private static void DisableBehaviour(Behaviour behaviour)
@@ -277,7 +277,7 @@ namespace UnityEngine
             {
                 behaviours.Remove(b);
                 pendingStart.Remove(b);
-                StopCoroutines(b, null, null);
+                StopCoroutines(b);
             }
         }
 

@@ -55,16 +55,14 @@ namespace UnityEngine
     {
         private float m_Duration = 5f;
         private float m_StartSizeMultiplier = 1f;
-        private MinMaxGradient m_StartColor = new MinMaxGradient(Color.white);
-        private MinMaxCurve m_RateOverTime = new MinMaxCurve(10f);
-        private bool m_IsPlaying;
+        private MinMaxGradient m_StartColor;
+        private MinMaxCurve m_RateOverTime;
 
         public MainModule main { get { return new MainModule(this); } }
         public EmissionModule emission { get { return new EmissionModule(this); } }
-        public bool isPlaying { get { return m_IsPlaying; } }
 
-        public void Play() { m_IsPlaying = true; }
-        public void Stop() { m_IsPlaying = false; }
+        public void Play() { }
+        public void Stop() { }
 
         // The modules are views of their particle system: what is set on a copy is set on the system.
         public struct MainModule
@@ -89,32 +87,18 @@ namespace UnityEngine
 
         public struct MinMaxCurve
         {
-            private readonly float m_Constant;
-
-            public MinMaxCurve(float constant) { m_Constant = constant; }
-
-            public float constant { get { return m_Constant; } }
-
-            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
+            public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(); }
         }
 
         public struct MinMaxGradient
         {
-            private readonly Color m_Color;
-
-            public MinMaxGradient(Color color) { m_Color = color; }
-
-            public Color color { get { return m_Color; } }
-
-            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(color); }
+            public static implicit operator MinMaxGradient(Color color) { return new MinMaxGradient(); }
         }
     }
 
-    // Remembers the state it was told to play.
+    // Plays nothing.
     public sealed class Animator : Behaviour
     {
-        private string m_State = "";
-
-        public void Play(string stateName) { m_State = stateName; }
+        public void Play(string stateName) { }
     }
 }

@@ -15,28 +15,23 @@ namespace UnityEngine
 
         private static string Root { get { return Path.Combine(AppContext.BaseDirectory, "Resources"); } }
 
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
-
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         public static Object Load(string path, Type systemTypeInstance)
         {
             Type type = systemTypeInstance;
-            bool any = type == typeof(Object);
             string file = Path.Combine(Root, path);
-            if (any || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+            if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
                 GameObject prefab = LoadPrefab(file + ".prefab.json", path);
-                if (prefab != null) return any || type == typeof(GameObject) ? (Object)prefab : prefab.GetComponent(type);
-                if (!any) return null;
+                return prefab == null || type == typeof(GameObject) ? (Object)prefab : prefab.GetComponent(type);
             }
-            if (any || typeof(ScriptableObject).IsAssignableFrom(type))
+            if (typeof(ScriptableObject).IsAssignableFrom(type))
             {
                 ScriptableObject asset = LoadAsset(file + ".asset.json", path);
-                if (asset != null) return type.IsInstanceOfType(asset) ? asset : null;
-                if (!any) return null;
+                return type.IsInstanceOfType(asset) ? asset : null;
             }
-            if (any || type == typeof(TextAsset))
+            if (type == typeof(TextAsset))
             {
                 return LoadText(file, path);
             }

@@ -6,8 +6,7 @@ namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
-        Self = 1
+        World = 0
     }
 
     public class Transform : Component
@@ -56,11 +55,9 @@ namespace UnityEngine
 
         private static float Divide(float a, float b) { return b == 0f ? 0f : a / b; }
 
-        // Self: along the transform's own axes.
         public void Translate(float x, float y, float z, Space relativeTo)
         {
-            Vector3 translation = new Vector3(x, y, z);
-            position += relativeTo == Space.World ? translation : rotation * translation;
+            position += new Vector3(x, y, z);
         }
 
         public Transform parent { get { return m_Parent; } }

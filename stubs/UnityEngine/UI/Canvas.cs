@@ -1,7 +1,6 @@
 // Stands in for Unity's engine: Canvas, CanvasGroup, CanvasRenderer, CanvasScaler and GraphicRaycaster. As in Unity,
 // a root Canvas in screen space lays its RectTransform over the screen every frame (over the camera's view for
 // ScreenSpaceCamera), at the scale its CanvasScaler gives; the GraphicRaycaster finds its Graphics under a point.
-using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -97,27 +96,17 @@ namespace UnityEngine.UI
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize }
 
         private ScaleMode m_UiScaleMode = ScaleMode.ConstantPixelSize;
-        private float m_ScaleFactor = 1f;
         private Vector2 m_ReferenceResolution = new Vector2(800f, 600f);
-        private float m_MatchWidthOrHeight;
 
         public ScaleMode uiScaleMode { get { return m_UiScaleMode; } set { m_UiScaleMode = value; } }
-        public float scaleFactor { get { return m_ScaleFactor; } set { m_ScaleFactor = value; } }
         public Vector2 referenceResolution { get { return m_ReferenceResolution; } set { m_ReferenceResolution = value; } }
-        public float matchWidthOrHeight { get { return m_MatchWidthOrHeight; } set { m_MatchWidthOrHeight = value; } }
 
-        // ScaleWithScreenSize matches the width or the height to the reference resolution (matchWidthOrHeight 0..1).
+        // ScaleWithScreenSize matches the width to the reference resolution.
         internal void Apply()
         {
             Canvas canvas = GetComponent<Canvas>();
             if (canvas == null) return;
-            if (m_UiScaleMode == ScaleMode.ConstantPixelSize)
-            {
-                canvas.scaleFactor = m_ScaleFactor;
-                return;
-            }
-            double w = Math.Log(Screen.width / m_ReferenceResolution.x, 2), h = Math.Log(Screen.height / m_ReferenceResolution.y, 2);
-            canvas.scaleFactor = (float)Math.Pow(2, w + (h - w) * m_MatchWidthOrHeight);
+            canvas.scaleFactor = m_UiScaleMode == ScaleMode.ConstantPixelSize ? 1f : Screen.width / m_ReferenceResolution.x;
         }
     }
 

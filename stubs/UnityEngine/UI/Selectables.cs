@@ -1,5 +1,5 @@
-// Stands in for Unity's engine: the UI controls (Button, Toggle, ScrollRect) and layout groups. Their events work
-// (Button.onClick, Toggle.onValueChanged); movement and layout are plain holders.
+// Stands in for Unity's engine: the UI controls (Button, Toggle, ScrollRect) and the layout group. Button.onClick
+// works; the rest are plain holders.
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 
@@ -10,11 +10,9 @@ namespace UnityEngine.UI
         private bool m_Interactable = true;
 
         public bool interactable { get { return m_Interactable; } set { m_Interactable = value; } }
-
-        public virtual bool IsInteractable() { return m_Interactable; }
     }
 
-    public class Button : Selectable, IPointerClickHandler
+    public class Button : Selectable
     {
         public class ButtonClickedEvent : UnityEvent
         {
@@ -23,47 +21,19 @@ namespace UnityEngine.UI
         private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
         public ButtonClickedEvent onClick { get { return m_OnClick; } set { m_OnClick = value; } }
-
-        // A click: onClick runs when the button is active and interactable.
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            m_OnClick.Invoke();
-        }
     }
 
-    public class Toggle : Selectable, IPointerClickHandler
+    public class Toggle : Selectable
     {
-        public class ToggleEvent : UnityEvent<bool>
-        {
-        }
-
         private bool m_IsOn;
-        public ToggleEvent onValueChanged = new ToggleEvent();
 
-        // Setting a new value calls onValueChanged.
-        public bool isOn
-        {
-            get { return m_IsOn; }
-            set
-            {
-                if (m_IsOn == value) return;
-                m_IsOn = value;
-                onValueChanged.Invoke(value);
-            }
-        }
-
-        public virtual void OnPointerClick(PointerEventData eventData)
-        {
-            if (!IsActive() || !IsInteractable()) return;
-            isOn = !isOn;
-        }
+        public bool isOn { get { return m_IsOn; } set { m_IsOn = value; } }
     }
 
     [RequireComponent(typeof(RectTransform))]
     public class ScrollRect : UIBehaviour
     {
-        public enum MovementType { Unrestricted = 0, Elastic = 1, Clamped = 2 }
+        public enum MovementType { Unrestricted = 0, Elastic = 1 }
 
         private RectTransform m_Content;
         private MovementType m_MovementType = MovementType.Elastic;
@@ -84,14 +54,6 @@ namespace UnityEngine.UI
 
     [RequireComponent(typeof(RectTransform))]
     public abstract class LayoutGroup : UIBehaviour
-    {
-    }
-
-    public class HorizontalLayoutGroup : LayoutGroup
-    {
-    }
-
-    public class VerticalLayoutGroup : LayoutGroup
     {
     }
 }
