@@ -1,5 +1,4 @@
-// What Entitas' code generator (0.35) would write for the Game pool: one matcher per component,
-// GameMatcher.X = Matcher.AllOf(GameComponentIds.X), made on first use.
+// What Entitas' code generator (0.35) would write for the Game pool: the matchers that the game uses.
 using Entitas;
 
 public partial class GameMatcher
@@ -60,20 +59,6 @@ public partial class GameMatcher
         }
     }
 
-    static IMatcher _matcherComposter;
-
-    public static IMatcher Composter
-    {
-        get
-        {
-            if (_matcherComposter == null)
-            {
-                _matcherComposter = Matcher.AllOf(GameComponentIds.Composter);
-            }
-            return _matcherComposter;
-        }
-    }
-
     static IMatcher _matcherCrop;
 
     public static IMatcher Crop
@@ -116,34 +101,6 @@ public partial class GameMatcher
         }
     }
 
-    static IMatcher _matcherDraggable;
-
-    public static IMatcher Draggable
-    {
-        get
-        {
-            if (_matcherDraggable == null)
-            {
-                _matcherDraggable = Matcher.AllOf(GameComponentIds.Draggable);
-            }
-            return _matcherDraggable;
-        }
-    }
-
-    static IMatcher _matcherDragged;
-
-    public static IMatcher Dragged
-    {
-        get
-        {
-            if (_matcherDragged == null)
-            {
-                _matcherDragged = Matcher.AllOf(GameComponentIds.Dragged);
-            }
-            return _matcherDragged;
-        }
-    }
-
     static IMatcher _matcherFlyingSeed;
 
     public static IMatcher FlyingSeed
@@ -158,20 +115,6 @@ public partial class GameMatcher
         }
     }
 
-    static IMatcher _matcherGameStatus;
-
-    public static IMatcher GameStatus
-    {
-        get
-        {
-            if (_matcherGameStatus == null)
-            {
-                _matcherGameStatus = Matcher.AllOf(GameComponentIds.GameStatus);
-            }
-            return _matcherGameStatus;
-        }
-    }
-
     static IMatcher _matcherGrid;
 
     public static IMatcher Grid
@@ -183,34 +126,6 @@ public partial class GameMatcher
                 _matcherGrid = Matcher.AllOf(GameComponentIds.Grid);
             }
             return _matcherGrid;
-        }
-    }
-
-    static IMatcher _matcherGridConfig;
-
-    public static IMatcher GridConfig
-    {
-        get
-        {
-            if (_matcherGridConfig == null)
-            {
-                _matcherGridConfig = Matcher.AllOf(GameComponentIds.GridConfig);
-            }
-            return _matcherGridConfig;
-        }
-    }
-
-    static IMatcher _matcherGridElement;
-
-    public static IMatcher GridElement
-    {
-        get
-        {
-            if (_matcherGridElement == null)
-            {
-                _matcherGridElement = Matcher.AllOf(GameComponentIds.GridElement);
-            }
-            return _matcherGridElement;
         }
     }
 
@@ -435,20 +350,6 @@ public partial class GameMatcher
                 _matcherUnidentifiedCrop = Matcher.AllOf(GameComponentIds.UnidentifiedCrop);
             }
             return _matcherUnidentifiedCrop;
-        }
-    }
-
-    static IMatcher _matcherUnidentifiedSeed;
-
-    public static IMatcher UnidentifiedSeed
-    {
-        get
-        {
-            if (_matcherUnidentifiedSeed == null)
-            {
-                _matcherUnidentifiedSeed = Matcher.AllOf(GameComponentIds.UnidentifiedSeed);
-            }
-            return _matcherUnidentifiedSeed;
         }
     }
 

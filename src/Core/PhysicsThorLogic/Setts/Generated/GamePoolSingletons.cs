@@ -1,6 +1,5 @@
-// What Entitas' code generator (0.35) would write for the Game pool: the pool-level members of the
-// [SingleEntity] components (pool.xEntity, pool.x, pool.hasX, SetX, ReplaceX, RemoveX).
-// None of them is a flag component, so there is no pool.isX.
+// What Entitas' code generator (0.35) would write for the Game pool: the pool members of the
+// [SingleEntity] components that the game calls.
 using System;
 using BrataRen.Farmest;
 
@@ -8,75 +7,10 @@ namespace Entitas
 {
     public partial class Pool
     {
-        // GameStatus
-        public Entity gameStatusEntity { get { return GetGroup(GameMatcher.GameStatus).GetSingleEntity(); } }
-        public GameStatusComponent gameStatus { get { return gameStatusEntity.gameStatus; } }
-        public bool hasGameStatus { get { return gameStatusEntity != null; } }
-
-        public Entity SetGameStatus(GameStatus newValue)
-        {
-            if (hasGameStatus)
-            {
-                throw new InvalidOperationException("Could not set gameStatus: the pool already has an entity with GameStatusComponent. Use pool.ReplaceGameStatus().");
-            }
-            var entity = CreateEntity();
-            entity.AddGameStatus(newValue);
-            return entity;
-        }
-
-        public Entity ReplaceGameStatus(GameStatus newValue)
-        {
-            var entity = gameStatusEntity;
-            if (entity == null)
-            {
-                entity = SetGameStatus(newValue);
-            }
-            else
-            {
-                entity.ReplaceGameStatus(newValue);
-            }
-            return entity;
-        }
-
-        public void RemoveGameStatus()
-        {
-            DestroyEntity(gameStatusEntity);
-        }
-
         // Grid
         public Entity gridEntity { get { return GetGroup(GameMatcher.Grid).GetSingleEntity(); } }
         public GridComponent grid { get { return gridEntity.grid; } }
         public bool hasGrid { get { return gridEntity != null; } }
-
-        public Entity SetGrid(Entity[,] newItems, Entity[,] newTiles)
-        {
-            if (hasGrid)
-            {
-                throw new InvalidOperationException("Could not set grid: the pool already has an entity with GridComponent. Use pool.ReplaceGrid().");
-            }
-            var entity = CreateEntity();
-            entity.AddGrid(newItems, newTiles);
-            return entity;
-        }
-
-        public Entity ReplaceGrid(Entity[,] newItems, Entity[,] newTiles)
-        {
-            var entity = gridEntity;
-            if (entity == null)
-            {
-                entity = SetGrid(newItems, newTiles);
-            }
-            else
-            {
-                entity.ReplaceGrid(newItems, newTiles);
-            }
-            return entity;
-        }
-
-        public void RemoveGrid()
-        {
-            DestroyEntity(gridEntity);
-        }
 
         // HarvestAccelerate
         public Entity harvestAccelerateEntity { get { return GetGroup(GameMatcher.HarvestAccelerate).GetSingleEntity(); } }
@@ -143,11 +77,6 @@ namespace Entitas
             return entity;
         }
 
-        public void RemoveInputStatus()
-        {
-            DestroyEntity(inputStatusEntity);
-        }
-
         // SeedBoost
         public Entity seedBoostEntity { get { return GetGroup(GameMatcher.SeedBoost).GetSingleEntity(); } }
         public SeedBoostComponent seedBoost { get { return seedBoostEntity.seedBoost; } }
@@ -211,11 +140,6 @@ namespace Entitas
                 entity.ReplaceTick(newValue);
             }
             return entity;
-        }
-
-        public void RemoveTick()
-        {
-            DestroyEntity(tickEntity);
         }
     }
 }
