@@ -30,7 +30,6 @@ namespace BrataRen.Farmest
         public event Action OnFingerDown;
         public event Action OnButtonClick;
 
-        private TutorialData tutorialData;
         private readonly List<Rect> highlightRects = new List<Rect>();
         private bool isFingerDragging;
         private Vector2 fingerStart;
@@ -68,7 +67,6 @@ namespace BrataRen.Farmest
 
         public void SetTutorialData(TutorialData data)
         {
-            tutorialData = data;
         }
 
         public void SetPopupText(string text)

@@ -16,15 +16,6 @@ namespace BrataRen.Framework.Core.EventSystem
             listeners[eventType] = current + listener;
         }
 
-        public static void RemoveEventListener(string eventType, EventListener listener)
-        {
-            EventListener current;
-            if (listeners.TryGetValue(eventType, out current))
-            {
-                listeners[eventType] = current - listener;
-            }
-        }
-
         public static void DispatchEvent(string eventType, Dictionary<string, object> payload)
         {
             EventListener current;

@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using BrataRen.Framework.Model;
 
 namespace BrataRen.Farmest
 {
@@ -36,10 +36,8 @@ namespace BrataRen.Farmest
         public int discoveredLevel;
     }
 
-    // What the player knows of an animal: the highest level reached so far.
     public class AnimalPlayerData
     {
-        public int discoveredLevel;
     }
 
     // A product in storage.
@@ -47,10 +45,5 @@ namespace BrataRen.Farmest
     {
         public string id;
         public int amount;
-    }
-
-    public class InnerMetrics
-    {
-        public DateTime FirstSession;
     }
 }
