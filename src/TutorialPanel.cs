@@ -7,10 +7,7 @@ using UnityEngine.UI;
 
 namespace BrataRen.Farmest
 {
-    // The overlay of one tutorial step (TutorialController.TutorialLoop): popup text, dimmed background with highlights,
-    // pointing / dragging finger, arrow, character and an optional button.
-    // Rects and positions are fractions of the canvas (origin at the bottom left); the children are anchored at the
-    // centre of the panel, which covers the canvas.
+    // The children are anchored at the centre of the panel, which covers the canvas.
     public class TutorialPanel : MonoBehaviour
     {
         private const float FINGER_DRAG_TIME = 1.5f;
@@ -103,7 +100,6 @@ namespace BrataRen.Farmest
             finger.localEulerAngles = new Vector3(0f, 0f, rotation);
         }
 
-        // The finger moves from start to end again and again.
         public void SetFingerAnimation(Vector2 start, Vector2 end, Rect canvasRect)
         {
             fingerStart = ToCanvas(start, canvasRect);
@@ -162,7 +158,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // A tap ends on a highlight or somewhere else.
         void FingerUp(LeanFinger leanFinger)
         {
             Vector2 position = new Vector2(leanFinger.ScreenPosition.x / Screen.width, leanFinger.ScreenPosition.y / Screen.height);
@@ -184,7 +179,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // A point in fractions of the canvas, in the panel's local units.
         static Vector2 ToCanvas(Vector2 position, Rect canvasRect)
         {
             return new Vector2(canvasRect.x + position.x * canvasRect.width, canvasRect.y + position.y * canvasRect.height);

@@ -12,7 +12,6 @@ namespace BrataRen.Framework.Services.Advertising
     {
     }
 
-    // Hands ad events to the listeners added for them.
     public class AdService
     {
         private readonly Dictionary<AdEvent, Action<AdEvent, AdEventData>> listeners = new Dictionary<AdEvent, Action<AdEvent, AdEventData>>();
@@ -43,11 +42,6 @@ namespace BrataRen.Framework.Services.Advertising
         }
     }
 
-    // The game's rules over the ad network:
-    // - banners and interstitials are shown only while remove-ads is not owned, and an interstitial only when one is loaded;
-    // - rewarded videos are the player's choice and stay available after remove-ads; the reward is given when the
-    //   network reports the video watched;
-    // - every load of a rewarded video that leaves one ready tells the REWARDED_LOADED listeners.
     public class AdManager
     {
         private readonly AdService adService;
@@ -62,7 +56,6 @@ namespace BrataRen.Framework.Services.Advertising
         {
         }
 
-        // A new session after the game came back from the background: load fresh ads.
         public void OnNewSession()
         {
             PrepareInterstitial();

@@ -10,7 +10,6 @@ namespace BrataRen.Framework.GGAnalytics.SDK
         public static readonly GAConfig config = new GAConfig();
     }
 
-    // Values added to the payload of every event: each is read when the event is sent.
     public class GAConfig
     {
         public readonly Dictionary<string, Func<string>> PayloadAdditions = new Dictionary<string, Func<string>>();
@@ -24,8 +23,6 @@ namespace BrataRen.Framework.GGAnalytics.SDK
 
 namespace BrataRen.Framework.Services.AnalyticsService
 {
-    // Sends the game's events to the analytics back end, with the payload additions of GA.config
-    // (an event's own values win over an addition of the same key).
     public class Analytics
     {
         public void TrackEvent(string eventName, Dictionary<string, string> payload)

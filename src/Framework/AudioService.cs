@@ -12,9 +12,7 @@ namespace BrataRen.Framework.Services.AudioService
         void ToggleMusic();
     }
 
-    // The game's sound settings. Sound and music are on unless the player turned them off; the settings are
-    // kept in the DB under the SettingsType names "SFX" and "MUSIC", as NotificationProvider keeps
-    // "NOTIFICATIONS_ENABLED". There is no audio output here: effects and music play nothing.
+    // The settings are kept in the DB under the SettingsType names. There is no audio output here.
     public class Audio : IAudio
     {
         private const string SOUND_ENABLED_KEY = "SFX";

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 namespace BrataRen.Framework.Context
 {
-    // The store of named contexts: each context maps keys to the data the game put there.
     public class Context
     {
         private static Context instance = new Context();
@@ -14,7 +13,6 @@ namespace BrataRen.Framework.Context
             return instance;
         }
 
-        // The data under key in the named context, or null when there is none.
         public object GetData(string contextName, string key)
         {
             Dictionary<string, object> context;
@@ -37,7 +35,6 @@ namespace BrataRen.Framework.Context
         }
     }
 
-    // Builds a context and puts it in the store: Create().BeginContext(name).PutData(key, value).EndContext().
     public class ContextBuilder
     {
         private string contextName;
@@ -69,7 +66,6 @@ namespace BrataRen.Framework.Context
 
     public static class ContextInitializer
     {
-        // Starts an empty store, so that a new start of the game begins clean.
         public static void Initialize()
         {
             Context.Reset();

@@ -8,7 +8,6 @@ namespace BrataRen.Framework.CoroutineController
         void StartCoroutine(IEnumerator routine);
     }
 
-    // Runs coroutines for plain objects on a scene object of its own, made when first needed.
     public class CoroutineContollerImpl : ICoroutineController
     {
         private CoroutineRunner runner;

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace BrataRen.Framework.Services.DBService
 {
-    // The game's key-value store, kept on disk through PlayerPrefs. A set with flush writes the store out at once.
     public class PlayerPrefsDB
     {
         public string GetString(string key, string defaultValue)
@@ -28,7 +27,6 @@ namespace BrataRen.Framework.Services.DBService
             Flush(flush);
         }
 
-        // Kept as an int: 1 or 0.
         public bool GetBool(string key, bool defaultValue)
         {
             return PlayerPrefs.GetInt(key, defaultValue ? 1 : 0) != 0;

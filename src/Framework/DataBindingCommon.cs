@@ -3,7 +3,6 @@ using UnityEngine.UI;
 
 namespace BrataRen.DataBinding.Common
 {
-    // Calls the Action held at its path when its button is clicked (popup buttons, boost buttons, share button).
     public class ButtonActionBinding : ComponentBinding<Button, Action>
     {
         private Action action;

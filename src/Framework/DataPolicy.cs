@@ -28,7 +28,6 @@ namespace BrataRen.Framework.Services.DataPolicy
         public delegate void InternalPostStatusErrorHandler(GGErrorAPIResponse response, string errorPayload);
     }
 
-    // The body posted to the consent server.
     public class RequestParameter
     {
     }
@@ -40,7 +39,7 @@ namespace BrataRen.Framework.Services.DataPolicy
             GDPRClientServiceConsts.InternalPostStatusErrorHandler errorHandler);
     }
 
-    // The privacy settings. The consent dialog is not here: showing the settings stands for a dialog the
+    // The consent dialog is not here: showing the settings stands for a dialog the
     // player closes, which tells the "gdpr-consent-change" listeners the consent status held by the consent
     // SDK (granted: ACCEPT; refused or never given: DENY).
     public class GDPRClientService

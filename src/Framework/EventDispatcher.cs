@@ -4,7 +4,6 @@ namespace BrataRen.Framework.Core.EventSystem
 {
     public delegate void EventListener(string eventType, Dictionary<string, object> payload);
 
-    // Hands named events with their payload to the listeners added for that name.
     public static class EventDispatcher
     {
         private static readonly Dictionary<string, EventListener> listeners = new Dictionary<string, EventListener>();

@@ -9,8 +9,6 @@ using BrataRen.Framework.Services.DataPolicy;
 using BrataRen.Framework.Services.DBService;
 using BrataRen.Framework.Services.StoreSystem;
 
-// The game's services. Initialize makes a new set each time (a new start of the game begins clean), starts
-// the providers, and calls back when they are ready; the providers are destroyed when the application quits.
 public static class GameServices
 {
     private static PlayerPrefsDB db;

@@ -23,7 +23,6 @@ namespace BrataRen.Framework.Http
         void Post(string url, byte[] body, HttpResponseHandler onResponse, bool compressed);
     }
 
-    // Posts JSON over System.Net.Http and answers on the game's thread, from a coroutine of the controller.
     // No caller sends a compressed body, so the body always goes as it is.
     public class HttpAdapterUnityImpl : IHttpAdapter
     {

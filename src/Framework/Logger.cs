@@ -11,7 +11,6 @@ namespace BrataRen.Framework.Logger
         }
     }
 
-    // Writes a class's log lines, tagged with the class name, when it is enabled.
     public class LogWriter
     {
         private readonly string tag;

@@ -1,6 +1,5 @@
 namespace MenuSystem
 {
-    // Every menu the game presents; each Menu in the scene serializes its own value.
     public enum MenuType
     {
         Main,
@@ -23,7 +22,6 @@ namespace MenuSystem
         ScreenshotShare
     }
 
-    // What a menu asks of the manager that presents it.
     public interface IMenuManager
     {
         Menu rootMenu { get; }

@@ -3,9 +3,6 @@ using UnityEngine;
 
 namespace BrataRen
 {
-    // Keeps inactive instances of the registered prefabs under one parent and hands them out by key.
-    // GetObject gives an inactive object (the caller activates it) and makes a new one when none is free;
-    // ReturnObject deactivates the object and takes it back under the pool's parent.
     public class ObjectPool
     {
         private static ObjectPool instance;
@@ -24,7 +21,6 @@ namespace BrataRen
             return instance;
         }
 
-        // Starts an empty pool whose objects are kept under parent.
         public void Init(Transform parent)
         {
             this.parent = parent;
@@ -33,7 +29,6 @@ namespace BrataRen
             keys.Clear();
         }
 
-        // Loads the prefab at resourcePath and keeps count instances of it under key.
         public void RegisterObject(string resourcePath, string key, int count)
         {
             prefabs[key] = Resources.Load<GameObject>(resourcePath);

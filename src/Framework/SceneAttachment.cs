@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace BrataRen.Framework.SceneAttach
 {
-    // The framework's object in the scene: it hands the application's pause to the pause listeners and its
-    // quit to the listener given when it was attached.
     public class SceneAttachment : MonoBehaviour
     {
         private static SceneAttachment current;

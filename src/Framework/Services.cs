@@ -1,6 +1,5 @@
 namespace BrataRen.Framework.Services
 {
-    // A service GameServices creates and starts (Awake, then Start) and destroys when the application quits.
     public interface IProvider
     {
         void Awake();
@@ -14,7 +13,6 @@ namespace BrataRen.Framework.Services
         void Start();
     }
 
-    // The local notifications service: switched on and off by the player, set going by Init.
     public interface INotification
     {
         bool isEnabled { get; set; }

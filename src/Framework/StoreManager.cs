@@ -4,10 +4,7 @@ using UnityEngine;
 
 namespace BrataRen.Framework.Services.StoreSystem
 {
-    // What the player owns from the store. The game calls BuyProduct from the success callback of
-    // IStore.PurchaseProductWithID and RestorePurchases with the products the store restored: only then is a
-    // product granted. Ownership is kept in the DB under the product id; the permanent boosts are also
-    // written into the player's data, which the game reads.
+    // The game calls BuyProduct only from the success callback of IStore.PurchaseProductWithID.
     public class StoreManager
     {
         private const string REMOVE_ADS = "farmest_removeads";

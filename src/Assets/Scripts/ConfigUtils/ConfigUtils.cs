@@ -13,7 +13,6 @@ namespace BrataRen.Farmest
 			}
 		}
 
-		// Loads Data/tutorial into config.tutorials; a step is completed when the saved player says so.
 		public static void InitTutorialData()
 		{
 			TutorialData[] tutorials = TutorialFactory.Create();

@@ -5,7 +5,6 @@ namespace BrataRen.Farmest
 {
     public static class AnimalUtils
     {
-        // Animal pens take 2x2 tiles.
         private static readonly IntVector2 ANIMAL_SIZE = new IntVector2(2, 2);
 
         public static AnimalConfigData GetAnimalConfig(string id)
@@ -13,7 +12,6 @@ namespace BrataRen.Farmest
             return ConfigUtils.config.animals[id];
         }
 
-        // The animal that makes this product, null if none.
         public static AnimalConfigData? GetProductAnimalConfig(string productId)
         {
             foreach (var pair in ConfigUtils.config.animals)
@@ -31,7 +29,6 @@ namespace BrataRen.Farmest
             return PlayerUtils.game.player.xpLevel >= GetAnimalConfig(id).unlockLevel;
         }
 
-        // The animal unlocked at this player level; an empty config (id null) if none.
         public static AnimalConfigData GetUnlockedAnimal(int xpLevel)
         {
             foreach (var pair in ConfigUtils.config.animals)
@@ -44,8 +41,6 @@ namespace BrataRen.Farmest
             return new AnimalConfigData();
         }
 
-        // Buys the animal for purchaseCost and puts its pen under construction on random free bought tiles.
-        // False (with a popup) when the gold or the room is short.
         public static bool BuyAnimal(string id)
         {
             Pool pool = Pools.sharedInstance.game;
@@ -89,8 +84,7 @@ namespace BrataRen.Farmest
             return e;
         }
 
-        // Live counterpart of InitializeGameSystem.AddAnimal: the construction, then while fed (isActive) one product
-        // every productInterval seconds up to the capacity, until activeInterval seconds have passed.
+        // Live counterpart of InitializeGameSystem.AddAnimal.
         public static void AddTimeForAnimals(Entity e, float seconds)
         {
             AnimalGridData animal = e.animal.data;
@@ -162,7 +156,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Feeding: feedCost of the animalFeed from storage makes the animal active for activeInterval seconds.
         public static void FeedAnimal(Entity e)
         {
             AnimalGridData data = e.animal.data;
@@ -188,7 +181,6 @@ namespace BrataRen.Farmest
             e.view.controller.gameObject.GetComponent<AnimalViewController>().UpdateVisual();
         }
 
-        // After a rewarded video: the construction ends at once, or a fed animal fills up to its capacity.
         public static void AccelerateAnimal(Entity e)
         {
             AnimalGridData data = e.animal.data;
@@ -208,7 +200,6 @@ namespace BrataRen.Farmest
             view.UpdateVisual();
         }
 
-        // Moves the products to storage (ProductUtils applies the harvest multiplier).
         public static void CollectProducts(Entity e)
         {
             AnimalGridData data = e.animal.data;

@@ -8,7 +8,7 @@ namespace BrataRen.Farmest
         private static readonly Color emptyParticleColor = new Color(1f, 1f, 1f, 0.6f);
         private static readonly Color fullParticleColor = new Color(1f, 0.85f, 0.25f, 1f);
 
-        // Arc from "from" to "to", bending to the left (side 0) or to the right (side 1) of the straight line.
+        // side 0 bends the arc to the left of the straight line, side 1 to the right.
         public static LTBezierPath CreateBezierPath(Vector3 from, Vector3 to, int side)
         {
             Vector3 direction = to - from;
@@ -21,13 +21,11 @@ namespace BrataRen.Farmest
             return new LTBezierPath(new Vector3[] { from, endControl, startControl, to });
         }
 
-        // Colour of the "ready" particles for a fill ratio from 0 (empty) to 1 (full).
         public static Color GetParticleColor(float ratio)
         {
             return Color.Lerp(emptyParticleColor, fullParticleColor, ratio);
         }
 
-        // The "HarvestFx" particles at the entity, in the product's material (HarvestParticleSystem, ParticleDestroySystem).
         public static void CreateHarvestEffect(Entity e, string productId)
         {
             Entity fxEntity = Pools.sharedInstance.game.CreateEntity();
@@ -37,7 +35,7 @@ namespace BrataRen.Farmest
             fxEntity.IsParticle(true);
         }
 
-        // Coins flying from worldPos to the top of the screen; visual only (the gold is paid by the caller).
+        // Visual only: the caller pays the gold.
         public static void CreateCoinCollectionAnimation(int amount, Vector3 worldPos)
         {
             Vector3 target = Camera.main.ViewportToWorldPoint(new Vector3(0.5f, 1f, 0f));

@@ -5,7 +5,6 @@ namespace BrataRen.Farmest
 {
     public static class BuildingUtils
     {
-        // Buildings take 2x2 tiles.
         private static readonly IntVector2 BUILDING_SIZE = new IntVector2(2, 2);
 
         public static BuildingConfigData GetBuildingConfig(string id)
@@ -18,7 +17,6 @@ namespace BrataRen.Farmest
             return PlayerUtils.game.player.xpLevel >= GetBuildingConfig(id).unlockLevel;
         }
 
-        // The building unlocked at this player level; an empty config (id null) if none.
         public static BuildingConfigData GetUnlockedBuilding(int xpLevel)
         {
             foreach (var pair in ConfigUtils.config.buildings)
@@ -31,7 +29,6 @@ namespace BrataRen.Farmest
             return new BuildingConfigData();
         }
 
-        // Refreshes the locked / unlocked buildings of the shop when it shows them (after a level up).
         public static void UpdateBuildingLocks()
         {
             if (UiUtils.Shop.GetCurrentTab().Equals("building"))
@@ -40,8 +37,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Buys the building for purchaseCost and puts it under construction on random free bought tiles.
-        // False (with a popup) when the gold or the room is short.
         public static bool BuyBuilding(string id)
         {
             Pool pool = Pools.sharedInstance.game;
@@ -85,8 +80,7 @@ namespace BrataRen.Farmest
             return e;
         }
 
-        // Live counterpart of InitializeGameSystem.AddBuilding: the construction, then the active recipe,
-        // one output unit every requiredTime seconds.
+        // Live counterpart of InitializeGameSystem.AddBuilding.
         public static void AddTimeForBuildings(Entity e, float seconds)
         {
             BuildingGridData building = e.building.data;
@@ -147,8 +141,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Takes the recipe inputs from storage and starts making recipe.outputAmount[0] units.
-        // Nothing happens while building or crafting, or when the inputs are short.
         public static void StartCrafting(Entity e, RecipeData recipe)
         {
             BuildingGridData data = e.building.data;
@@ -178,7 +170,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Moves the ready products to storage (ProductUtils applies the harvest multiplier).
         public static void CollectProducts(Entity e)
         {
             BuildingGridData data = e.building.data;
@@ -199,7 +190,6 @@ namespace BrataRen.Farmest
             UiUtils.Building.UpdateBuildingMenu(e);
         }
 
-        // After a rewarded video: the construction or the whole active recipe ends at once.
         public static void AccelerateBuilding(Entity e)
         {
             BuildingGridData data = e.building.data;

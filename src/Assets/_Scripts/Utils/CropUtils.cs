@@ -12,13 +12,11 @@ namespace BrataRen.Farmest
             return ConfigUtils.config.crops[id];
         }
 
-        // A crop's seeds are sold in the catalogue from the player level stockLevel[0] on.
         public static bool IsCropInStock(string id)
         {
             return PlayerUtils.game.player.xpLevel >= GetCropConfig(id).stockLevel[0];
         }
 
-        // The highest level of the crop the player has had on the grid, 0 if none.
         public static int GetDiscoveredLevel(string id)
         {
             CropPlayerData cropPlayerData;
@@ -29,7 +27,6 @@ namespace BrataRen.Farmest
             return 0;
         }
 
-        // The crop whose seeds come in stock at this player level; an empty config (id null) if none.
         public static CropConfigData GetUnlockedCrop(int xpLevel)
         {
             foreach (var pair in ConfigUtils.config.crops)
@@ -42,7 +39,6 @@ namespace BrataRen.Farmest
             return new CropConfigData();
         }
 
-        // A crop on the grid of this id and level, null if none.
         public static Entity GetCrop(string type, int level)
         {
             foreach (Entity e in Pools.sharedInstance.game.GetGroup(GameMatcher.Crop).GetEntities())
@@ -55,13 +51,11 @@ namespace BrataRen.Farmest
             return null;
         }
 
-        // Refreshes the locked / unlocked seeds of the catalogue (after a level up).
         public static void UpdateCropLocks()
         {
             UiUtils.Crop.UpdateCropCatalogue();
         }
 
-        // Buys a crop of this level for purchaseCost[level - 1] and plants it on a random free bought tile.
         // Seeds bought while the seed boost runs grow two levels at once.
         public static void BuyCrop(string id, int level, bool spendGold)
         {
@@ -141,7 +135,6 @@ namespace BrataRen.Farmest
             return e;
         }
 
-        // Raises a crop or an unidentified crop by some levels and restarts its timer (merge, growth of a seed).
         public static void UpgradeCrop(Entity e, int levels)
         {
             if (e.hasUnidentifiedCrop)
@@ -170,8 +163,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Unidentified crops go up to unidentifiedCrop.maxLevel; one more level identifies them: they become a seed
-        // of a random crop in stock that looks unidentified until it grows.
         static void UpgradeUnidentifiedCrop(Entity e, int levels)
         {
             UnidentifiedCropData data = e.unidentifiedCrop.data;
@@ -213,7 +204,6 @@ namespace BrataRen.Farmest
             CreateCropEntity(Pools.sharedInstance.game, gridPosition, cropData);
         }
 
-        // One yield of a grown crop (its timer passed yieldInterval): the fruit grows up to the capacity.
         public static void CompleteYieldForCrop(Entity e)
         {
             CropGridData data = e.crop.data;
@@ -225,7 +215,6 @@ namespace BrataRen.Farmest
             UpdateView(e);
         }
 
-        // Moves the crop's fruit into storage (ProductUtils applies the harvest multiplier).
         public static void HarvestCrop(Entity e)
         {
             CropGridData data = e.crop.data;
@@ -246,7 +235,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // After a rewarded video: a seed grows at once, a grown crop fills up to its capacity.
         public static void AccelerateCrop(Entity e)
         {
             CropGridData data = e.crop.data;
@@ -267,7 +255,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Removes the crop from the grid; with payReward the player gets its sellReward.
         public static void SellCrop(Entity e, bool payReward)
         {
             CropGridData data = e.crop.data;
@@ -282,7 +269,6 @@ namespace BrataRen.Farmest
             e.IsDestroy(true);
         }
 
-        // Seconds (of real time) until every crop on the grid is full; 0 if all are.
         public static float GetLongestRemainingFillTime()
         {
             float longest = 0f;
@@ -323,7 +309,6 @@ namespace BrataRen.Farmest
                 target.level <= ConfigUtils.config.unidentifiedCrop.maxLevel;
         }
 
-        // Records the level in player.crops; true when it is higher than any level had before.
         static bool DiscoverLevel(string id, int level)
         {
             if (level <= GetDiscoveredLevel(id))

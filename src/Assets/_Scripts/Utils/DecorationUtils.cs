@@ -14,7 +14,6 @@ namespace BrataRen.Farmest
             return PlayerUtils.game.player.xpLevel >= GetDecorationConfig(id).unlockLevel;
         }
 
-        // Refreshes the locked / unlocked decorations of the shop when it shows them (after a level up).
         public static void UpdateDecorationLocks()
         {
             if (UiUtils.Shop.GetCurrentTab().Equals("decoration"))
@@ -23,8 +22,6 @@ namespace BrataRen.Farmest
             }
         }
 
-        // Buys the decoration for purchaseCost and puts it on random free bought tiles of its gridSize.
-        // False (with a popup) when the gold or the room is short.
         public static bool BuyDecoration(string id)
         {
             Pool pool = Pools.sharedInstance.game;
@@ -66,7 +63,6 @@ namespace BrataRen.Farmest
             return e;
         }
 
-        // Pays the sellPrice and removes the decoration from the grid.
         public static void SellDecoration(Entity e)
         {
             DecorationGridData data = e.decoration.data;

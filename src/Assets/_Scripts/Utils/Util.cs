@@ -7,8 +7,6 @@ namespace BrataRen.Farmest
     {
         private static readonly DateTime epoch = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
 
-        // Whether the player can pay the price and free bought cells for an item of the size exist (the origin comes
-        // back in gridPosition); if not, a popup says which is short.
         public static bool CanBuy(int price, IntVector2 size, out IntVector2 gridPosition)
         {
             gridPosition = GridUtils.GetRandomEmptyTileWithSize(Entitas.Pools.sharedInstance.game.gridEntity, size);
@@ -21,13 +19,12 @@ namespace BrataRen.Farmest
             return shortOf == null;
         }
 
-        // Calls back after the given (scaled) seconds; cancelled with the other tweens by LeanTween.cancelAll.
+        // Cancelled with the other tweens by LeanTween.cancelAll.
         public static void DelayedCall(float seconds, Action callback)
         {
             LeanTween.delayedCall(seconds, callback);
         }
 
-        // Picks a key with a probability proportional to its weight.
         public static string weightedRandom(Dictionary<string, int> weights)
         {
             int total = 0;
@@ -48,13 +45,11 @@ namespace BrataRen.Farmest
             return null;
         }
 
-        // Seconds since 1970-01-01 UTC.
         public static long GetTimestampFromDateTime(DateTime date)
         {
             return (long)(date.ToUniversalTime() - epoch).TotalSeconds;
         }
 
-        // Now, in the unit of GetTimestampFromDateTime.
         public static long GetTime()
         {
             return GetTimestampFromDateTime(DateTime.UtcNow);

@@ -3,7 +3,6 @@ using UnityEngine;
 
 namespace BrataRen.Farmest
 {
-    // Every config read from Data/<folder>/*.json (ConfigFactory.Create) plus the tutorials (ConfigUtils.InitTutorialData).
     public class ConfigData
     {
         public Dictionary<string, CropConfigData> crops;
@@ -19,22 +18,19 @@ namespace BrataRen.Farmest
         public TutorialData[] tutorials;
     }
 
-    // The item config as DailyChallengeUtils reads a crop config: its price per level.
     public class EntityConfigComponent
     {
         public int[] purchaseCost;
     }
 
-    // Arrays are per crop level (index level - 1). Level 1 is a seed that grows into level 2 after yieldInterval[0].
+    // Arrays are per crop level (index level - 1).
     public class CropConfigData : EntityConfigComponent
     {
         public string id;
         public int maxLevel;
-        // player level at which the seed is sold in the catalogue
         public int[] stockLevel;
         public int[] capacity;
         public int[] yield;
-        // seconds
         public int[] yieldInterval;
         public int[] sellReward;
         public string[] plantNames;
@@ -47,13 +43,11 @@ namespace BrataRen.Farmest
         public string[] plantNames;
     }
 
-    // A struct: ProductUtils.GetProductBuildingConfig returns BuildingConfigData?.
     public struct BuildingConfigData
     {
         public string id;
         public int unlockLevel;
         public int purchaseCost;
-        // seconds
         public int constructionTime;
         public int maxLevel;
         public int[] sellPrice;
@@ -62,7 +56,7 @@ namespace BrataRen.Farmest
         public RecipeData[,] recipes;
     }
 
-    // One batch: inputAmount of inputId make outputAmount of outputId, requiredTime seconds a unit.
+    // requiredTime is the seconds of one output unit.
     public class RecipeData
     {
         public string id;
@@ -73,7 +67,7 @@ namespace BrataRen.Farmest
         public int requiredTime;
     }
 
-    // A struct: AnimalUtils.GetProductAnimalConfig returns AnimalConfigData?. Arrays are per animal level.
+    // Arrays are per animal level (index level - 1).
     public struct AnimalConfigData
     {
         public string id;
@@ -81,14 +75,11 @@ namespace BrataRen.Farmest
         public string description;
         public int unlockLevel;
         public int purchaseCost;
-        // seconds
         public int constructionTime;
         public int maxLevel;
-        // the crop product eaten (feedCost of it a feeding) and the product made
         public string animalFeed;
         public int[] feedCost;
         public string productId;
-        // seconds between two products, seconds a feeding lasts
         public int[] productInterval;
         public int[] activeInterval;
         public int[] capacity;
@@ -129,7 +120,7 @@ namespace BrataRen.Farmest
         public int[] tierPrices;
     }
 
-    // OrderBalance curves and OrderProvider rules; rewardXp by player level - 1, xpForNextLevel by player level.
+    // rewardXp by player level - 1, xpForNextLevel by player level.
     public class OrdersConfigData
     {
         public List<string> stories;
@@ -143,7 +134,7 @@ namespace BrataRen.Farmest
         public float linM;
         public float linB;
         public float[] rewardXp;
-        // seconds until the next order, by the number of active orders
+        // by the number of active orders
         public List<int> cooldowns;
         public float[] xpForNextLevel;
     }
@@ -159,7 +150,7 @@ namespace BrataRen.Farmest
         public int[] xpRewards;
     }
 
-    // Data/<folder>/ads: nothing in the game reads a value of it.
+    // Nothing in the game reads a value of Data/<folder>/ads.
     public class AdsConfigData
     {
     }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 namespace BrataRen.Farmest
 {
-    // The challenge of the day (DailyChallengeUtils.CreateDailyChallenge): crops of given levels to hand in before endDate.
     public class DailyChallenge
     {
         public DateTime startDate;

@@ -1,12 +1,10 @@
 namespace BrataRen.Farmest
 {
-    // GameStatusComponent.value; no value is read anywhere.
     public enum GameStatus
     {
         NONE
     }
 
-    // What a finger started on (InputController.GetInputType).
     public enum InputType
     {
         NONE,
@@ -16,7 +14,6 @@ namespace BrataRen.Farmest
         HARVESTER
     }
 
-    // The finger's state between down, drag and up (InputController).
     public enum InputState
     {
         NONE,
@@ -24,7 +21,6 @@ namespace BrataRen.Farmest
         DRAG
     }
 
-    // The settings that SettingsMenu toggles.
     public enum SettingsType
     {
         SFX,

@@ -1,6 +1,6 @@
 namespace BrataRen.Farmest
 {
-    // A grid cell or a size in cells. A struct: copies (MemberwiseClone, assignments) keep their own x and y.
+    // A struct: copies (MemberwiseClone, assignments) keep their own x and y.
     public struct IntVector2
     {
         public int x;

@@ -4,8 +4,7 @@ using UnityEngine;
 
 namespace BrataRen.Farmest
 {
-    // One tutorial step of Data/tutorial (TutorialController). Rects, positions and scales are fractions of the canvas
-    // (0..1, origin at the bottom left), given to TutorialPanel with the canvas rect.
+    // Rects, positions and scales are fractions of the canvas (0..1, origin at the bottom left).
     public class TutorialData
     {
         public string id;
@@ -14,7 +13,6 @@ namespace BrataRen.Farmest
         public bool isCompleted;
         // triggers that must all be set before the step starts
         public string[] conditions;
-        // seconds
         public float delay;
         [JsonIgnore]
         public IEnumerator loop;
@@ -42,7 +40,6 @@ namespace BrataRen.Farmest
         public Vector2 characterPosition;
         public Vector2 characterScale;
 
-        // names of GameObjects hidden while the step shows
         public string[] hideUI;
 
         // "tap_anywhere", "tap_highlight", "finger_down", "button_click", "merge" or "harvest"

@@ -7,10 +7,8 @@ namespace Entitas
 {
     public partial class Entity
     {
-        // Angle
         public AngleComponent angle { get { return (AngleComponent)GetComponent(GameComponentIds.Angle); } }
 
-        // Animal
         public AnimalComponent animal { get { return (AnimalComponent)GetComponent(GameComponentIds.Animal); } }
         public bool hasAnimal { get { return HasComponent(GameComponentIds.Animal); } }
 
@@ -21,7 +19,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Animal, component);
         }
 
-        // Building
         public BuildingComponent building { get { return (BuildingComponent)GetComponent(GameComponentIds.Building); } }
         public bool hasBuilding { get { return HasComponent(GameComponentIds.Building); } }
 
@@ -33,7 +30,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Building, component);
         }
 
-        // Compost
         static readonly CompostComponent compostComponent = new CompostComponent();
 
         public bool isCompost
@@ -61,7 +57,6 @@ namespace Entitas
             return this;
         }
 
-        // Crop
         public CropComponent crop { get { return (CropComponent)GetComponent(GameComponentIds.Crop); } }
         public bool hasCrop { get { return HasComponent(GameComponentIds.Crop); } }
 
@@ -72,7 +67,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Crop, component);
         }
 
-        // Decoration
         public DecorationComponent decoration { get { return (DecorationComponent)GetComponent(GameComponentIds.Decoration); } }
         public bool hasDecoration { get { return HasComponent(GameComponentIds.Decoration); } }
 
@@ -83,7 +77,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Decoration, component);
         }
 
-        // Destroy
         static readonly DestroyComponent destroyComponent = new DestroyComponent();
 
         public bool isDestroy
@@ -111,7 +104,6 @@ namespace Entitas
             return this;
         }
 
-        // FlyingSeed
         public FlyingSeedComponent flyingSeed { get { return (FlyingSeedComponent)GetComponent(GameComponentIds.FlyingSeed); } }
         public bool hasFlyingSeed { get { return HasComponent(GameComponentIds.FlyingSeed); } }
 
@@ -128,7 +120,6 @@ namespace Entitas
             return RemoveComponent(GameComponentIds.FlyingSeed);
         }
 
-        // Grid
         public GridComponent grid { get { return (GridComponent)GetComponent(GameComponentIds.Grid); } }
 
         public Entity AddGrid(Entity[,] newItems, Entity[,] newTiles)
@@ -139,7 +130,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Grid, component);
         }
 
-        // GridConfig
         public GridConfigComponent gridConfig { get { return (GridConfigComponent)GetComponent(GameComponentIds.GridConfig); } }
 
         public Entity AddGridConfig(IntVector2 newGridSize, Vector2 newTileSize, Vector2 newSpacing, Vector2 newGridCenter)
@@ -152,7 +142,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.GridConfig, component);
         }
 
-        // GridElement
         public GridElementComponent gridElement { get { return (GridElementComponent)GetComponent(GameComponentIds.GridElement); } }
 
         public Entity AddGridElement(Entity newGridEntity, IntVector2 newOrigin, IntVector2 newSize)
@@ -164,7 +153,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.GridElement, component);
         }
 
-        // HarvestAccelerate
         public HarvestAccelerateComponent harvestAccelerate { get { return (HarvestAccelerateComponent)GetComponent(GameComponentIds.HarvestAccelerate); } }
 
         public Entity AddHarvestAccelerate(float newTimer)
@@ -181,7 +169,6 @@ namespace Entitas
             return ReplaceComponent(GameComponentIds.HarvestAccelerate, component);
         }
 
-        // Harvest
         static readonly HarvestComponent harvestComponent = new HarvestComponent();
 
         public bool isHarvest
@@ -209,7 +196,6 @@ namespace Entitas
             return this;
         }
 
-        // HarvestParticle
         public HarvestParticleComponent harvestParticle { get { return (HarvestParticleComponent)GetComponent(GameComponentIds.HarvestParticle); } }
 
         public Entity AddHarvestParticle(string newType)
@@ -219,7 +205,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.HarvestParticle, component);
         }
 
-        // InputStatus
         public InputStatusComponent inputStatus { get { return (InputStatusComponent)GetComponent(GameComponentIds.InputStatus); } }
 
         public Entity AddInputStatus(string newStatus)
@@ -236,7 +221,6 @@ namespace Entitas
             return ReplaceComponent(GameComponentIds.InputStatus, component);
         }
 
-        // Merge
         public MergeComponent merge { get { return (MergeComponent)GetComponent(GameComponentIds.Merge); } }
 
         public Entity AddMerge(Entity newOtherEntity)
@@ -251,10 +235,8 @@ namespace Entitas
             return RemoveComponent(GameComponentIds.Merge);
         }
 
-        // ObjectName
         public ObjectNameComponent objectName { get { return (ObjectNameComponent)GetComponent(GameComponentIds.ObjectName); } }
 
-        // Particle
         static readonly ParticleComponent particleComponent = new ParticleComponent();
 
         public bool isParticle
@@ -282,7 +264,6 @@ namespace Entitas
             return this;
         }
 
-        // Placement
         public PlacementComponent placement { get { return (PlacementComponent)GetComponent(GameComponentIds.Placement); } }
 
         public Entity AddPlacement(Entity newGridEntity, IntVector2 newPosition)
@@ -298,7 +279,6 @@ namespace Entitas
             return RemoveComponent(GameComponentIds.Placement);
         }
 
-        // Position
         public PositionComponent position { get { return (PositionComponent)GetComponent(GameComponentIds.Position); } }
 
         public Entity AddPosition(Vector3 newValue)
@@ -315,7 +295,6 @@ namespace Entitas
             return ReplaceComponent(GameComponentIds.Position, component);
         }
 
-        // Prefab
         public PrefabComponent prefab { get { return (PrefabComponent)GetComponent(GameComponentIds.Prefab); } }
 
         public Entity AddPrefab(string newName)
@@ -325,7 +304,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Prefab, component);
         }
 
-        // Scale
         public ScaleComponent scale { get { return (ScaleComponent)GetComponent(GameComponentIds.Scale); } }
 
         public Entity AddScale(Vector3 newValue)
@@ -335,7 +313,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Scale, component);
         }
 
-        // SeedBoost
         public SeedBoostComponent seedBoost { get { return (SeedBoostComponent)GetComponent(GameComponentIds.SeedBoost); } }
 
         public Entity AddSeedBoost(float newTimer)
@@ -352,7 +329,6 @@ namespace Entitas
             return ReplaceComponent(GameComponentIds.SeedBoost, component);
         }
 
-        // Selected
         static readonly SelectedComponent selectedComponent = new SelectedComponent();
 
         public bool isSelected
@@ -380,7 +356,6 @@ namespace Entitas
             return this;
         }
 
-        // Tick
         public TickComponent tick { get { return (TickComponent)GetComponent(GameComponentIds.Tick); } }
 
         public Entity AddTick(ulong newValue)
@@ -397,7 +372,6 @@ namespace Entitas
             return ReplaceComponent(GameComponentIds.Tick, component);
         }
 
-        // Tile
         public TileComponent tile { get { return (TileComponent)GetComponent(GameComponentIds.Tile); } }
         public bool hasTile { get { return HasComponent(GameComponentIds.Tile); } }
 
@@ -410,7 +384,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.Tile, component);
         }
 
-        // UnidentifiedCrop
         public UnidentifiedCropComponent unidentifiedCrop { get { return (UnidentifiedCropComponent)GetComponent(GameComponentIds.UnidentifiedCrop); } }
         public bool hasUnidentifiedCrop { get { return HasComponent(GameComponentIds.UnidentifiedCrop); } }
 
@@ -422,7 +395,6 @@ namespace Entitas
             return AddComponent(GameComponentIds.UnidentifiedCrop, component);
         }
 
-        // UnidentifiedSeed
         static readonly UnidentifiedSeedComponent unidentifiedSeedComponent = new UnidentifiedSeedComponent();
 
         public bool isUnidentifiedSeed
@@ -450,7 +422,6 @@ namespace Entitas
             return this;
         }
 
-        // View
         public ViewComponent view { get { return (ViewComponent)GetComponent(GameComponentIds.View); } }
         public bool hasView { get { return HasComponent(GameComponentIds.View); } }
 

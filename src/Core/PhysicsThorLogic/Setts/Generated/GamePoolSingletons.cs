@@ -7,12 +7,10 @@ namespace Entitas
 {
     public partial class Pool
     {
-        // Grid
         public Entity gridEntity { get { return GetGroup(GameMatcher.Grid).GetSingleEntity(); } }
         public GridComponent grid { get { return gridEntity.grid; } }
         public bool hasGrid { get { return gridEntity != null; } }
 
-        // HarvestAccelerate
         public Entity harvestAccelerateEntity { get { return GetGroup(GameMatcher.HarvestAccelerate).GetSingleEntity(); } }
         public HarvestAccelerateComponent harvestAccelerate { get { return harvestAccelerateEntity.harvestAccelerate; } }
         public bool hasHarvestAccelerate { get { return harvestAccelerateEntity != null; } }
@@ -47,7 +45,6 @@ namespace Entitas
             DestroyEntity(harvestAccelerateEntity);
         }
 
-        // InputStatus
         public Entity inputStatusEntity { get { return GetGroup(GameMatcher.InputStatus).GetSingleEntity(); } }
         public InputStatusComponent inputStatus { get { return inputStatusEntity.inputStatus; } }
         public bool hasInputStatus { get { return inputStatusEntity != null; } }
@@ -77,7 +74,6 @@ namespace Entitas
             return entity;
         }
 
-        // SeedBoost
         public Entity seedBoostEntity { get { return GetGroup(GameMatcher.SeedBoost).GetSingleEntity(); } }
         public SeedBoostComponent seedBoost { get { return seedBoostEntity.seedBoost; } }
         public bool hasSeedBoost { get { return seedBoostEntity != null; } }
@@ -112,7 +108,6 @@ namespace Entitas
             DestroyEntity(seedBoostEntity);
         }
 
-        // Tick
         public Entity tickEntity { get { return GetGroup(GameMatcher.Tick).GetSingleEntity(); } }
         public TickComponent tick { get { return tickEntity.tick; } }
         public bool hasTick { get { return tickEntity != null; } }

@@ -1,5 +1,4 @@
-// What Entitas' code generator (0.35) would write for the game's one pool, "Game":
-// pools.game and SetAllPools (Pools.sharedInstance is in the Entitas runtime).
+// What Entitas' code generator (0.35) would write for the game's one pool, "Game".
 namespace Entitas
 {
     public partial class Pools

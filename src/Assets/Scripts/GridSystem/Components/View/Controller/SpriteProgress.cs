@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace BrataRen.Farmest
 {
-    // Progress bar made of sprites: the fill is scaled along x from 0 (empty) to 1 (full).
     public class SpriteProgress : MonoBehaviour
     {
         public Transform fill;
