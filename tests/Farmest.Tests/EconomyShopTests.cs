@@ -6,16 +6,22 @@ using Xunit;
 
 public class EconomyShopTests
 {
-	// Job 13: a bakery from the shop is built, bakes bread from stored wheat over time, and the bread is collected into storage.
+	// Job 13: a bakery from the shop (refused while the tomatoes leave no 2x2 room) is built, bakes bread from stored
+	// wheat over time, and the bread is collected into storage.
 	[Fact]
 	public void Building()
 	{
 		using (TestGame game = Economy.Start(3, 200))
 		{
+			game.Click("ShopButton");
+			Assert.Equal("building", UiUtils.Shop.GetCurrentTab());
+			game.Click("ShopItemButton");
+			Assert.Equal("not enough room!", game.Ui("custompopup.text"));
+			game.Click("Button2");
+			Assert.Equal(MenuType.Shop, game.activeMenu);
+			game.Click("CloseButton");
 			game.Drag(game.Cell(4, 4), game.Cell(5, 5));
 			game.Click("ShopButton");
-			Assert.Equal(MenuType.Shop, game.activeMenu);
-			Assert.Equal("building", UiUtils.Shop.GetCurrentTab());
 			game.Click("ShopItemButton");
 			Assert.Equal(MenuType.InGame, game.activeMenu);
 			Assert.Equal(50, game.player.softCurrency);
@@ -48,17 +54,21 @@ public class EconomyShopTests
 		}
 	}
 
-	// Job 14: a chicken from the shop: its coop is built; fed with wheat it lays an egg every productInterval
-	// for its active period (120 s), then stops; a harvester swipe collects the eggs into storage.
+	// Job 14: a chicken from the shop (refused while the gold is short): its coop is built; fed with wheat it lays an
+	// egg every productInterval for its active period (120 s), then stops; a harvester swipe collects the eggs into storage.
 	[Fact]
 	public void Animal()
 	{
-		using (TestGame game = Economy.Start(4, 300))
+		using (TestGame game = Economy.Start(4, 150))
 		{
 			game.Drag(game.Cell(4, 4), game.Cell(5, 5));
 			game.Click("ShopButton");
 			game.Click("AnimalTab");
 			Assert.Equal("animal", UiUtils.Shop.GetCurrentTab());
+			game.Click("ShopItemButton");
+			Assert.Equal("not enough gold!", game.Ui("custompopup.text"));
+			game.Click("Button2");
+			PlayerUtils.EarnSoftCurrency(150);
 			game.Click("ShopItemButton");
 			Assert.Equal(100, game.player.softCurrency);
 			Entity chicken = game.Items(GameMatcher.Animal).Single();
@@ -94,16 +104,21 @@ public class EconomyShopTests
 		}
 	}
 
-	// Job 15: a bench from the shop is placed on the grid; its info menu sells it back for its sellPrice.
+	// Job 15: a bench from the shop (refused while the gold is short) is placed on the grid; its info menu sells it
+	// back for its sellPrice.
 	[Fact]
 	public void Decoration()
 	{
-		using (TestGame game = Economy.Start(3, 100))
+		using (TestGame game = Economy.Start(3, 30))
 		{
 			game.Click("ShopButton");
 			game.Click("DecorationTab");
 			Assert.Equal("decoration", UiUtils.Shop.GetCurrentTab());
 			Assert.Equal("Bench", game.Ui("shop.popup.list.item.0.name"));
+			game.Click("ShopItemButton");
+			Assert.Equal("not enough gold!", game.Ui("custompopup.text"));
+			game.Click("Button2");
+			PlayerUtils.EarnSoftCurrency(70);
 			game.Click("ShopItemButton");
 			Assert.Equal(MenuType.InGame, game.activeMenu);
 			Assert.Equal(60, game.player.softCurrency);

@@ -169,23 +169,25 @@ public class WorldRuleTests
 		}
 	}
 
-	// No merge (nor merge highlight while dragging) at the top level or with a building under construction, no merge
-	// with a building at work (a popup says so): items of a size swap instead; a crop dropped on another id swaps,
-	// on a bigger item goes back.
+	// No merge (nor merge highlight while dragging) of crops at the top level or seeds, or with a building under
+	// construction, no merge with a building at work (a popup says so): items of a size swap instead; a crop dropped
+	// on another id swaps, on a bigger item goes back.
 	[Fact]
 	public void MergeRefusals()
 	{
 		using (TestGame game = World.Farmer())
 		{
 			game.Own();
-			Entity top = game.Crop(2, 7, "tomato", 5), otherTop = game.Crop(6, 7, "tomato", 5);
-			game.Hold(game.Cell(2, 7), game.Drop(6, 7));
-			Assert.NotEqual(Color.white, otherTop.view.controller.gameObject.GetComponent<CropViewController>().visual.color);
-			game.Release(game.Drop(6, 7));
-			game.Wait(0.5f);
-			Assert.Same(top, game.ItemAt(6, 7));
-			Assert.Same(otherTop, game.ItemAt(2, 7));
-			Assert.Equal(5, top.crop.data.level);
+			foreach (int y in new[] { 7, 6 })
+			{
+				Entity crop = game.Crop(2, y, "tomato", y == 7 ? 5 : 1), other = game.Crop(6, y, "tomato", crop.crop.data.level);
+				game.Hold(game.Cell(2, y), game.Drop(6, y));
+				Assert.NotEqual(Color.white, other.view.controller.gameObject.GetComponent<CropViewController>().visual.color);
+				game.Release(game.Drop(6, y));
+				game.Wait(0.5f);
+				Assert.Same(crop, game.ItemAt(6, y));
+				Assert.Same(other, game.ItemAt(2, y));
+			}
 
 			Entity site = game.Building(2, 1, new BuildingGridData { isUnderConstruction = true });
 			Entity bakery = game.Building(5, 1, new BuildingGridData());
