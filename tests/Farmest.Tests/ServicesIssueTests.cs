@@ -1,9 +1,13 @@
+using System.Collections.Generic;
 using System.Linq;
 using Area730.Notifications;
 using BrataRen.Farmest;
+using BrataRen.Framework.Core.EventSystem;
+using BrataRen.Framework.Services.DataPolicy;
 using BrataRen.Framework.Services.DBService;
 using Entitas;
 using MenuSystem;
+using Suru.Analytics.Enums;
 using TMPro;
 using UnityEngine;
 using Xunit;
@@ -65,7 +69,8 @@ public class ServicesIssueTests
 		}
 	}
 
-	// The event dispatcher: the privacy button's "gdpr-consent-change" reaches Main's handler, which passes it to the consent SDK.
+	// The event dispatcher: the privacy button's "gdpr-consent-change" reaches Main's handler, which passes it to the
+	// consent SDK: never given, the consent is revoked; an ACCEPT from the consent dialog grants it.
 	[Fact]
 	public void ConsentChangeReachesMain()
 	{
@@ -77,8 +82,8 @@ public class ServicesIssueTests
 			Assert.False(GDPRManager.consentGranted);
 			Assert.Contains("\"type\":\"privacy_settings\"", game.Events("ui").Last());
 
-			GDPRManager.consentGranted = true;
-			Assert.Contains("Consent Status Changed To : ACCEPT", ServicesHelp.Log(() => game.Click("PrivacyPolicyButton")));
+			EventDispatcher.DispatchEvent(GDPRClientServiceConsts.CONSENT_CHANGE_EVENT,
+				new Dictionary<string, object> { { GDPRClientServiceConsts.CONSENT_STATUS_PAYLOAD_KEY, ConsentStatus.ACCEPT } });
 			Assert.True(GDPRManager.consentGranted);
 		}
 		GDPRManager.consentGranted = null;
