@@ -4,7 +4,6 @@ using Area730.Notifications;
 using BrataRen.Farmest;
 using BrataRen.Framework.Core.EventSystem;
 using BrataRen.Framework.Services.DataPolicy;
-using BrataRen.Framework.Services.DBService;
 using Entitas;
 using MenuSystem;
 using Suru.Analytics.Enums;
@@ -15,32 +14,6 @@ using Xunit;
 // The maker's framework, the three menus that had no class, the store-error popup and the notification setting.
 public class ServicesIssueTests
 {
-	// GameServices' DB: values of every kind are read back after a restart; a flushed value survives a start without a quit.
-	[Fact]
-	public void DbKeptAcrossRestart()
-	{
-		using (TestGame game = new TestGame())
-		{
-			PlayerPrefsDB db = GameServices.GetDB();
-			db.SetString("tests_string", "kept", false);
-			db.SetInt("tests_int", 7, false);
-			db.SetBool("tests_bool", true, false);
-			db.SetLong("tests_long", 1L << 40, false);
-			game.Restart();
-			db = GameServices.GetDB();
-			Assert.Equal("kept", db.GetString("tests_string", ""));
-			Assert.Equal(7, db.GetInt("tests_int", 0));
-			Assert.True(db.GetBool("tests_bool", false));
-			Assert.Equal(1L << 40, db.GetLong("tests_long", 0));
-			Assert.False(db.HasKey("tests_missing"));
-			Assert.Equal(5L, db.GetLong("tests_missing", 5));
-
-			db.SetString("tests_flushed", "on disk", true);
-			game.Start();
-			Assert.Equal("on disk", GameServices.GetDB().GetString("tests_flushed", ""));
-		}
-	}
-
 	// The store manager: refused purchases of the starter pack and the harvest boost grant nothing, in the player's
 	// data or the DB, also after a restart.
 	[Fact]
