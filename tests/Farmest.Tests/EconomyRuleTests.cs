@@ -179,27 +179,6 @@ public class EconomyRuleTests
 		}
 	}
 
-	// CropSystem reads the crop data: a seed becomes level 2 after its yieldInterval, full at capacity[1]; a grown crop
-	// adds yield[level-1] every yieldInterval up to capacity[level-1].
-	[Fact]
-	public void CropYieldFromConfig()
-	{
-		using (TestGame game = Economy.Start(2, 0))
-		{
-			CropGridData seed = Economy.Plant(game, "wheat", 1).crop.data;
-			CropGridData plant = Economy.Plant(game, "tomato", 4).crop.data;
-			game.Wait(10.2f);
-			Assert.Equal(4, plant.fruitAmount);
-			Assert.Equal(1, seed.level);
-			game.Wait(5f);
-			Assert.Equal(2, seed.level);
-			Assert.Equal(3, seed.fruitAmount);
-			game.Wait(25f);
-			Assert.Equal(12, plant.fruitAmount);
-			Assert.Equal(3, seed.fruitAmount);
-		}
-	}
-
 	// Issue 10: orders of every kind, bread included (while the bakery tutorial is to come its order calls
 	// MenuManager.PopToRoot), made with the HUD in front and with a menu on top of it: no hang, the HUD in front after.
 	[Fact]

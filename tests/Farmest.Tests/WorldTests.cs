@@ -120,22 +120,24 @@ public class WorldTests
 		}
 	}
 
-	// Job 7: a seed grows to level 2 full of fruit after its yield interval; a grown crop gains its yield each interval
-	// up to its capacity; a seed planted during the seed boost skips a level.
+	// Job 7: a seed grows to level 2 full of fruit (capacity[1]) after its crop's yieldInterval; a grown crop gains
+	// yield[level-1] each interval up to capacity[level-1]; a seed planted during the seed boost skips a level.
 	[Fact]
 	public void CropsGrowAndYield()
 	{
 		using (TestGame game = World.Farmer())
 		{
-			Entity seed = game.Crop(5, 3, "tomato", 1);
-			Entity grown = game.ItemAt(4, 4);
-			grown.crop.data.timer = grown.crop.data.fruitAmount = 0;
+			CropGridData seed = game.Crop(5, 3, "wheat", 1).crop.data;
+			CropGridData grown = game.Crop(5, 4, "tomato", 4).crop.data;
 			game.Wait(10.5f);
-			Assert.Equal(2, seed.crop.data.level);
-			Assert.Equal(3, seed.crop.data.fruitAmount);
-			Assert.Equal(1, grown.crop.data.fruitAmount);
-			game.Wait(30);
-			Assert.Equal(3, grown.crop.data.fruitAmount);
+			Assert.Equal(1, seed.level);
+			Assert.Equal(4, grown.fruitAmount);
+			game.Wait(5);
+			Assert.Equal(2, seed.level);
+			Assert.Equal(3, seed.fruitAmount);
+			game.Wait(25);
+			Assert.Equal(12, grown.fruitAmount);
+			Assert.Equal(3, seed.fruitAmount);
 
 			game.pool.CreateEntity().AddSeedBoost(300);
 			CropUtils.BuyCrop("tomato", 1, true);
