@@ -120,24 +120,19 @@ public class WorldRuleTests
 		}
 	}
 
-	// Tiles: a locked tile cannot be bought; an unlocked one costs its ring's price and unlocks its neighbours;
-	// without the gold it is refused with a popup.
+	// Tiles: a locked tile cannot be bought, nor an unlocked one without the gold (a popup says so); a tile costs its
+	// ring's price and unlocks its neighbours, at every edge (the left column as the bottom row).
 	[Fact]
 	public void TilePurchase()
 	{
 		using (TestGame game = World.Farmer(180))
 		{
 			Entity[,] tiles = game.pool.gridEntity.grid.tiles;
-			game.Tap(game.Cell(1, 4));
-			game.Tap(game.Cell(1, 4));
-			Assert.False(tiles[1, 4].tile.data.isBought);
-			game.Tap(game.Cell(2, 4));
-			game.Tap(game.Cell(2, 4));
-			Assert.Equal(130, game.player.softCurrency);
-			Assert.True(tiles[1, 4].tile.data.isUnlocked);
-
-			game.Tap(game.Cell(1, 4));
-			game.Tap(game.Cell(1, 4));
+			foreach (int x in new[] { 1, 2, 1 })
+			{
+				game.Tap(game.Cell(x, 4));
+				game.Tap(game.Cell(x, 4));
+			}
 			Assert.False(tiles[1, 4].tile.data.isBought);
 			Assert.Equal(130, game.player.softCurrency);
 			Assert.Equal(MenuSystem.MenuType.CustomPopup, game.activeMenu);
@@ -145,27 +140,15 @@ public class WorldRuleTests
 			game.Click("Button2");
 
 			game.player.softCurrency = 1000;
-			game.Tap(game.Cell(1, 4));
-			game.Tap(game.Cell(1, 4));
+			foreach (Vector2 cell in new[] { game.Cell(1, 4), game.Cell(4, 2), game.Cell(4, 1) })
+			{
+				game.Tap(cell);
+				game.Tap(cell);
+			}
 			Assert.True(tiles[1, 4].tile.data.isBought);
-			Assert.Equal(850, game.player.softCurrency);
-			Assert.True(tiles[0, 4].tile.data.isUnlocked);
+			Assert.Equal(650, game.player.softCurrency);
+			Assert.True(tiles[0, 4].tile.data.isUnlocked && tiles[4, 0].tile.data.isUnlocked);
 			Assert.Equal(400, tiles[0, 4].tile.data.price);
-		}
-	}
-
-	// Buying a tile unlocks the one below it, down to the bottom row as to every other edge.
-	[Fact]
-	public void TileUnlocksBottomRow()
-	{
-		using (TestGame game = World.Farmer(1000))
-		{
-			game.Tap(game.Cell(4, 2));
-			game.Tap(game.Cell(4, 2));
-			game.Tap(game.Cell(4, 1));
-			game.Tap(game.Cell(4, 1));
-			Assert.Equal(800, game.player.softCurrency);
-			Assert.True(game.pool.gridEntity.grid.tiles[4, 0].tile.data.isUnlocked);
 		}
 	}
 
