@@ -14,34 +14,6 @@ using Xunit;
 // The maker's framework, the three menus that had no class, the store-error popup and the notification setting.
 public class ServicesIssueTests
 {
-	// The store manager: refused purchases of the starter pack and the harvest boost grant nothing, in the player's
-	// data or the DB, also after a restart.
-	[Fact]
-	public void StoreManagerUnpaidOnRefusal()
-	{
-		using (TestGame game = TestGame.Veteran(10))
-		{
-			Assert.Equal("$1.99", ServicesHelp.Find<StarterPackMenu>(game).priceText.text);
-			game.Click("purchaseButton");
-			game.Wait(0.5f);
-			Assert.Equal("Starter Pack", game.Ui("custompopup.title"));
-			Assert.Contains("\"type\":\"purchase_failed\"", game.Events("offers").Last());
-			game.Click("Button1");
-			game.Click("CloseButton");
-			game.Click("HarvestAccelerateButton");
-			game.Click("IAPButton");
-			game.Wait(0.5f);
-			Assert.Equal("Permanent Double Harvest", game.Ui("custompopup.title"));
-
-			game.Restart();
-			foreach (string product in new[] { "farmest_removeads", "farmest_starterpack", "farmest_boosterpack", "farmest_permanentseedboost", "farmest_permanentharvestboost", "farmest_permanentharvestboost_tier2" })
-				Assert.False(PlayerPrefs.HasKey(product), product);
-			Assert.False(GameServices.GetStoreManager().hasStarterPack || GameServices.GetStoreManager().hasBoosterPack || GameServices.GetStoreManager().hasRemoveAds);
-			Assert.Equal(1, game.player.permanentHarvestMultiplier);
-			Assert.Equal("readyX2", game.Ui("harvest.accelerate"));
-		}
-	}
-
 	// The event dispatcher: the privacy button's "gdpr-consent-change" reaches Main's handler, which passes it to the
 	// consent SDK: never given, the consent is revoked; an ACCEPT from the consent dialog grants it.
 	[Fact]
@@ -126,28 +98,6 @@ public class ServicesIssueTests
 			Assert.Equal(false, game.Ui("animalInfoPanel.feedButtonContainer"));
 			ServicesHelp.Back(game);
 			Assert.Equal(MenuType.InGame, game.activeMenu);
-		}
-	}
-
-	// Issue 10: a refused purchase ends in the custom popup with the store's error text, shown by the popup's bindings.
-	[Fact]
-	public void StoreErrorPopup()
-	{
-		using (TestGame game = TestGame.Veteran(2))
-		{
-			game.Click("StorageButton");
-			game.Click("RemoveAdsButton");
-			game.Wait(0.5f);
-			CustomPopupMenu popup = ServicesHelp.Find<CustomPopupMenu>(game);
-			Assert.Equal(MenuType.CustomPopup, game.activeMenu);
-			Assert.Equal("Something went wrong with the purchase. Please try again later.", game.Ui("custompopup.text"));
-			Assert.Equal(game.Ui("custompopup.text"), popup.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
-			Assert.True(popup.CloseButton.gameObject.activeInHierarchy);
-			Assert.True(popup.transform.Find("Button1Container/Button1").gameObject.activeInHierarchy);
-			Assert.False(popup.transform.Find("Button2Container/Button2").gameObject.activeInHierarchy);
-			game.Click("Button1");
-			Assert.Equal(MenuType.Storage, game.activeMenu);
-			Assert.False(GameServices.GetStoreManager().hasRemoveAds);
 		}
 	}
 

@@ -120,7 +120,7 @@ public class ServicesRuleTests
 
 	// The offers' windows: the starter pack is offered from the second game at level 3, for a day (its item and menu
 	// close when the day is over), again after four days as the last chance; the booster pack needs level 5 and
-	// comes two days after the last starter window.
+	// comes two days after the last starter window (ServicesTests.Offers).
 	[Fact]
 	public void OfferWindows()
 	{
@@ -164,10 +164,6 @@ public class ServicesRuleTests
 			Activated("OFFER_STARTER_PACK_activation2", 1.9);
 			Resume(game);
 			Assert.False(hud.BoosterPackOfferItem.activeInHierarchy);
-			Activated("OFFER_STARTER_PACK_activation2", 2);
-			Resume(game);
-			Assert.Equal(MenuType.BoosterPack, game.activeMenu);
-			Assert.True(hud.BoosterPackOfferItem.activeInHierarchy && !hud.StarterPackOfferItem.activeInHierarchy);
 		}
 	}
 

@@ -50,7 +50,8 @@ public class ServicesTests
 		}
 	}
 
-	// Job 21: every paid product ends in the store's error popup half a second later, and nothing is granted.
+	// Job 21: every paid product ends in the store's error popup half a second later (shown by the popup's bindings),
+	// and nothing is granted.
 	[Fact]
 	public void PaidProductsRefused()
 	{
@@ -65,6 +66,9 @@ public class ServicesTests
 			game.Wait(0.5f);
 			Assert.Equal("Remove Ads", game.Ui("custompopup.title"));
 			Assert.Equal("Something went wrong with the purchase. Please try again later.", game.Ui("custompopup.text"));
+			CustomPopupMenu popup = ServicesHelp.Find<CustomPopupMenu>(game);
+			Assert.Equal(game.Ui("custompopup.text"), popup.transform.Find("Text").GetComponent<TextMeshProUGUI>().text);
+			Assert.False(popup.transform.Find("Button2Container/Button2").gameObject.activeInHierarchy);
 			game.Click("Button1");
 			Assert.Equal(MenuType.Shop, game.activeMenu);
 			game.Click("CloseButton");
@@ -93,11 +97,12 @@ public class ServicesTests
 	}
 
 	// Job 22: from the second game at level 3 the starter pack offer opens once, shows its timer in the HUD and opens
-	// from there; two days after its last window the booster pack follows, with its price, timer and refused purchase.
+	// from there; two days after its last window the booster pack follows at level 5, with its price, timer and
+	// refused purchase (reported to analytics).
 	[Fact]
 	public void Offers()
 	{
-		using (TestGame game = TestGame.Veteran(10))
+		using (TestGame game = TestGame.Veteran(5))
 		{
 			InGameMenu hud = ServicesHelp.Find<InGameMenu>(game);
 			Assert.Equal(MenuType.StarterPack, game.activeMenu);
@@ -109,10 +114,10 @@ public class ServicesTests
 			Assert.Equal(MenuType.StarterPack, game.activeMenu);
 			Assert.Contains("\"type\":\"click\"", game.Events("offers").Last());
 
-			// Both starter windows are past, the last one two days ago.
+			// Both starter windows are past, the last one two days ago; the player is level 5.
 			game.Run("quit");
 			PlayerPrefs.SetString("OFFER_STARTER_PACK_activation1", DateTime.UtcNow.AddDays(-7).ToString());
-			PlayerPrefs.SetString("OFFER_STARTER_PACK_activation2", DateTime.UtcNow.AddDays(-3).ToString());
+			PlayerPrefs.SetString("OFFER_STARTER_PACK_activation2", DateTime.UtcNow.AddDays(-2).AddSeconds(-1).ToString());
 			PlayerPrefs.Save();
 			game.Start();
 			Assert.Equal(MenuType.BoosterPack, game.activeMenu);
@@ -128,10 +133,7 @@ public class ServicesTests
 			Assert.False(booster.finalOffer.activeInHierarchy);
 			game.Click("purchaseButton");
 			game.Wait(0.5f);
-			Assert.Equal("Booster Pack", game.Ui("custompopup.title"));
-			game.Click("Button1");
-			Assert.Equal(MenuType.BoosterPack, game.activeMenu);
-			Assert.False(GameServices.GetStoreManager().hasBoosterPack);
+			Assert.Contains("\"type\":\"purchase_failed\"", game.Events("offers").Last());
 		}
 	}
 
