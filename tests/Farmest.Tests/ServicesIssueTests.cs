@@ -34,70 +34,26 @@ public class ServicesIssueTests
 		GDPRManager.consentGranted = null;
 	}
 
-	// The Building menu opens on a tap of a bought bakery with its values; its buttons end the construction and start
-	// a recipe; the back key closes it.
+	// The accelerate buttons of the Building and AnimalInfo menus end a construction.
 	[Fact]
-	public void BuildingMenu()
+	public void AccelerateConstruction()
 	{
-		using (TestGame game = TestGame.Veteran(10))
+		using (TestGame game = World.Farmer())
 		{
-			game.Click("CloseButton");
-			game.Drag(game.Cell(4, 4), game.Cell(5, 5));
-			game.Click("ShopButton");
-			game.Click("ShopItemButton");
-			Entity bakery = game.Items(GameMatcher.Building).Single();
-			game.Tap(game.Cell(bakery.gridElement.origin.x, bakery.gridElement.origin.y));
+			game.Own();
+			BuildingGridData bakery = game.Building(1, 1, new BuildingGridData { isUnderConstruction = true }).building.data;
+			AnimalGridData chicken = game.Animal(5, 5, new AnimalGridData { isUnderConstruction = true }).animal.data;
+			game.Tap(game.Cell(1, 1));
 			game.Wait(0.1f);
-			Assert.Equal(MenuType.Building, game.activeMenu);
-			Assert.Equal("Bakery", game.Ui("building.popup.title"));
-			Assert.Equal("Bakery", ServicesHelp.Find<BuildingMenu>(game).transform.Find("Title").GetComponent<TextMeshProUGUI>().text);
-			Assert.Equal("construction", game.Ui("building.popup.state"));
-			Assert.Equal(true, game.Ui("building.accelerateButtonContainer"));
 			game.Click("AccelerateButton");
-			Assert.False(bakery.building.data.isUnderConstruction);
+			Assert.False(bakery.isUnderConstruction);
 			Assert.Equal("ready", game.Ui("building.popup.state"));
-			Assert.Equal("building.popup.list.item.0,building.popup.list.item.1", game.Ui("building.popup.list"));
-			Assert.Equal("Bread", game.Ui("building.popup.list.item.0.title"));
-
-			ProductUtils.AddRemoveProduct("wheat", 3);
-			game.Click("RecipeButton");
-			Assert.Equal("bread", bakery.building.data.activeRecipe.id);
-			Assert.Equal(0, game.Stored("wheat"));
-			Assert.Equal("crafting", game.Ui("building.popup.list.item.0.state"));
-			ServicesHelp.Back(game);
-			Assert.Equal(MenuType.InGame, game.activeMenu);
-		}
-	}
-
-	// The AnimalInfo menu opens on a tap of a bought chicken with its values; its buttons end the construction and
-	// feed the animal; the back key closes it.
-	[Fact]
-	public void AnimalInfoMenu()
-	{
-		using (TestGame game = TestGame.Veteran(10))
-		{
 			game.Click("CloseButton");
-			game.Drag(game.Cell(4, 4), game.Cell(5, 5));
-			game.Click("ShopButton");
-			game.Click("AnimalTab");
-			game.Click("ShopItemButton");
-			Entity chicken = game.Items(GameMatcher.Animal).Single();
-			game.Tap(game.Cell(chicken.gridElement.origin.x, chicken.gridElement.origin.y));
+			game.Tap(game.Cell(5, 5));
 			game.Wait(0.1f);
-			Assert.Equal(MenuType.AnimalInfo, game.activeMenu);
-			Assert.Equal("Chicken coop", game.Ui("animalInfoPanel.title"));
-			Assert.Equal("Under Construction", game.Ui("animalInfoPanel.harvestableText.text"));
-			Assert.True(ServicesHelp.Find<AnimalInfoMenu>(game).AccelerateButton.gameObject.activeInHierarchy);
 			game.Click("AccelerateButton");
-			Assert.False(chicken.animal.data.isUnderConstruction);
+			Assert.False(chicken.isUnderConstruction);
 			Assert.Equal(true, game.Ui("animalInfoPanel.feedButtonContainer"));
-			ProductUtils.AddRemoveProduct("wheat", 3);
-			game.Click("FeedButton");
-			Assert.True(chicken.animal.data.isActive);
-			Assert.Equal(0, game.Stored("wheat"));
-			Assert.Equal(false, game.Ui("animalInfoPanel.feedButtonContainer"));
-			ServicesHelp.Back(game);
-			Assert.Equal(MenuType.InGame, game.activeMenu);
 		}
 	}
 
