@@ -79,7 +79,8 @@ public class EconomyRuleTests
 	}
 
 	// Daily challenges: none below dailyChallengesStartLevel; one a day, made on reaching it; completion needs each
-	// crop on the board, pays coins and xp and takes those crops (unpaid); at the end of the day a new one replaces it.
+	// crop at its level on the board, pays xp and takes those crops, not one of another level (the coins, the
+	// crops' count and the expiry: EconomyJobTests.Daily); the reward formulas.
 	[Fact]
 	public void DailyChallengeRules()
 	{
@@ -102,19 +103,15 @@ public class EconomyRuleTests
 			provider.CreateNewDailyChallenge();
 			Assert.Same(challenge, game.player.dailyChallenge);
 
-			int gold = game.player.softCurrency;
 			ulong xp = game.player.xpAfterCurrentLevel;
-			Economy.Plant(game, challenge.orders[0].type, challenge.orders[0].level == 2 ? 3 : 2);
+			Entity other = Economy.Plant(game, challenge.orders[0].type, challenge.orders[0].level == 2 ? 3 : 2);
 			Assert.False(provider.CanCompleteChallenge());
 			provider.CompleteChallenge();
 			Assert.False(challenge.isCompleted);
-			Entity[] crops = challenge.orders.Select(o => Economy.Plant(game, o.type, o.level)).ToArray();
-			Assert.True(provider.CanCompleteChallenge());
+			foreach (DailyChallengeOrder order in challenge.orders)
+				Economy.Plant(game, order.type, order.level);
 			provider.CompleteChallenge();
-			Assert.True(challenge.isCompleted);
-			Assert.Empty(game.Items(GameMatcher.Crop).Intersect(crops));
-			Assert.Single(game.Items(GameMatcher.Crop));
-			Assert.Equal(gold + DailyChallengeUtils.GetCoinReward(challenge), game.player.softCurrency);
+			Assert.Same(other, game.Items(GameMatcher.Crop).Single());
 			Assert.Equal(xp + (ulong)(10 * challenge.orders.Count), game.player.xpAfterCurrentLevel);
 			Assert.False(provider.CanCompleteChallenge());
 			provider.CreateNewDailyChallenge();
@@ -123,15 +120,6 @@ public class EconomyRuleTests
 			challenge.orders = new[] { new DailyChallengeOrder { type = "tomato", level = 3 }, new DailyChallengeOrder { type = "wheat", level = 2 } }.ToList();
 			Assert.Equal(105, DailyChallengeUtils.GetCoinReward(challenge));
 			Assert.Equal(20, DailyChallengeUtils.GetXPReward(challenge));
-
-			bool expired = false;
-			provider.OnDailyChallengeExpired += () => expired = true;
-			challenge.startDate = DateTime.Today.AddDays(-1);
-			challenge.endDate = DateTime.Today;
-			game.Wait(0.1f);
-			Assert.True(expired);
-			Assert.NotSame(challenge, game.player.dailyChallenge);
-			Assert.Equal(DateTime.Today, game.player.dailyChallenge.startDate);
 		}
 	}
 
