@@ -8,19 +8,15 @@ using Xunit;
 // The world on the grid: save and load, offline progress, moving, merging, growing, harvesting, tiles, camera, flying seeds.
 public class WorldTests
 {
-	// Job 2: the autosave (every 30 s), a pause and a quit keep the world and the player; the next start puts it all back.
+	// Job 2: the autosave (every 30 s) and a pause keep the world and the player; the next start puts them back (what
+	// a quit saves, item by item: WorldRuleTests.SaveRoundTrip).
 	[Fact]
 	public void SaveAndLoad()
 	{
 		using (TestGame game = World.Farmer())
 		{
 			game.Own();
-			game.Crop(5, 3, "tomato", 3, 6);
-			CropUtils.CreateUnidentifiedCropEntity(game.pool, new IntVector2(5, 4), CropUtils.CreateUnidentifiedCropData(2), true);
 			game.Building(1, 1, new BuildingGridData { level = 2 });
-			game.Animal(5, 5, new AnimalGridData { productAmount = 4 });
-			DecorationUtils.CreateDecorationEntity(game.pool, new IntVector2(2, 6), new DecorationGridData { id = "bench" });
-			game.pool.CreateEntity().AddSeedBoost(200);
 			game.Wait(28);
 			Assert.DoesNotContain("bakery", PlayerPrefs.GetString("worlddatakey", ""));
 			game.Wait(3);
@@ -31,18 +27,9 @@ public class WorldTests
 			Assert.Contains("\"softCurrency\":1234", PlayerPrefs.GetString("player", ""));
 			game.Run("resume");
 			game.Restart();
-
 			Assert.Equal(1234, game.player.softCurrency);
-			Assert.True(game.pool.gridEntity.grid.tiles[1, 1].tile.data.isBought);
-			Assert.Equal(3, game.ItemAt(5, 3).crop.data.level);
-			Assert.Equal(6, game.ItemAt(5, 3).crop.data.fruitAmount);
-			Assert.Equal(2, game.ItemAt(5, 4).unidentifiedCrop.data.level);
 			Assert.Equal(2, game.ItemAt(2, 2).building.data.level);
 			Assert.Same(game.ItemAt(1, 1), game.ItemAt(2, 2));
-			Assert.Equal(4, game.ItemAt(6, 6).animal.data.productAmount);
-			Assert.Equal("bench", game.ItemAt(2, 6).decoration.data.id);
-			Assert.Equal(2, game.ItemAt(4, 4).crop.data.level);
-			Assert.InRange(game.pool.seedBoost.timer, 160, 170);
 		}
 	}
 
