@@ -1,17 +1,12 @@
 using System.Collections.Generic;
 using System.Linq;
-using Area730.Notifications;
 using BrataRen.Farmest;
 using BrataRen.Framework.Core.EventSystem;
 using BrataRen.Framework.Services.DataPolicy;
-using Entitas;
-using MenuSystem;
 using Suru.Analytics.Enums;
-using TMPro;
-using UnityEngine;
 using Xunit;
 
-// The maker's framework, the three menus that had no class, the store-error popup and the notification setting.
+// The maker's framework (the event dispatcher) and the menus that had no class (their accelerate buttons).
 public class ServicesIssueTests
 {
 	// The event dispatcher: the privacy button's "gdpr-consent-change" reaches Main's handler, which passes it to the
@@ -54,26 +49,6 @@ public class ServicesIssueTests
 			game.Click("AccelerateButton");
 			Assert.False(chicken.isUnderConstruction);
 			Assert.Equal(true, game.Ui("animalInfoPanel.feedButtonContainer"));
-		}
-	}
-
-	// Issue 10: notifications turned off in the settings are read by the provider: none on pause, still off after a restart.
-	[Fact]
-	public void NotificationsTurnedOff()
-	{
-		using (TestGame game = TestGame.Veteran(2))
-		{
-			game.Click("SettingsButton");
-			game.Click("NotificationsButton");
-			game.Click("CloseButton");
-			game.Run("pause");
-			Assert.Empty(AndroidNotifications.scheduled);
-			game.Run("resume");
-			game.Restart();
-			Assert.Empty(AndroidNotifications.scheduled);
-			Assert.False(GameServices.GetNotifications().isEnabled);
-			game.Run("pause");
-			Assert.Empty(AndroidNotifications.scheduled);
 		}
 	}
 }

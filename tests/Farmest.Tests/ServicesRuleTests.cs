@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Area730.Notifications;
 using BrataRen.DataBinding.Core;
 using BrataRen.DataBinding.UnityComponents;
 using BrataRen.Farmest;
@@ -164,39 +163,6 @@ public class ServicesRuleTests
 			Activated("OFFER_STARTER_PACK_activation2", 1.9);
 			Resume(game);
 			Assert.False(hud.BoosterPackOfferItem.activeInHierarchy);
-		}
-	}
-
-	// A player who turns the notifications back on gets them on the next pause.
-	[Fact]
-	public void NotificationsTurnedBackOn()
-	{
-		using (TestGame game = TestGame.Veteran(2))
-		{
-			game.Click("SettingsButton");
-			game.Click("NotificationsButton");
-			game.Restart();
-			game.Click("SettingsButton");
-			game.Click("NotificationsButton");
-			Assert.True(GameServices.GetNotifications().isEnabled);
-			game.Run("pause");
-			Assert.Contains(AndroidNotifications.scheduled, n => n.id == 1);
-		}
-	}
-
-	// Credits closed with the back key do not close another menu later.
-	[Fact]
-	public void CreditsClosedByBackKey()
-	{
-		using (TestGame game = TestGame.Veteran(2))
-		{
-			game.Click("SettingsButton");
-			game.Click("CreditsButton");
-			ServicesHelp.Back(game);
-			game.Click("CloseButton");
-			game.Click("ShopButton");
-			game.Wait(21f);
-			Assert.Equal(MenuType.Shop, game.activeMenu);
 		}
 	}
 

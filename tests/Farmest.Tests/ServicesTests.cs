@@ -137,7 +137,8 @@ public class ServicesTests
 		}
 	}
 
-	// Job 23: sound, music and notifications flip and are kept across a start; privacy, rate us; credits scroll and close.
+	// Job 23: sound, music and notifications flip and are kept across a start; privacy, rate us; credits scroll and close
+	// (by their button, when done, by the back key).
 	[Fact]
 	public void Settings()
 	{
@@ -165,6 +166,13 @@ public class ServicesTests
 			game.Click("CreditsButton");
 			game.Wait(21f);
 			Assert.Equal(MenuType.Settings, game.activeMenu);
+			// Closed by the back key, the credits close no other menu later.
+			game.Click("CreditsButton");
+			ServicesHelp.Back(game);
+			game.Click("CloseButton");
+			game.Click("StorageButton");
+			game.Wait(21f);
+			Assert.Equal(MenuType.Storage, game.activeMenu);
 
 			game.Restart();
 			Assert.True(GameServices.GetAudioService().IsMuted());
@@ -176,7 +184,8 @@ public class ServicesTests
 		}
 	}
 
-	// Job 24: on pause the day 1/3/7, orders-ready and harvest-ready notifications are scheduled; on resume they are cancelled.
+	// Job 24: on pause the day 1/3/7, orders-ready and harvest-ready notifications are scheduled; on resume they are
+	// cancelled; none while they are turned off in the settings.
 	[Fact]
 	public void Notifications()
 	{
@@ -193,6 +202,21 @@ public class ServicesTests
 			Assert.InRange(AndroidNotifications.scheduled.Single(n => n.id == 10).delay.TotalSeconds, orders.Value.TotalSeconds - 1, orders.Value.TotalSeconds);
 			game.Run("resume");
 			Assert.Empty(AndroidNotifications.scheduled);
+
+			// Turned off in the settings: none, also after a restart; turned back on, they come again.
+			game.Click("SettingsButton");
+			game.Click("NotificationsButton");
+			game.Run("pause");
+			Assert.Empty(AndroidNotifications.scheduled);
+			game.Run("resume");
+			game.Restart();
+			game.Run("pause");
+			Assert.Empty(AndroidNotifications.scheduled);
+			game.Run("resume");
+			game.Click("SettingsButton");
+			game.Click("NotificationsButton");
+			game.Run("pause");
+			Assert.Contains(AndroidNotifications.scheduled, n => n.id == 1);
 		}
 	}
 
