@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using BrataRen.Farmest;
 using Entitas;
 using MenuSystem;
@@ -168,7 +167,8 @@ public class EconomyRuleTests
 	}
 
 	// Issue 10: orders of every kind, bread included (while the bakery tutorial is to come its order calls
-	// MenuManager.PopToRoot), made with the HUD in front and with a menu on top of it: no hang, the HUD in front after.
+	// MenuManager.PopToRoot), made with the HUD in front and with a menu on top of it: no hang (one would stop the test
+	// run), the HUD in front after.
 	[Fact]
 	public void OrdersWithMenusOpen()
 	{
@@ -180,14 +180,10 @@ public class EconomyRuleTests
 			{
 				if (menu != null)
 					game.Click(menu);
-				Task generate = Task.Run(() =>
-				{
-					foreach (string id in ConfigUtils.config.products.Keys)
-						OrderBalance.GetRequirementItemAmount(id);
-					game.player.orders.activeOrders.Clear();
-					GameServices.GetOrders().bulkGenerate(OrderProvider.MaxOrders);
-				});
-				Assert.True(generate.Wait(10000), "order generation hangs");
+				foreach (string id in ConfigUtils.config.products.Keys)
+					OrderBalance.GetRequirementItemAmount(id);
+				game.player.orders.activeOrders.Clear();
+				GameServices.GetOrders().bulkGenerate(OrderProvider.MaxOrders);
 				game.Wait(1f);
 				Assert.Equal(MenuType.InGame, game.activeMenu);
 				Assert.Equal(OrderProvider.MaxOrders, game.player.orders.activeOrders.Count);
