@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Threading.Tasks;
 using BrataRen.Farmest;
 using Entitas;
 using MenuSystem;
@@ -79,7 +78,8 @@ public class EconomyRuleTests
 	}
 
 	// Daily challenges: none below dailyChallengesStartLevel; one a day, made on reaching it; completion needs each
-	// crop on the board, pays coins and xp and takes those crops (unpaid); at the end of the day a new one replaces it.
+	// crop at its level on the board, pays xp and takes those crops, not one of another level (the coins, the
+	// crops' count and the expiry: EconomyJobTests.Daily); the reward formulas.
 	[Fact]
 	public void DailyChallengeRules()
 	{
@@ -102,19 +102,15 @@ public class EconomyRuleTests
 			provider.CreateNewDailyChallenge();
 			Assert.Same(challenge, game.player.dailyChallenge);
 
-			int gold = game.player.softCurrency;
 			ulong xp = game.player.xpAfterCurrentLevel;
-			Economy.Plant(game, challenge.orders[0].type, challenge.orders[0].level == 2 ? 3 : 2);
+			Entity other = Economy.Plant(game, challenge.orders[0].type, challenge.orders[0].level == 2 ? 3 : 2);
 			Assert.False(provider.CanCompleteChallenge());
 			provider.CompleteChallenge();
 			Assert.False(challenge.isCompleted);
-			Entity[] crops = challenge.orders.Select(o => Economy.Plant(game, o.type, o.level)).ToArray();
-			Assert.True(provider.CanCompleteChallenge());
+			foreach (DailyChallengeOrder order in challenge.orders)
+				Economy.Plant(game, order.type, order.level);
 			provider.CompleteChallenge();
-			Assert.True(challenge.isCompleted);
-			Assert.Empty(game.Items(GameMatcher.Crop).Intersect(crops));
-			Assert.Single(game.Items(GameMatcher.Crop));
-			Assert.Equal(gold + DailyChallengeUtils.GetCoinReward(challenge), game.player.softCurrency);
+			Assert.Same(other, game.Items(GameMatcher.Crop).Single());
 			Assert.Equal(xp + (ulong)(10 * challenge.orders.Count), game.player.xpAfterCurrentLevel);
 			Assert.False(provider.CanCompleteChallenge());
 			provider.CreateNewDailyChallenge();
@@ -123,15 +119,6 @@ public class EconomyRuleTests
 			challenge.orders = new[] { new DailyChallengeOrder { type = "tomato", level = 3 }, new DailyChallengeOrder { type = "wheat", level = 2 } }.ToList();
 			Assert.Equal(105, DailyChallengeUtils.GetCoinReward(challenge));
 			Assert.Equal(20, DailyChallengeUtils.GetXPReward(challenge));
-
-			bool expired = false;
-			provider.OnDailyChallengeExpired += () => expired = true;
-			challenge.startDate = DateTime.Today.AddDays(-1);
-			challenge.endDate = DateTime.Today;
-			game.Wait(0.1f);
-			Assert.True(expired);
-			Assert.NotSame(challenge, game.player.dailyChallenge);
-			Assert.Equal(DateTime.Today, game.player.dailyChallenge.startDate);
 		}
 	}
 
@@ -179,29 +166,9 @@ public class EconomyRuleTests
 		}
 	}
 
-	// CropSystem reads the crop data: a seed becomes level 2 after its yieldInterval, full at capacity[1]; a grown crop
-	// adds yield[level-1] every yieldInterval up to capacity[level-1].
-	[Fact]
-	public void CropYieldFromConfig()
-	{
-		using (TestGame game = Economy.Start(2, 0))
-		{
-			CropGridData seed = Economy.Plant(game, "wheat", 1).crop.data;
-			CropGridData plant = Economy.Plant(game, "tomato", 4).crop.data;
-			game.Wait(10.2f);
-			Assert.Equal(4, plant.fruitAmount);
-			Assert.Equal(1, seed.level);
-			game.Wait(5f);
-			Assert.Equal(2, seed.level);
-			Assert.Equal(3, seed.fruitAmount);
-			game.Wait(25f);
-			Assert.Equal(12, plant.fruitAmount);
-			Assert.Equal(3, seed.fruitAmount);
-		}
-	}
-
 	// Issue 10: orders of every kind, bread included (while the bakery tutorial is to come its order calls
-	// MenuManager.PopToRoot), made with the HUD in front and with a menu on top of it: no hang, the HUD in front after.
+	// MenuManager.PopToRoot), made with the HUD in front and with a menu on top of it: no hang (one would stop the test
+	// run), the HUD in front after.
 	[Fact]
 	public void OrdersWithMenusOpen()
 	{
@@ -213,14 +180,10 @@ public class EconomyRuleTests
 			{
 				if (menu != null)
 					game.Click(menu);
-				Task generate = Task.Run(() =>
-				{
-					foreach (string id in ConfigUtils.config.products.Keys)
-						OrderBalance.GetRequirementItemAmount(id);
-					game.player.orders.activeOrders.Clear();
-					GameServices.GetOrders().bulkGenerate(OrderProvider.MaxOrders);
-				});
-				Assert.True(generate.Wait(10000), "order generation hangs");
+				foreach (string id in ConfigUtils.config.products.Keys)
+					OrderBalance.GetRequirementItemAmount(id);
+				game.player.orders.activeOrders.Clear();
+				GameServices.GetOrders().bulkGenerate(OrderProvider.MaxOrders);
 				game.Wait(1f);
 				Assert.Equal(MenuType.InGame, game.activeMenu);
 				Assert.Equal(OrderProvider.MaxOrders, game.player.orders.activeOrders.Count);

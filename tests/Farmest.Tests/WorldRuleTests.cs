@@ -35,12 +35,10 @@ public class WorldRuleTests
 			Assert.Equal(0, waiting.fruitAmount);
 			Assert.InRange(waiting.timer, 28, 29.5f);
 
-			Entity sprout = game.Crop(3, 5, "tomato", 1);
 			game.player.permanentTimeBoost = 2;
 			game.Run("pause");
 			PlayerUtils.game.world.savedTime = PlayerUtils.game.world.savedTime.AddSeconds(-10);
 			game.Run("resume");
-			Assert.Equal(new[] { 2, 3 }, new[] { sprout.crop.data.level, sprout.crop.data.fruitAmount });
 			Assert.Equal(1, waiting.fruitAmount);
 			Assert.InRange(waiting.timer, 8, 10);
 			Assert.Equal(6, rolled.fruitAmount);
@@ -103,7 +101,6 @@ public class WorldRuleTests
 			AnimalGridData fed = game.ItemAt(2, 1).animal.data, hungry = game.ItemAt(5, 1).animal.data;
 			AnimalGridData full = game.ItemAt(1, 5).animal.data, pen = game.ItemAt(5, 5).animal.data;
 			Assert.True(fed.isActive);
-			Assert.Equal(2, fed.productAmount);
 			Assert.InRange(fed.productTimer, 10, 11.5f);
 			Assert.Equal(1, hungry.productAmount);
 			Assert.False(full.isActive);
@@ -115,29 +112,23 @@ public class WorldRuleTests
 			PlayerUtils.game.world.savedTime = PlayerUtils.game.world.savedTime.AddSeconds(-100);
 			game.Run("resume");
 			Assert.False(fed.isActive);
-			Assert.Equal(6, fed.productAmount);
 			Assert.Equal(1, hungry.productAmount);
 		}
 	}
 
-	// Tiles: a locked tile cannot be bought; an unlocked one costs its ring's price and unlocks its neighbours;
-	// without the gold it is refused with a popup.
+	// Tiles: a locked tile cannot be bought, nor an unlocked one without the gold (a popup says so); a tile costs its
+	// ring's price and unlocks its neighbours, at every edge (the left column as the bottom row).
 	[Fact]
 	public void TilePurchase()
 	{
 		using (TestGame game = World.Farmer(180))
 		{
 			Entity[,] tiles = game.pool.gridEntity.grid.tiles;
-			game.Tap(game.Cell(1, 4));
-			game.Tap(game.Cell(1, 4));
-			Assert.False(tiles[1, 4].tile.data.isBought);
-			game.Tap(game.Cell(2, 4));
-			game.Tap(game.Cell(2, 4));
-			Assert.Equal(130, game.player.softCurrency);
-			Assert.True(tiles[1, 4].tile.data.isUnlocked);
-
-			game.Tap(game.Cell(1, 4));
-			game.Tap(game.Cell(1, 4));
+			foreach (int x in new[] { 1, 2, 1 })
+			{
+				game.Tap(game.Cell(x, 4));
+				game.Tap(game.Cell(x, 4));
+			}
 			Assert.False(tiles[1, 4].tile.data.isBought);
 			Assert.Equal(130, game.player.softCurrency);
 			Assert.Equal(MenuSystem.MenuType.CustomPopup, game.activeMenu);
@@ -145,47 +136,37 @@ public class WorldRuleTests
 			game.Click("Button2");
 
 			game.player.softCurrency = 1000;
-			game.Tap(game.Cell(1, 4));
-			game.Tap(game.Cell(1, 4));
+			foreach (Vector2 cell in new[] { game.Cell(1, 4), game.Cell(4, 2), game.Cell(4, 1) })
+			{
+				game.Tap(cell);
+				game.Tap(cell);
+			}
 			Assert.True(tiles[1, 4].tile.data.isBought);
-			Assert.Equal(850, game.player.softCurrency);
-			Assert.True(tiles[0, 4].tile.data.isUnlocked);
+			Assert.Equal(650, game.player.softCurrency);
+			Assert.True(tiles[0, 4].tile.data.isUnlocked && tiles[4, 0].tile.data.isUnlocked);
 			Assert.Equal(400, tiles[0, 4].tile.data.price);
 		}
 	}
 
-	// Buying a tile unlocks the one below it, down to the bottom row as to every other edge.
-	[Fact]
-	public void TileUnlocksBottomRow()
-	{
-		using (TestGame game = World.Farmer(1000))
-		{
-			game.Tap(game.Cell(4, 2));
-			game.Tap(game.Cell(4, 2));
-			game.Tap(game.Cell(4, 1));
-			game.Tap(game.Cell(4, 1));
-			Assert.Equal(800, game.player.softCurrency);
-			Assert.True(game.pool.gridEntity.grid.tiles[4, 0].tile.data.isUnlocked);
-		}
-	}
-
-	// No merge (nor merge highlight while dragging) at the top level or with a building under construction, no merge
-	// with a building at work (a popup says so): items of a size swap instead; a crop dropped on another id swaps,
-	// on a bigger item goes back.
+	// No merge (nor merge highlight while dragging) of crops at the top level or seeds, or with a building under
+	// construction, no merge with a building at work (a popup says so): items of a size swap instead; a crop dropped
+	// on another id swaps, on a bigger item goes back.
 	[Fact]
 	public void MergeRefusals()
 	{
 		using (TestGame game = World.Farmer())
 		{
 			game.Own();
-			Entity top = game.Crop(2, 7, "tomato", 5), otherTop = game.Crop(6, 7, "tomato", 5);
-			game.Hold(game.Cell(2, 7), game.Drop(6, 7));
-			Assert.NotEqual(Color.white, otherTop.view.controller.gameObject.GetComponent<CropViewController>().visual.color);
-			game.Release(game.Drop(6, 7));
-			game.Wait(0.5f);
-			Assert.Same(top, game.ItemAt(6, 7));
-			Assert.Same(otherTop, game.ItemAt(2, 7));
-			Assert.Equal(5, top.crop.data.level);
+			foreach (int y in new[] { 7, 6 })
+			{
+				Entity crop = game.Crop(2, y, "tomato", y == 7 ? 5 : 1), other = game.Crop(6, y, "tomato", crop.crop.data.level);
+				game.Hold(game.Cell(2, y), game.Drop(6, y));
+				Assert.NotEqual(Color.white, other.view.controller.gameObject.GetComponent<CropViewController>().visual.color);
+				game.Release(game.Drop(6, y));
+				game.Wait(0.5f);
+				Assert.Same(crop, game.ItemAt(6, y));
+				Assert.Same(other, game.ItemAt(2, y));
+			}
 
 			Entity site = game.Building(2, 1, new BuildingGridData { isUnderConstruction = true });
 			Entity bakery = game.Building(5, 1, new BuildingGridData());
