@@ -3,7 +3,6 @@ using System.Linq;
 using BrataRen.Farmest;
 using Entitas;
 using MenuSystem;
-using UnityEngine;
 using Xunit;
 
 // What the economy tests share.
@@ -25,12 +24,6 @@ static class Economy
 	{
 		IntVector2 cell = game.EmptyBoughtCell();
 		return game.Crop(cell.x, cell.y, id, level);
-	}
-
-	// The world position of the harvester button (a swipe from it harvests).
-	public static Vector2 Harvester(TestGame game)
-	{
-		return Camera.main.ScreenToWorldPoint(game.scene.harvesterScreenPosition);
 	}
 }
 

@@ -48,7 +48,7 @@ public class EconomyShopTests
 			Assert.Null(data.activeRecipe);
 			Assert.Equal(1, data.readyAmount);
 			game.Click("CloseButton");
-			game.Drag(Economy.Harvester(game), game.Cell(at.x, at.y));
+			game.Harvest(game.Cell(at.x, at.y));
 			Assert.Equal(0, data.readyAmount);
 			Assert.Equal(1, game.Stored("bread"));
 		}
@@ -90,7 +90,7 @@ public class EconomyShopTests
 			Assert.Equal(1, data.productAmount);
 			game.Click("CloseButton");
 
-			game.Drag(Economy.Harvester(game), game.Cell(at.x, at.y));
+			game.Harvest(game.Cell(at.x, at.y));
 			Assert.Equal(1, game.Stored("egg"));
 			Assert.Equal(0, data.productAmount);
 			game.Wait(60f);

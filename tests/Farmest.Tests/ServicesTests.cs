@@ -221,7 +221,7 @@ public class ServicesTests
 	}
 
 	// Job 25: a new game plays the first steps on their triggers (Welcome1 tap, Merge1 drag, Order1 after the discovery,
-	// Harvest1 swipe); their completion is saved and the next start goes on with Plant1.
+	// Harvest1 swipe); their completion is saved and the next start goes on with Plant1, closed by a tap on the overlay.
 	[Fact]
 	public void Tutorial()
 	{
@@ -247,7 +247,7 @@ public class ServicesTests
 			Assert.Equal("Your tomatoes are ripe! Swipe from the harvest button over them.", ServicesHelp.Tutorial());
 			int fruit = game.ItemAt(4, 4).crop.data.fruitAmount;
 			Assert.True(fruit > 0);
-			game.Drag(game.scene.camera.ScreenToWorldPoint(game.scene.harvesterScreenPosition), game.Cell(4, 4));
+			game.Harvest(game.Cell(4, 4));
 			game.Wait(0.6f);
 			Assert.Equal(fruit, game.Stored("tomato"));
 			Assert.True(game.player.tutorialData["Harvest1"]);
@@ -257,6 +257,11 @@ public class ServicesTests
 			Assert.True(game.player.tutorialData["Harvest1"] && !game.player.tutorialData["Plant1"]);
 			game.Wait(0.6f);
 			Assert.Equal("Buy seeds in the catalogue to grow more crops!", ServicesHelp.Tutorial());
+			// The tap that closes the step lands on the overlay, not on the tile under it.
+			game.Tap(game.Cell(4, 6));
+			game.Wait(0.6f);
+			Assert.Null(ServicesHelp.Tutorial());
+			Assert.False(game.pool.gridEntity.grid.tiles[4, 6].tile.data.isSelected);
 		}
 	}
 
@@ -296,7 +301,7 @@ public class ServicesTests
 			Assert.Equal("4950", spend["gold"]);
 
 			game.ItemAt(4, 4).crop.data.fruitAmount = 4;
-			game.Drag(game.scene.camera.ScreenToWorldPoint(game.scene.harvesterScreenPosition), game.Cell(4, 4));
+			game.Harvest(game.Cell(4, 4));
 			Assert.Equal("4", ServicesHelp.Event(game, "harvest")["tomato"]);
 
 			OrderData order = game.player.orders.activeOrders[0];
@@ -362,6 +367,8 @@ public class ServicesTests
 			string[] paths = game.Ui("catalogue.content").ToString().Split(',');
 			Assert.Equal(paths, catalogue.GetCurrentListItems().Select(i => i.ContextPath).ToArray());
 			Assert.All(catalogue.GetCurrentListItems(), i => Assert.Equal(Convert.ToString(game.Ui(i.ContextPath + ".price")), i.transform.Find("price").GetComponent<TextMeshProUGUI>().text));
+			Assert.All(catalogue.GetCurrentListItems(), i => Assert.Equal(game.Ui(i.ContextPath + ".image.color"), i.transform.Find("image").GetComponent<Image>().color));
+			Assert.Contains(catalogue.GetCurrentListItems(), i => i.transform.Find("image").GetComponent<Image>().color.a < 1);
 			ListComponentBinding orders = hud.OrderScrollRect.GetComponent<ListComponentBinding>();
 			Assert.Equal(game.player.orders.activeOrders.Count, orders.GetCurrentListItems().Count);
 		}
@@ -378,12 +385,9 @@ static class ServicesHelp
 		return game.scene.menuManager.GetComponentsInChildren<T>(true)[0];
 	}
 
-	// The back key: down for one frame, then up.
 	public static void Back(TestGame game)
 	{
-		PlayerLoop.SetKey(KeyCode.Escape, true);
-		Host.Frames(1);
-		PlayerLoop.SetKey(KeyCode.Escape, false);
+		game.Run("key Escape");
 		game.Wait(0.1f);
 	}
 

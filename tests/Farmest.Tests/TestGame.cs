@@ -84,6 +84,12 @@ public class TestGame : IDisposable
 		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", from.x, from.y, to.x, to.y));
 	}
 
+	// A swipe from the harvester button to the world point.
+	public void Harvest(Vector2 to)
+	{
+		Run(string.Format(System.Globalization.CultureInfo.InvariantCulture, "harvest {0} {1}", to.x, to.y));
+	}
+
 	// Clicks the button and lets the menus it opens or closes settle.
 	public void Click(string name, int n = 1)
 	{

@@ -148,8 +148,7 @@ public class WorldTests
 			int stored = game.Stored("tomato");
 			game.player.orders.activeOrders[0].requirements = new System.Collections.Generic.Dictionary<string, int> { { "tomato", stored + 6 } };
 
-			Vector2 harvester = Camera.main.ScreenToWorldPoint(game.scene.harvesterScreenPosition);
-			game.Drag(harvester, game.Cell(4, 4));
+			game.Harvest(game.Cell(4, 4));
 
 			Assert.Equal(stored + 6, game.Stored("tomato"));
 			Assert.Equal(0, game.ItemAt(4, 4).crop.data.fruitAmount);
