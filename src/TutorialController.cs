@@ -114,7 +114,7 @@ namespace BrataRen.Farmest
                     // search for a tutorial before Disable
                     CheckAwaitingTutorials();
                 }
-                else
+                else if (awaitingTutorials.Count == 0)
                 {
                     // no more tutorials to run, set isDisabled
                     Disable();
@@ -256,6 +256,8 @@ namespace BrataRen.Farmest
             }
 
             bool finishTutorial = false;
+            MergeSystem.MergeEventHandler onMerge = () => { finishTutorial = true; };
+            HarvestSystem.HarvestEventHandler onHarvest = () => { finishTutorial = true; };
 
             // dismissal
             if (tutorial.dismissWhen.Equals("tap_anywhere"))
@@ -287,11 +289,11 @@ namespace BrataRen.Farmest
             }
             else if (tutorial.dismissWhen.Equals("merge"))
             {
-                MergeSystem.OnMerge += () => { finishTutorial = true; };
+                MergeSystem.OnMerge += onMerge;
             }
             else if (tutorial.dismissWhen.Equals("harvest"))
             {
-                HarvestSystem.OnHarvest += () => { finishTutorial = true; };
+                HarvestSystem.OnHarvest += onHarvest;
             }
 
             EasyTutorialFixes(activeTutorial.id);
@@ -300,6 +302,8 @@ namespace BrataRen.Farmest
             {
                 yield return null;
             }
+            MergeSystem.OnMerge -= onMerge;
+            HarvestSystem.OnHarvest -= onHarvest;
 
             // cleanup
             isRunning = false;

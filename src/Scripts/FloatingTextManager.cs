@@ -55,7 +55,7 @@ public class FloatingTextManager : MonoBehaviour
             DEFAULT_FONT = editorFont;
         }
 
-        if (editorRectSize != DEFAULT_RECT_SIZE)
+        if (editorRectSize != Vector2.zero && editorRectSize != DEFAULT_RECT_SIZE)
         {
             DEFAULT_RECT_SIZE = editorRectSize;
         }

@@ -2,7 +2,7 @@
 // answers its type's default (an AndroidJavaObject asked for is another stand-in, so that calls on it go on).
 namespace UnityEngine
 {
-    public class AndroidJavaObject
+    public class AndroidJavaObject : System.IDisposable
     {
         private readonly string name;
 
@@ -15,6 +15,8 @@ namespace UnityEngine
         }
 
         public void CallStatic(string methodName, params object[] args) { Log(methodName, args); }
+
+        public void Dispose() { }
 
         public FieldType GetStatic<FieldType>(string fieldName)
         {

@@ -51,6 +51,10 @@ public class EconomyShopTests
 			game.Harvest(game.Cell(at.x, at.y));
 			Assert.Equal(0, data.readyAmount);
 			Assert.Equal(1, game.Stored("bread"));
+
+			// A tomato's drag dims and then restores every item: the built bakery keeps its construction sprite hidden.
+			game.Drag(game.Cell(3, 3), game.Drop(3, 3));
+			Assert.Equal(0f, bakery.view.controller.gameObject.GetComponent<BuildingViewController>().visual.color.a);
 		}
 	}
 

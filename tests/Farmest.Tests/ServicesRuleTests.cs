@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using BrataRen.DataBinding.Core;
 using BrataRen.DataBinding.UnityComponents;
@@ -132,7 +133,19 @@ public class ServicesRuleTests
 			Assert.False(GameServices.GetOffers().GetOfferStatus(OfferProvider.OFFER_STARTER_PACK, true).isActive);
 			Assert.False(PlayerPrefs.HasKey("OFFER_STARTER_PACK_activation1"));
 			PlayerPrefs.SetInt("game_index", 2);
-			Resume(game);
+			CultureInfo culture = CultureInfo.CurrentCulture;
+			try
+			{
+				// Opened under one locale, read under another.
+				CultureInfo.CurrentCulture = new CultureInfo("en-US");
+				Resume(game);
+				CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+				Assert.InRange(GameServices.GetOffers().GetOfferStatus(OfferProvider.OFFER_STARTER_PACK).timeLeft.TotalHours, 23.9, 24);
+			}
+			finally
+			{
+				CultureInfo.CurrentCulture = culture;
+			}
 			Assert.Equal(MenuType.StarterPack, game.activeMenu);
 			Assert.True(hud.StarterPackOfferItem.activeInHierarchy);
 			Assert.False(ServicesHelp.Find<StarterPackMenu>(game).finalOffer.activeInHierarchy);

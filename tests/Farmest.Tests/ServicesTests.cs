@@ -1,10 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Area730.Notifications;
+using BrataRen.DataBinding.Core;
 using BrataRen.DataBinding.UnityComponents;
 using BrataRen.Farmest;
 using MenuSystem;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using TMPro;
 using UnityEngine;
@@ -295,7 +298,7 @@ public class ServicesTests
 
 			game.Tap(game.Cell(2, 4));
 			game.Tap(game.Cell(2, 4));
-			JObject spend = ServicesHelp.Event(game, "econ_spend");
+			Dictionary<string, string> spend = ServicesHelp.Event(game, "econ_spend");
 			Assert.Equal("expand_grid", spend["type"]);
 			Assert.Equal("50", spend["amount"]);
 			Assert.Equal("4950", spend["gold"]);
@@ -309,15 +312,17 @@ public class ServicesTests
 				ProductUtils.AddRemoveProduct(need.Key, need.Value);
 			game.Click("OrderItemButton");
 			game.Click("OrderToolTip");
-			JObject complete = ServicesHelp.Event(game, "order_complete");
+			Dictionary<string, string> complete = ServicesHelp.Event(game, "order_complete");
 			Assert.Equal(order.id.ToString(), complete["order_id"]);
 			Assert.Equal(order.rewardGold.ToString(), complete["gold_reward"]);
 			Assert.All(order.requirements, need => Assert.Equal(need.Value.ToString(), complete[need.Key]));
 			Assert.Equal("order_complete", ServicesHelp.Event(game, "econ_earn")["type"]);
 			Assert.Equal(order.rewardGold.ToString(), ServicesHelp.Event(game, "econ_earn")["amount"]);
 
+			game.Animal(5, 5, new AnimalGridData());
 			game.Run("pause");
-			JObject end = ServicesHelp.Event(game, "endgame");
+			Dictionary<string, string> end = ServicesHelp.Event(game, "endgame");
+			Assert.Equal("1", end["chicken"]);
 			Assert.Equal("1", end["orders_completed"]);
 			Assert.Equal("50", end["gold_spent"]);
 			Assert.Equal("4", end["inv_tomato"]);
@@ -371,6 +376,28 @@ public class ServicesTests
 			Assert.Contains(catalogue.GetCurrentListItems(), i => i.transform.Find("image").GetComponent<Image>().color.a < 1);
 			ListComponentBinding orders = hud.OrderScrollRect.GetComponent<ListComponentBinding>();
 			Assert.Equal(game.player.orders.activeOrders.Count, orders.GetCurrentListItems().Count);
+
+			// Moved to another context, a label shows that context's value at its path.
+			GameObject label = new GameObject("Label");
+			label.SetActive(false);
+			label.transform.SetParent(hud.transform, false);
+			label.AddComponent<TextMeshProUGUI>();
+			TextMeshBinding binding = label.AddComponent<TextMeshBinding>();
+			binding.path = "player.gold";
+			label.SetActive(true);
+			Context other = new GameObject("Other").AddComponent<Context>();
+			other.SetValue("player.gold", 7);
+			binding.ComponentContext = other;
+			Assert.Equal("7", label.GetComponent<TextMeshProUGUI>().text);
+
+			// With no context above it, a label is enabled and disabled without one.
+			Assert.DoesNotContain("Exception", ServicesHelp.Log(() =>
+			{
+				GameObject lone = new GameObject("Lone");
+				lone.AddComponent<TextMeshProUGUI>();
+				lone.AddComponent<TextMeshBinding>();
+				lone.SetActive(false);
+			}));
 		}
 	}
 }
@@ -392,9 +419,9 @@ static class ServicesHelp
 	}
 
 	// The one event of that name kept by the analytics back end.
-	public static JObject Event(TestGame game, string name)
+	public static Dictionary<string, string> Event(TestGame game, string name)
 	{
-		return JObject.Parse(Assert.Single(game.Events(name)));
+		return JsonConvert.DeserializeObject<Dictionary<string, string>>(Assert.Single(game.Events(name)));
 	}
 
 	// The text of the tutorial step on the screen, or null.

@@ -28,15 +28,15 @@ public class TestGame : IDisposable
 		Start();
 	}
 
-	// Starts the game on the current persistent data, as a new process would.
-	public void Start()
+	// Starts the game on the current persistent data, as a new process would, and runs it for the settle time.
+	public void Start(float settle = 0.5f)
 	{
 		PlayerLoop.Reset();
 		ForgetStaticState();
 		PlayerLoop.SetPersistentDataPath(dataPath);
 		scene = Scene.Build();
 		host = new Host(scene);
-		Wait(0.5f);
+		Wait(settle);
 	}
 
 	// Quits (the game saves) and starts again on the same data.
@@ -149,6 +149,7 @@ public class TestGame : IDisposable
 	static void ForgetStaticState()
 	{
 		Pools.sharedInstance = null;
+		SessionUtils.sessionData = null;
 		TutorialController.context.activeTriggers.Clear();
 		ClearDelegates(TutorialController.context, typeof(TutorialContext));
 		foreach (Type type in typeof(Main).Assembly.GetTypes().Concat(typeof(PlayerLoop).Assembly.GetTypes()))

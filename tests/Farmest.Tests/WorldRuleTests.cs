@@ -94,7 +94,7 @@ public class WorldRuleTests
 			game.Own();
 			game.Animal(2, 1, new AnimalGridData { isActive = true });
 			game.Animal(5, 1, new AnimalGridData { productAmount = 1 });
-			game.Animal(1, 5, new AnimalGridData { isActive = true, generalTimer = 100, productAmount = 5 });
+			game.Animal(1, 5, new AnimalGridData { isActive = true, generalTimer = 80, productAmount = 5 });
 			game.Animal(5, 5, new AnimalGridData { isUnderConstruction = true });
 			game.Away(50);
 

@@ -30,6 +30,11 @@ public class WorldTests
 			Assert.Equal(1234, game.player.softCurrency);
 			Assert.Equal(2, game.ItemAt(2, 2).building.data.level);
 			Assert.Same(game.ItemAt(1, 1), game.ItemAt(2, 2));
+
+			// Paused and resumed in its first frame, before the session has started.
+			game.Run("quit");
+			game.Start(0.01f);
+			Assert.DoesNotContain("Exception", ServicesHelp.Log(() => { game.Run("pause"); game.Run("resume"); }));
 		}
 	}
 
@@ -57,7 +62,7 @@ public class WorldTests
 			PlayerUtils.game.world.savedTime = PlayerUtils.game.world.savedTime.AddSeconds(-100);
 			game.Run("resume");
 			Assert.Equal(2, game.ItemAt(5, 4).crop.data.level);
-			Assert.Equal(6, game.ItemAt(5, 5).animal.data.productAmount);
+			Assert.Equal(5, game.ItemAt(5, 5).animal.data.productAmount); // fed for 120 s, 100 gone: no egg in the rest
 			Assert.InRange(game.pool.harvestAccelerate.timer, 90, 101);
 		}
 	}

@@ -91,7 +91,7 @@ namespace BrataRen.Farmest{
                    
                 }
 
-                if (SessionUtils.sessionData.endGameType.Equals("endg") || SessionUtils.sessionData.endGameType.Equals("rewarded"))
+                if (SessionUtils.sessionData != null && (SessionUtils.sessionData.endGameType.Equals("endg") || SessionUtils.sessionData.endGameType.Equals("rewarded")))
                 {
                     AnalyticsUtils.SendEndEvent(SessionUtils.sessionData.endGameType);
                     SessionUtils.sessionData.canResumeFromBackground = true;
@@ -99,7 +99,7 @@ namespace BrataRen.Farmest{
             }
             else
             {
-                if (SessionUtils.sessionData.canResumeFromBackground)
+                if (SessionUtils.sessionData != null && SessionUtils.sessionData.canResumeFromBackground)
                 {
                     if (SessionUtils.sessionData.endGameType.Equals("endg"))
                     {
@@ -109,7 +109,7 @@ namespace BrataRen.Farmest{
                         GameServices.GetAdManager().OnNewSession();
                     }
 
-                    StartCoroutine(SendEventsAfterOneFrame());
+                    StartCoroutine(SendEventsAfterOneFrame(SessionUtils.sessionData.endGameType));
 
                     float extraSeconds = (float) (System.DateTime.Now - PlayerUtils.game.world.savedTime).TotalSeconds;
                     extraSeconds *= PlayerUtils.game.player.permanentTimeBoost;
@@ -156,19 +156,19 @@ namespace BrataRen.Farmest{
             }
         }
 
-        IEnumerator SendEventsAfterOneFrame()
+        IEnumerator SendEventsAfterOneFrame(string endGameType)
         {
             yield return null;
 
-            if (SessionUtils.sessionData.endGameType.Equals("endg"))
+            if (endGameType.Equals("endg"))
             {
                 AnalyticsUtils.SendStartEvent("newg");
             }
-            else if (SessionUtils.sessionData.endGameType.Equals("rewarded"))
+            else if (endGameType.Equals("rewarded"))
             {
                 AnalyticsUtils.SendStartEvent("from_rewarded");
             }
-            else if (SessionUtils.sessionData.endGameType.Equals("interstitial"))
+            else if (endGameType.Equals("interstitial"))
             {
                 AnalyticsUtils.SendStartEvent("from_interstitial");
             }

@@ -111,7 +111,7 @@ namespace BrataRen.Farmest{
                         }
                         selectedEntity = null;
                     }
-                    else
+                    else if (!isStartedOverUI)
                     {
                         OnTapUp(worldPoint);
                     }
@@ -152,7 +152,7 @@ namespace BrataRen.Farmest{
                     }
                 }
 
-                if (Input.GetTouch(i).phase == TouchPhase.Ended)
+                if (Input.GetTouch(i).phase == TouchPhase.Ended || Input.GetTouch(i).phase == TouchPhase.Canceled)
                 {
                     if (dragging)
                     {
@@ -176,7 +176,7 @@ namespace BrataRen.Farmest{
                             }
                             
                         }
-                        else
+                        else if (!isStartedOverUI)
                         {
                             OnTapUp(worldPoint);
                         }
@@ -477,8 +477,10 @@ namespace BrataRen.Farmest{
                     {
                         Entity gridEntity = selectedEntity.gridElement.gridEntity;
                         IntVector2 origin = selectedEntity.gridElement.origin;
+                        selectedEntity.IsSelected(false);
                         selectedEntity.AddPlacement(gridEntity, origin);
                         selectedEntity = null;
+                        dragging = false;
                     }
                 }
             }

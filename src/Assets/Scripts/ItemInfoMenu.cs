@@ -69,7 +69,7 @@ namespace BrataRen.Farmest {
 
 			string title = UiUtils.uiContext.GetValue<string>("itemInfoPanel.title");
 
-			UiUtils.ShowCustomPopup(String.Format((reward > 0) ? "Sell" : "Destroy\n{0}?", title), ((reward > 0) ? "Selling" : "Destroying") + " a plant removes it\nfrom the grid, permanently", "no", () => {
+			UiUtils.ShowCustomPopup(String.Format((reward > 0) ? "Sell\n{0}?" : "Destroy\n{0}?", title), ((reward > 0) ? "Selling" : "Destroying") + " a plant removes it\nfrom the grid, permanently", "no", () => {
 					_menuManager.Pop();
 				},
 				(reward > 0) ? String.Format("SELL<sprite name=\"coin\"><color=#FCDB52FF>+{0}</color>",reward) : "Destroy",

@@ -36,9 +36,10 @@ namespace BrataRen.Farmest {
 		}
 
 		internal override bool HandleBackButton() {
-			AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-			AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity");
-			obj.Call<bool> ("moveTaskToBack", true);
+			using (AndroidJavaClass cls = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+			using (AndroidJavaObject obj = cls.GetStatic<AndroidJavaObject>("currentActivity")) {
+				obj.Call<bool> ("moveTaskToBack", true);
+			}
 			return true;
 		}
 

@@ -82,6 +82,8 @@ namespace BrataRen.Farmest {
 					if (!r.gameObject.Equals (tooltip.gameObject) && !r.gameObject.Equals(rewardedTooltip.gameObject))
 					{
 						CloseTooltips (false);
+					} else {
+						break;
 					}
 				}
 			} else {

@@ -59,7 +59,7 @@ namespace BrataRen.Farmest
         void OnTabChanged(string id)
         {
             DeactiveAllTabs();
-            tabDict[id].SetTab(true);
+            SetActiveTab(id);
         }
 
         void OnTabClicked(UITab tab)

@@ -14,7 +14,7 @@ namespace BrataRen.Farmest
 			GA.config.AddToPayload("xp_level", () => { return PlayerUtils.game.player.xpLevel.ToString();});
 			GA.config.AddToPayload("xp", () => { return PlayerUtils.game.player.xpAfterCurrentLevel.ToString();});
 			GA.config.AddToPayload("capacity", getCapacityRatio);
-			GA.config.AddToPayload("ms_timestamp", () => { return DateTime.UtcNow.Ticks.ToString();});
+			GA.config.AddToPayload("ms_timestamp", () => { return DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString();});
             GA.config.AddToPayload("board_size", () => { return SessionUtils.GetBoardSize().ToString(); });
 
             //AB test
@@ -85,8 +85,8 @@ namespace BrataRen.Farmest
             payload.Add("bakery", getNumberOfBuildings("bakery").ToString());
             payload.Add("juicery", getNumberOfBuildings("juicery").ToString());
 
-            payload.Add("cow", getNumberOfBuildings("cow").ToString());
-            payload.Add("chicken", getNumberOfBuildings("chicken").ToString());
+            payload.Add("cow", getNumberOfAnimalPens("cow").ToString());
+            payload.Add("chicken", getNumberOfAnimalPens("chicken").ToString());
 
             Dictionary<string, ProductConfigData> products = ConfigUtils.config.products;
             foreach (KeyValuePair<string, ProductConfigData> product in products)

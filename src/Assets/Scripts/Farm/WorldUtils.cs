@@ -234,7 +234,7 @@ namespace BrataRen.Farmest
                 }
             }
 
-            return size;
+            return size + new IntVector2(1, 1);
         }
 
         public static IntVector2 GetShiftAmount(IntVector2 oldGridSize, IntVector2 newGridSize)

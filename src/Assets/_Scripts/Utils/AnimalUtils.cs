@@ -116,6 +116,7 @@ namespace BrataRen.Farmest
 
                 int productionAmount = 0;
                 animal.generalTimer += timeDiff;
+                timeDiff -= Mathf.Max(0f, animal.generalTimer - activeInterval);
 
                 if (timeDiff > yieldInterval)
                 {

@@ -77,6 +77,8 @@ internal class NotificationProvider : INotification, IProvider, IService {
 		day1timestamp = GameServices.GetDB().GetLong(KEY_D1_TIMESTAMP, 0);
 		day3timestamp = GameServices.GetDB().GetLong(KEY_D3_TIMESTAMP, 0);
 		day7timestamp = GameServices.GetDB().GetLong(KEY_D7_TIMESTAMP, 0);
+		ordersReadyTimestamp = GameServices.GetDB().GetLong(KEY_ORDERS_READY_TIMESTAMP, 0);
+		harvestReadyTimestamp = GameServices.GetDB().GetLong(KEY_HARVEST_READY_TIMESTAMP, 0);
 
 		AndroidNotifications.clearAll();
 		StartService();
@@ -97,6 +99,8 @@ internal class NotificationProvider : INotification, IProvider, IService {
 		GameServices.GetDB().SetLong(KEY_D1_TIMESTAMP, day1timestamp, true);
 		GameServices.GetDB().SetLong(KEY_D3_TIMESTAMP, day3timestamp, true);
 		GameServices.GetDB().SetLong(KEY_D7_TIMESTAMP, day7timestamp, true);
+		GameServices.GetDB().SetLong(KEY_ORDERS_READY_TIMESTAMP, ordersReadyTimestamp, true);
+		GameServices.GetDB().SetLong(KEY_HARVEST_READY_TIMESTAMP, harvestReadyTimestamp, true);
 	}
 
 	public void SetNotifications() {

@@ -3,6 +3,7 @@ using BrataRen.Framework.Context;
 using BrataRen.Framework.Services;
 
 using System;
+using System.Globalization;
 
 using UnityEngine;
 
@@ -42,13 +43,13 @@ public class OfferProvider : IProvider, IService {
                 string activationDate_1_strUTC = GameServices.GetDB().GetString(starterPack_activationDbKey1, string.Empty);
                 if(activationDate_1_strUTC == string.Empty) {
                     if(canInitiateEvent) {
-                        GameServices.GetDB().SetString(starterPack_activationDbKey1, DateTime.UtcNow.ToString(), true);
+                        GameServices.GetDB().SetString(starterPack_activationDbKey1, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture), true);
                         return new OfferStatus() { isActive = true, timeLeft = starterPack_activeDuration, isNewActivation = true, isLastChance = false };
                     } else {
                         return new OfferStatus() { isActive = false, timeLeft = TimeSpan.Zero, isNewActivation = false, isLastChance = false };
                     }
                 } else {
-                    DateTime activationDate_1 = DateTime.Parse(activationDate_1_strUTC);
+                    DateTime activationDate_1 = DateTime.Parse(activationDate_1_strUTC, CultureInfo.InvariantCulture);
                     TimeSpan timeDelta = DateTime.UtcNow.Subtract(activationDate_1);
                     if(timeDelta < starterPack_activeDuration) {
                         return new OfferStatus() { isActive = true, timeLeft = starterPack_activeDuration.Subtract(timeDelta), isNewActivation = false, isLastChance = false };
@@ -61,14 +62,14 @@ public class OfferProvider : IProvider, IService {
                         string activationDate_2_strUTC = GameServices.GetDB().GetString(starterPack_activationDbKey2, string.Empty);
                         if(activationDate_2_strUTC == string.Empty) {
                             if(canInitiateEvent) {
-                                GameServices.GetDB().SetString(starterPack_activationDbKey2, DateTime.UtcNow.ToString(), true);
+                                GameServices.GetDB().SetString(starterPack_activationDbKey2, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture), true);
                                 return new OfferStatus() { isActive = true, timeLeft = starterPack_activeDuration, isNewActivation = true, isLastChance = true };
                             } else {
                                 return new OfferStatus() { isActive = false, timeLeft = TimeSpan.Zero, isNewActivation = false, isLastChance = false };
                             }
 
                         } else {
-                            DateTime activationDate_2 = DateTime.Parse(activationDate_2_strUTC);
+                            DateTime activationDate_2 = DateTime.Parse(activationDate_2_strUTC, CultureInfo.InvariantCulture);
                             TimeSpan timeDelta_2 = DateTime.UtcNow.Subtract(activationDate_2);
                             if(timeDelta_2 < starterPack_activeDuration) {
                                 return new OfferStatus() { isActive = true, timeLeft = starterPack_activeDuration.Subtract(timeDelta_2), isNewActivation = false, isLastChance = true };
@@ -97,11 +98,11 @@ public class OfferProvider : IProvider, IService {
             // No need to activate it while the starter pack is active or within the delay after it
             DateTime lastStarterPackActivation_strUTC;
             if(activationDate_2_strUTC_starterPack != string.Empty) {
-                lastStarterPackActivation_strUTC = DateTime.Parse(activationDate_2_strUTC_starterPack);
+                lastStarterPackActivation_strUTC = DateTime.Parse(activationDate_2_strUTC_starterPack, CultureInfo.InvariantCulture);
             }else if(activationDate_1_strUTC_starterPack != string.Empty) {
-                lastStarterPackActivation_strUTC = DateTime.Parse(activationDate_1_strUTC_starterPack);
+                lastStarterPackActivation_strUTC = DateTime.Parse(activationDate_1_strUTC_starterPack, CultureInfo.InvariantCulture);
             }else {
-                lastStarterPackActivation_strUTC = DateTime.UtcNow;
+                lastStarterPackActivation_strUTC = DateTime.MinValue;
             }
 
             TimeSpan timeDelta_starterPack = DateTime.UtcNow.Subtract(lastStarterPackActivation_strUTC);
@@ -114,13 +115,13 @@ public class OfferProvider : IProvider, IService {
                 string activationDate_2_strUTC = GameServices.GetDB().GetString(boosterPack_activationDbKey1, string.Empty);
                 if(activationDate_2_strUTC == string.Empty) {
                     if(canInitiateEvent) {
-                        GameServices.GetDB().SetString(boosterPack_activationDbKey1, DateTime.UtcNow.ToString(), true);
+                        GameServices.GetDB().SetString(boosterPack_activationDbKey1, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture), true);
                         return new OfferStatus() { isActive = true, timeLeft = boosterPack_activeDuration, isNewActivation = true, isLastChance = false };
                     } else {
                         return new OfferStatus() { isActive = false, timeLeft = TimeSpan.Zero, isNewActivation = false, isLastChance = false };
                     }
                 } else {
-                    DateTime activationDate_2 = DateTime.Parse(activationDate_2_strUTC);
+                    DateTime activationDate_2 = DateTime.Parse(activationDate_2_strUTC, CultureInfo.InvariantCulture);
                     TimeSpan timeDelta = DateTime.UtcNow.Subtract(activationDate_2);
                     if(timeDelta < boosterPack_activeDuration) {
                         return new OfferStatus() { isActive = true, timeLeft = boosterPack_activeDuration.Subtract(timeDelta), isNewActivation = false, isLastChance = false };
@@ -133,14 +134,14 @@ public class OfferProvider : IProvider, IService {
                         string activationDate_3_strUTC = GameServices.GetDB().GetString(boosterPack_activationDbKey2, string.Empty);
                         if(activationDate_3_strUTC == string.Empty) {
                             if(canInitiateEvent) {
-                                GameServices.GetDB().SetString(boosterPack_activationDbKey2, DateTime.UtcNow.ToString(), true);
+                                GameServices.GetDB().SetString(boosterPack_activationDbKey2, DateTime.UtcNow.ToString(CultureInfo.InvariantCulture), true);
                                 return new OfferStatus() { isActive = true, timeLeft = boosterPack_activeDuration, isNewActivation = true, isLastChance = true };
                             } else {
                                 return new OfferStatus() { isActive = false, timeLeft = TimeSpan.Zero, isNewActivation = false, isLastChance = false };
                             }
 
                         } else {
-                            DateTime activationDate_3 = DateTime.Parse(activationDate_3_strUTC);
+                            DateTime activationDate_3 = DateTime.Parse(activationDate_3_strUTC, CultureInfo.InvariantCulture);
                             TimeSpan timeDelta_3 = DateTime.UtcNow.Subtract(activationDate_3);
                             if(timeDelta_3 < boosterPack_activeDuration) {
                                 return new OfferStatus() { isActive = true, timeLeft = boosterPack_activeDuration.Subtract(timeDelta_3), isNewActivation = false, isLastChance = true };

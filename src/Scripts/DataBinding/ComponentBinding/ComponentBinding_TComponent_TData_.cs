@@ -53,7 +53,8 @@ public abstract class ComponentBinding<TComponent, TData> : ComponentBinding
             SetupBinding();
         }
 
-        bindingObject.RegisterValueChangedListener(OnBindingValueChangedEvent);
+        if (bindingObject != null)
+            bindingObject.RegisterValueChangedListener(OnBindingValueChangedEvent);
     }
 
     protected virtual void OnDisable()
@@ -62,7 +63,8 @@ public abstract class ComponentBinding<TComponent, TData> : ComponentBinding
         {
             Debug.LogWarning("Warning: BindingObject is NULL in object: " + this.gameObject.name);
         }
-        bindingObject.DeregisterValueChangedListener(OnBindingValueChangedEvent);
+        else
+            bindingObject.DeregisterValueChangedListener(OnBindingValueChangedEvent);
     }
 
     protected override void OnRefreshComponent()

@@ -32,7 +32,7 @@ namespace BrataRen.DataBinding.Core
         {
             this.targetContext.DeregisterListener(this.path, OnValueChanged);
             this.targetContext = context;
-            this.targetContext.RegisterListener(this.path, OnValueChanged);
+            this.value = this.targetContext.RegisterListener(this.path, OnValueChanged);
         }
 
         public T GetValue<T>()
@@ -66,7 +66,7 @@ namespace BrataRen.DataBinding.Core
             catch (Exception ex)
             {
                 Debug.LogError(ex.Message);
-                return null;
+                return type.IsValueType? Activator.CreateInstance(type) : null;
             }
         }
 

@@ -27,7 +27,7 @@ namespace BrataRen.DataBinding.UnityComponents
         {
             value = Mathf.Clamp01(value);
 
-            fromValue = targetValue;
+            fromValue = component.fillAmount;
             targetValue = value;
 
             timeCount = 0;

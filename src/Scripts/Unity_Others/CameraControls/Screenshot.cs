@@ -128,6 +128,7 @@ public class Screenshot : MonoBehaviour {
 
     void Cleanup() {
         Destroy(cam.gameObject);
+        Destroy(renderTexture);
     }
 
     void UpdateGame(bool _isTakingScreenshot) {

@@ -48,11 +48,11 @@ namespace UnityStandardAssets.ImageEffects
             if (GameOverImage.gameObject.activeInHierarchy == false)
             {
                 GameOverImage.gameObject.SetActive(true);
-                GameOverImage.color = new Color(1, 1, 1, 0);
+                GameOverImage.color = new Color(0, 0, 0, 0);
 
                 LeanTween.value(gameObject, value =>
                 {
-                    Color c = Color.white;
+                    Color c = Color.black;
                     c.a = value ;
                     GameOverImage.color = c;
                 }, 0f, 1f, .5f).setEase(LeanTweenType.easeOutQuad).setOnComplete(() =>

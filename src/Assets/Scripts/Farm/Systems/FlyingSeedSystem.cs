@@ -140,7 +140,7 @@ namespace BrataRen.Farmest
             e.flyingSeed.rotationDirection = !e.flyingSeed.rotationDirection;
             bool _rotationDirection = e.flyingSeed.rotationDirection;
             
-            LeanTween.rotateZ(_seedOb, _seedOb.transform.rotation.z + Random.Range(15, 30) * (_rotationDirection ? 1 : -1), animTime).setOnComplete(() =>
+            LeanTween.rotateZ(_seedOb, _seedOb.transform.eulerAngles.z + Random.Range(15, 30) * (_rotationDirection ? 1 : -1), animTime).setOnComplete(() =>
             {
                 RotateZ(e);
             });

@@ -388,6 +388,8 @@ namespace BrataRen.Farmest
             GameServices.GetDailyChallenge().OnDailyChallengeStarted -= OnDailyChallengeStarted;
             GameServices.GetDailyChallenge().OnDailyChallengeExpired -= OnDailyChallengeExpired;
             GameServices.GetDailyChallenge().OnDailyChallengeCompleted -= OnDailyChallengeCompleted;
+            GameServices.GetAdService().RemoveListener(AdEvent.REWARDED_LOADED, this.ShowRewardedButtons);
+            Main.tutorialController.OnStepComplete -= TutorialController_OnComplete;
         }
     }
 

@@ -42,7 +42,6 @@ namespace BrataRen.Farmest
         {
             base.Show(animated);
             UpdateVisual();
-            SetSortingOrder();
 
             SetActiveColor(true);
 
@@ -55,6 +54,7 @@ namespace BrataRen.Farmest
             {
                 Ready();
             }
+            SetSortingOrder();
         }
 
         public override void Hide(bool animated)

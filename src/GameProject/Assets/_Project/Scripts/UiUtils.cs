@@ -257,7 +257,7 @@ namespace BrataRen.Farmest
 				int yieldInterval = cropConfig.yieldInterval[cropData.level - 1];
 
 				int fruitSpawnTimes = currentFruit / yield;
-				float timeUntilCapacity = (Mathf.Ceil((maxCapacity / yield)) * yieldInterval);
+				float timeUntilCapacity = (Mathf.Ceil(((float)maxCapacity / yield)) * yieldInterval);
 				float passedTime = (fruitSpawnTimes * yieldInterval) + cropData.timer;
 				float timerValue = timeUntilCapacity - passedTime;
 
@@ -611,7 +611,7 @@ namespace BrataRen.Farmest
 
 				float productTime = (animalConfig.productInterval[animalData.level - 1] - e.animal.data.productTimer);
 				TimeSpan productTimeSpan = TimeSpan.FromSeconds(productTime);
-				string minutesString = animalConfig.productInterval[animalData.level - 1] > 60 ? animalConfig.productInterval[animalData.level - 1] / 60 + " minutes " : string.Empty;
+				string minutesString = animalConfig.productInterval[animalData.level - 1] >= 60 ? animalConfig.productInterval[animalData.level - 1] / 60 + " minutes " : string.Empty;
 				string secondsString = animalConfig.productInterval[animalData.level - 1] % 60 != 0 ? animalConfig.productInterval[animalData.level - 1] % 60 + " seconds" : string.Empty;
 				if (foodTime > 0)
 				{
@@ -636,10 +636,7 @@ namespace BrataRen.Farmest
 					{
 						uiContext.SetValue("animalInfoPanel.feedButtonContainer", false);
 
-						if (GameServices.GetAdManager().CanShowRewardedVideo())
-						{
-							uiContext.SetValue("animalInfoPanel.accelerateButtonContainer", true);
-						}
+						uiContext.SetValue("animalInfoPanel.accelerateButtonContainer", GameServices.GetAdManager().CanShowRewardedVideo());
 					}
 					else if (foodTimePercentage <= 0f)
 					{
@@ -650,10 +647,7 @@ namespace BrataRen.Farmest
 					{
 						uiContext.SetValue("animalInfoPanel.feedButtonContainer", false);
 
-						if (GameServices.GetAdManager().CanShowRewardedVideo())
-						{
-							uiContext.SetValue("animalInfoPanel.accelerateButtonContainer", true);
-						}
+						uiContext.SetValue("animalInfoPanel.accelerateButtonContainer", GameServices.GetAdManager().CanShowRewardedVideo());
 					}
 				}
 
@@ -1123,10 +1117,10 @@ namespace BrataRen.Farmest
 
 				if (newXpPercentage < oldXpPercentage)
 				{
-					LeanTween.value(xpTweenGameObject, oldXpPercentage, 1f, (1 - newXpPercentage) * tweenTime).setOnUpdate((float f1) => {
+					LeanTween.value(xpTweenGameObject, oldXpPercentage, 1f, (1 - oldXpPercentage) * tweenTime).setOnUpdate((float f1) => {
 						uiContext.SetValue("player.xpProgress", f1);
 					}).setOnComplete(() => {
-                        LeanTween.value(xpTweenGameObject, 0, newXpPercentage, oldXpPercentage * tweenTime).setOnUpdate((float f2) => {
+                        LeanTween.value(xpTweenGameObject, 0, newXpPercentage, newXpPercentage * tweenTime).setOnUpdate((float f2) => {
                             uiContext.SetValue("player.xpProgress", f2);
                         });
                     });
@@ -1144,6 +1138,7 @@ namespace BrataRen.Farmest
 				float startValue = (float)uiContext.GetValue<int>("player.gold");
 				float endValue = game.player.softCurrency;
 				GameObject goldTweenGameObject = GameObject.Find("GoldTweenGameObject") ?? new GameObject("GoldTweenGameObject");
+				LeanTween.cancel(goldTweenGameObject);
 
 				LeanTween.value(goldTweenGameObject, startValue, endValue, 1f).setOnUpdate((float f) => {
 					uiContext.SetValue("player.gold", (int)f);
@@ -1169,11 +1164,11 @@ namespace BrataRen.Farmest
 					}
 					else
 					{
-						uiContext.SetValue("rewardedboost.popup.container", new Vector2(0f, 0f));
+						uiContext.SetValue("rewardedboost.popup.container.position", new Vector2(0f, 0f));
 						uiContext.SetValue("rewardedboost.iap.active", false);
 					}
 				} else { 
-					uiContext.SetValue("rewardedboost.popup.container", new Vector2(0f, 0f));
+					uiContext.SetValue("rewardedboost.popup.container.position", new Vector2(0f, 0f));
 					uiContext.SetValue("rewardedboost.iap.active", false);
 				}
 			}
@@ -1481,7 +1476,7 @@ namespace BrataRen.Farmest
             string unlockedAnimal = AnimalUtils.GetUnlockedAnimal(player.xpLevel).id;
 
 
-            if (string.IsNullOrEmpty(unlockedBuilding) && string.IsNullOrEmpty(unlockedCrop))
+            if (string.IsNullOrEmpty(unlockedBuilding) && string.IsNullOrEmpty(unlockedCrop) && string.IsNullOrEmpty(unlockedAnimal))
             {
                 uiContext.SetValue("levelup.unlockedcontainer", false);
             }

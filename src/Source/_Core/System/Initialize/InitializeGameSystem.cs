@@ -98,14 +98,14 @@ namespace BrataRen.Farmest {
 				AddDecoration (decorationData);
 			}
 
-			if (player.player.harvestAccelerateTimer > 0) {
+			if (player.player.harvestAccelerateTimer > timeDiff) {
 				Pools.sharedInstance.game.CreateEntity ().AddHarvestAccelerate (player.player.harvestAccelerateTimer - timeDiff);
 			}
 			if (player.player.harvestAccelerateTimer < 0) {
 				Pools.sharedInstance.game.CreateEntity ().AddHarvestAccelerate (-1);
 			}
 
-			if (player.player.seedBoostTimer > 0) {
+			if (player.player.seedBoostTimer > timeDiff) {
 				Pools.sharedInstance.game.CreateEntity ().AddSeedBoost (player.player.seedBoostTimer - timeDiff);
 			}
 			if (player.player.seedBoostTimer < 0) {
@@ -220,6 +220,7 @@ namespace BrataRen.Farmest {
 
 				int productionAmount = 0;
 				animal.generalTimer += timeDiff;
+				timeDiff -= Mathf.Max (0f, animal.generalTimer - activeInterval);
 
 				if (timeDiff > yieldInterval) {
 					productionAmount = (int)timeDiff / yieldInterval;

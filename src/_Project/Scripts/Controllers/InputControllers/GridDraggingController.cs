@@ -40,6 +40,8 @@ namespace BrataRen.Farmest
                     Entity[,] items = entity.tile.gridEntity.grid.items;
                     IntVector2 p = entity.tile.position;
                     selectedEntity = items[p.x, p.y];
+                    if (selectedEntity != null)
+                        break;
                 }
             }
         }
@@ -103,7 +105,7 @@ namespace BrataRen.Farmest
                     selectedEntity.AddPlacement(sourceGridEntity, currentOrigin);
                 }
             }
-            else
+            else if (selectedEntity != null)
             {
                 if (ConfigUtils.config.tutorials[3].isCompleted)
                 {

@@ -27,7 +27,7 @@ public class ScrollRectSnapBack : ScrollRect {
         Vector2 tempVelocity = this.velocity;
         while (tempVelocity.magnitude > 1.1f) {
             toReturn += Time.fixedDeltaTime;
-            tempVelocity -= tempVelocity * this.decelerationRate;
+            tempVelocity *= Mathf.Pow(this.decelerationRate, Time.fixedDeltaTime);
         }
         return toReturn;
     }

@@ -94,7 +94,7 @@ public static class OrderBalance
     {
         float periodCoefficient = BrataRen.Farmest.ConfigUtils.config.products[resourceType].periodCoefficient;
         float amplitudeCoefficient = BrataRen.Farmest.ConfigUtils.config.products[resourceType].amplitudeCoefficient;
-        float result = Mathf.Sin(Mathf.Deg2Rad * orderNum * amplitudeCoefficient) * periodCoefficient;
+        float result = Mathf.Sin(Mathf.Deg2Rad * orderNum * periodCoefficient) * amplitudeCoefficient;
         return result;
     }
 

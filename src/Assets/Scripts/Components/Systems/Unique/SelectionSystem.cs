@@ -39,17 +39,19 @@ namespace BrataRen.Farmest
         {
             if (this.selectedCollector.collectedEntities.Count > 0)
             {
-                Entitas.Entity deselect = this.selectedCollector.collectedEntities.ToList()[0];
-                GameObject obj = deselect.view.controller.gameObject;
-                if (deselect.isSelected)
+                foreach (Entitas.Entity deselect in this.selectedCollector.collectedEntities.ToList())
                 {
-                    LeanTween.scale(obj, Vector3.one * 1.2f, 0.1f).setEase(LeanTweenType.easeOutQuad);
-                    deselect.view.controller.MoveToSortingLayer("Foreground");
-                }
-                else
-                {
-                    LeanTween.scale(obj, Vector3.one, 0.1f).setEase(LeanTweenType.easeOutQuad);
-                    deselect.view.controller.MoveToSortingLayer("Default");
+                    GameObject obj = deselect.view.controller.gameObject;
+                    if (deselect.isSelected)
+                    {
+                        LeanTween.scale(obj, Vector3.one * 1.2f, 0.1f).setEase(LeanTweenType.easeOutQuad);
+                        deselect.view.controller.MoveToSortingLayer("Foreground");
+                    }
+                    else
+                    {
+                        LeanTween.scale(obj, Vector3.one, 0.1f).setEase(LeanTweenType.easeOutQuad);
+                        deselect.view.controller.MoveToSortingLayer("Default");
+                    }
                 }
                 this.selectedCollector.ClearCollectedEntities();
             }

@@ -233,6 +233,8 @@ namespace BrataRen.Farmest
                 else
                     spriteRender.color = disabledColor;
             }
+            if (visual.transform.GetChild(0).gameObject.activeInHierarchy)
+                visual.color = new Color(0, 0, 0, 0f);
         }
     }
 }
