@@ -1,6 +1,6 @@
 // Stands in for the Entitas 0.3x runtime: an entity holds at most one component per index
 // (GameComponentIds) and tells its pool when a component is added, replaced or removed.
-// The generated members (entity.crop, AddCrop, ...) are in the game: Setts/Generated/GameEntityComponents.cs.
+// The generated members (entity.crop, AddCrop, ...) are in the game: src/Assets/Generated/GameEntityComponents.cs.
 using System;
 
 namespace Entitas

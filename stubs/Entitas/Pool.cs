@@ -1,6 +1,6 @@
 // Stands in for the Entitas 0.3x runtime: a pool creates and destroys entities and hands out groups,
 // one per distinct matcher, kept current on every component change. The generated pool-level members
-// of [SingleEntity] components (pool.tick, SetTick, ...) are in the game: Setts/Generated/GamePoolSingletons.cs.
+// of [SingleEntity] components (pool.tick, SetTick, ...) are in the game: src/Assets/Generated/GamePoolSingletons.cs.
 using System.Collections.Generic;
 using System.Linq;
 

@@ -1,5 +1,5 @@
 // Stands in for the Entitas 0.3x runtime: the shared Pools instance. The game's pools (pools.game,
-// SetAllPools) are generated: Setts/Generated/Pools.cs in the game.
+// SetAllPools) are generated: src/Assets/Generated/Pools.cs in the game.
 namespace Entitas
 {
     public partial class Pools
