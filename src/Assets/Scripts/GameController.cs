@@ -54,7 +54,7 @@ namespace BrataRen.Farmest{
 			feature.Add(pools.game.CreateSystem(new AnimalSystem()));
 
 			feature.Add(pools.game.CreateSystem(new HarvestAccelerateSystem()));
-			feature.Add(pools.game.CreateSystem(new SeedBostSystem()));
+			feature.Add(pools.game.CreateSystem(new SeedBoostSystem()));
 
 			feature.Add(pools.game.CreateSystem(new HarvestSystem()));
 			feature.Add(pools.game.CreateSystem(new ComposterSystem()));

@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace BrataRen.Farmest
 {
-	public class SeedBostSystem : ISetPool, IExecuteSystem
+	public class SeedBoostSystem : ISetPool, IExecuteSystem
 	{
 		Pool pool;
 		public void SetPool (Pool pool)
