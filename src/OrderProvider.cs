@@ -422,7 +422,7 @@ public class OrderProvider : IProvider
     /// </summary>
     /// <param name="orderId"></param>
     /// <returns></returns>
-    public bool isOrderFullfilled(int orderId)
+    public bool isOrderFulfilled(int orderId)
     {
         OrderData orderData = this.getOrderWithId(orderId);
         foreach (KeyValuePair<string, int> pair in orderData.requirements)
@@ -478,7 +478,7 @@ public class OrderProvider : IProvider
     /// <returns>true if the order was completed, false if the order can't be completed</returns>
     public bool tryCompleteQuest(int orderId)
     {
-        if (!this.isOrderFullfilled(orderId))
+        if (!this.isOrderFulfilled(orderId))
         {
             return false;
         }

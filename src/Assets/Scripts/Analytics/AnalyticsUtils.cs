@@ -7,7 +7,7 @@ namespace BrataRen.Farmest
 {
     public static class AnalyticsUtils
     {
-        public static void IniitalizeConstantEvents()
+        public static void InitializeConstantEvents()
         {
 			GA.config.AddToPayload("fps", () => { return (1.0f/Time.deltaTime).ToString();});
 			GA.config.AddToPayload("gold", () => { return PlayerUtils.game.player.softCurrency.ToString();});

@@ -74,7 +74,7 @@ namespace BrataRen.Farmest
 
         public static void AddXp(ulong amount)
         {
-            SessionUtils.IncraseXpEarned((int)amount);
+            SessionUtils.IncreaseXpEarned((int)amount);
             game.player.xpAfterCurrentLevel += amount;
             if (game.player.xpLevel == 0)
             {

@@ -70,7 +70,7 @@ namespace BrataRen.Farmest
             sessionData.goldEarned += value;
         }
 
-        public static void IncraseXpEarned(int value)
+        public static void IncreaseXpEarned(int value)
         {
             sessionData.xpEarned += value;
         }

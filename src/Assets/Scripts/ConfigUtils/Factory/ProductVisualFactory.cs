@@ -32,7 +32,7 @@ namespace BrataRen.Farmest
 			return productVisuals[0].fruit; // In case of something wrong
 		}
 
-		public Material GetCropHarvesMaterial(string id)
+		public Material GetCropHarvestMaterial(string id)
 		{
 			foreach(ProductVisualData visualData in productVisuals){
 				if(visualData.id.Equals(id)){

@@ -94,7 +94,7 @@ namespace BrataRen.Farmest
 
             AdjustEvents.OnLaunch();
 
-            AnalyticsUtils.IniitalizeConstantEvents();
+            AnalyticsUtils.InitializeConstantEvents();
 
             UiUtils.UpdateContext();
             

@@ -19,7 +19,7 @@ namespace BrataRen.Farmest {
 		public void Execute () {
 			if (particleGroup.GetEntities ().Length > 0) {
 				foreach (Entity e in particleGroup.GetEntities()) {
-					 e.view.controller.gameObject.GetComponent<ParticleSystemRenderer> ().material = ProductVisualFactory.Instance.GetCropHarvesMaterial (e.harvestParticle.type);
+					 e.view.controller.gameObject.GetComponent<ParticleSystemRenderer> ().material = ProductVisualFactory.Instance.GetCropHarvestMaterial (e.harvestParticle.type);
 				}
 			}
 		}
