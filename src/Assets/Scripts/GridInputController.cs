@@ -80,7 +80,7 @@ namespace BrataRen.Farmest{
 
             if (Input.GetMouseButton(0))
             {
-                if (DragTreshold(worldPoint) || dragging)
+                if (DragThreshold(worldPoint) || dragging)
                 {
                     dragging = true;
                     OnTap(worldPoint + new Vector3(0, 0.75f, 0));               
@@ -145,7 +145,7 @@ namespace BrataRen.Farmest{
                 
                 if (Input.GetTouch(i).phase == TouchPhase.Moved || Input.GetTouch(i).phase == TouchPhase.Stationary)
                 {
-                    if (DragTreshold(worldPoint) || dragging)
+                    if (DragThreshold(worldPoint) || dragging)
                     {
                         dragging = true;
                         OnTap(worldPoint + new Vector3(0, 0.75f, 0));
@@ -187,7 +187,7 @@ namespace BrataRen.Farmest{
             }
         }
 
-        bool DragTreshold(Vector3 currentPosition)
+        bool DragThreshold(Vector3 currentPosition)
         {
             if (Vector3.Distance(currentPosition, dragStartPosition) >= 0.16f)
             {

@@ -52,7 +52,7 @@ namespace BrataRen.Farmest
             {
                 return;
             }
-            if (DragTreshold(finger.StartScreenPosition, finger.ScreenPosition))
+            if (DragThreshold(finger.StartScreenPosition, finger.ScreenPosition))
             {
                 if (!dragging)
                 {
@@ -169,9 +169,9 @@ namespace BrataRen.Farmest
             Vector3 localCenterOfObject = GridUtils.GetLocalCenterOfNodes(gridEntity.gridConfig, origin, size);
             Vector3 localGridPosition = GridUtils.GetLocalGridPosition(gridEntity.gridConfig, origin);
             Vector3 localStartToCenter = localCenterOfObject - localGridPosition;
-            Vector3 correctWordPosition = worldPosition - localStartToCenter;
+            Vector3 correctWorldPosition = worldPosition - localStartToCenter;
 
-            List<Entity> entities = InputUtils.GetEntities(correctWordPosition);
+            List<Entity> entities = InputUtils.GetEntities(correctWorldPosition);
 
             foreach (Entity entity in entities)
             {
@@ -183,7 +183,7 @@ namespace BrataRen.Farmest
             return null;
         }
 
-        private bool DragTreshold(Vector2 startScreenPosition, Vector2 currentScreenPosition)
+        private bool DragThreshold(Vector2 startScreenPosition, Vector2 currentScreenPosition)
         {
             Vector3 worldPosition = Camera.main.ScreenToWorldPoint(startScreenPosition);
             Vector3 currentWorldPosition = Camera.main.ScreenToWorldPoint(currentScreenPosition);
