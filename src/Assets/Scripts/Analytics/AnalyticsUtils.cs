@@ -79,7 +79,7 @@ namespace BrataRen.Farmest
                 {"leaves_dropped",SessionUtils.sessionData.leavesDropped.ToString()},
                 {"leaves_caught",SessionUtils.sessionData.leavesCaught.ToString()},
                 {"l1_leaves_merged",SessionUtils.sessionData.l1LeavesMerged.ToString()},
-                {"l2_leaves_merged",SessionUtils.sessionData.l2Leavesmerged.ToString()}
+                {"l2_leaves_merged",SessionUtils.sessionData.l2LeavesMerged.ToString()}
             };
 
             payload.Add("bakery", getNumberOfBuildings("bakery").ToString());
@@ -227,7 +227,7 @@ namespace BrataRen.Farmest
                 {"grape",SessionUtils.harvestData.grapeAmount.ToString()},
                 {"carrot",SessionUtils.harvestData.carrotAmount.ToString()},
                 {"blueberry",SessionUtils.harvestData.blueberryAmount.ToString()},
-                {"cabbage",SessionUtils.harvestData.cabbageAmaount.ToString()},
+                {"cabbage",SessionUtils.harvestData.cabbageAmount.ToString()},
                 {"corn",SessionUtils.harvestData.cornAmount.ToString()},
                 {"potato",SessionUtils.harvestData.potatoAmount.ToString()},
                 {"strawberry",SessionUtils.harvestData.strawberryAmount.ToString()},

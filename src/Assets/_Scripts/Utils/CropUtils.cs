@@ -168,11 +168,11 @@ namespace BrataRen.Farmest
             UnidentifiedCropData data = e.unidentifiedCrop.data;
             if (data.level == 1)
             {
-                SessionUtils.Increasel1LeavesMerged();
+                SessionUtils.IncreaseL1LeavesMerged();
             }
             else if (data.level == 2)
             {
-                SessionUtils.Increasel2LeavesMerged();
+                SessionUtils.IncreaseL2LeavesMerged();
             }
 
             int level = data.level + levels;

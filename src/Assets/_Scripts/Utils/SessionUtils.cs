@@ -36,14 +36,14 @@ namespace BrataRen.Farmest
             sessionData.leavesCaught++;
         }
 
-        public static void Increasel1LeavesMerged()
+        public static void IncreaseL1LeavesMerged()
         {
             sessionData.l1LeavesMerged++;
         }
 
-        public static void Increasel2LeavesMerged()
+        public static void IncreaseL2LeavesMerged()
         {
-            sessionData.l2Leavesmerged++;
+            sessionData.l2LeavesMerged++;
         }
 
         public static void IncreaseTilesBought()
@@ -184,7 +184,7 @@ namespace BrataRen.Farmest
                     harvestData.blueberryAmount += fruitAmount;
                     break;
                 case "cabbage":
-                    harvestData.cabbageAmaount += fruitAmount;
+                    harvestData.cabbageAmount += fruitAmount;
                     break;
                 case "corn":
                     harvestData.cornAmount += fruitAmount;
@@ -220,7 +220,7 @@ namespace BrataRen.Farmest
         public int leavesDropped = 0;
         public int leavesCaught = 0;
         public int l1LeavesMerged = 0;
-        public int l2Leavesmerged = 0;
+        public int l2LeavesMerged = 0;
         public int totalCraft = 0;
         public string endGameType = "endg";
         public bool canResumeFromBackground = false;
@@ -237,7 +237,7 @@ namespace BrataRen.Farmest
         public int grapeAmount = 0;
         public int carrotAmount = 0;
         public int blueberryAmount = 0;
-        public int cabbageAmaount = 0;
+        public int cabbageAmount = 0;
         public int cornAmount = 0;
         public int potatoAmount = 0;
         public int strawberryAmount = 0;
