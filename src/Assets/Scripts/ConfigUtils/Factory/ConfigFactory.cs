@@ -8,7 +8,7 @@ namespace BrataRen.Farmest
     {
         private const string DATA_FOLDER = "Data/";
 
-        public static ConfigData Create(string varientKey)
+        public static ConfigData Create(string variantKey)
         {
             TextAsset abTestConfigTextAsset = Resources.Load<TextAsset>( "Data/data_variants");
             DataABTestConfig abTestData = JsonConvert.DeserializeObject<DataABTestConfig>(abTestConfigTextAsset.text);
@@ -28,16 +28,16 @@ namespace BrataRen.Farmest
             };
 
 
-            if (!string.IsNullOrEmpty(varientKey))
+            if (!string.IsNullOrEmpty(variantKey))
             {
-                DataABTestVariant userVariant = abTestData.variants[varientKey];
+                DataABTestVariant userVariant = abTestData.variants[variantKey];
                 foreach (string effectedEntry in userVariant.effectedJsons)
                 {
                     usedDataVariants[effectedEntry] = userVariant.folder;
                 }
             }
 
-            Debug.LogFormat("[ConfigFactory] Data variant key: {0}", varientKey);
+            Debug.LogFormat("[ConfigFactory] Data variant key: {0}", variantKey);
 
 
             ConfigData configData = new ConfigData

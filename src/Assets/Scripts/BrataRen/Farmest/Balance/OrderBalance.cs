@@ -43,14 +43,14 @@ public static class OrderBalance
             int result = 0;
             RequirementCalculationFunc requirementFunc = GetRequirementFuncForOrder(orderNum);
             int startIndex = 0;
-            foreach (var functionThreshhold in _functionThresholds)
+            foreach (var functionThreshold in _functionThresholds)
             {
-                var func = functionThreshhold.Value;
-                if (functionThreshhold.Value != requirementFunc)
+                var func = functionThreshold.Value;
+                if (functionThreshold.Value != requirementFunc)
                 {
-                    var amount = functionThreshhold.Key.Item2 - startIndex;
+                    var amount = functionThreshold.Key.Item2 - startIndex;
                     result += func(itemType, amount);
-                    startIndex = functionThreshhold.Key.Item2;
+                    startIndex = functionThreshold.Key.Item2;
                 }
                 else
                 {
@@ -217,18 +217,18 @@ public static class OrderBalance
     
     private static RequirementCalculationFunc GetRequirementFuncForOrder(int orderNum)
     {
-        var tresholdKey = new Tuple<int, int>(0, 0);
+        var thresholdKey = new Tuple<int, int>(0, 0);
         foreach (var key in _functionThresholds.Keys)
         {
             if (key.Item1 <= orderNum)
             {
-                tresholdKey = key;
+                thresholdKey = key;
             }
         }
 
-        if (_functionThresholds.ContainsKey(tresholdKey))
+        if (_functionThresholds.ContainsKey(thresholdKey))
         {
-            return _functionThresholds[tresholdKey];
+            return _functionThresholds[thresholdKey];
         }
         else
         {
