@@ -195,11 +195,11 @@ namespace BrataRen.Farmest{
                 {
                     if (selectedEntity != null && selectedEntity.hasCrop)
                     {
-                        ((IAudio)GameServices.GetAudioService()).PlayEffect("cropuprooted", 1f, 1f, false);
+                        GameServices.GetAudioService().PlayEffect("cropuprooted", 1f, 1f, false);
                     } 
                     else if (selectedEntity != null && selectedEntity.hasBuilding)
                     {
-                        ((IAudio)GameServices.GetAudioService()).PlayEffect("building_pickedup", 1f, 1f, false);
+                        GameServices.GetAudioService().PlayEffect("building_pickedup", 1f, 1f, false);
                     }
                 }
                 return true;

@@ -23,7 +23,7 @@ namespace BrataRen.Farmest
             {
                 return (ulong)Mathf.RoundToInt(xpPerLevel[xpPerLevel.Length -1]);
             }
-            return (ulong)Mathf.RoundToInt((float)xpPerLevel[xpForCurrentLevel]);
+            return (ulong)Mathf.RoundToInt(xpPerLevel[xpForCurrentLevel]);
         }
 
         public static PlayerData Load()

@@ -31,7 +31,7 @@ namespace BrataRen.Farmest
         // Initialize system
         public void Initialize()
         {
-            this.selectedCollector = (this.pool.GetGroup(Matcher.AllOf(GameMatcher.Selected, GameMatcher.View)) as Group).CreateCollector(GroupEventType.OnEntityAddedOrRemoved);
+            this.selectedCollector = this.pool.GetGroup(Matcher.AllOf(GameMatcher.Selected, GameMatcher.View)).CreateCollector(GroupEventType.OnEntityAddedOrRemoved);
         }
 
         // Execute system
