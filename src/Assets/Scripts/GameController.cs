@@ -179,7 +179,7 @@ namespace BrataRen.Farmest{
             string cropId = entity.crop.data.id;
             int level = entity.crop.data.level-1;
 
-            int cyield = CropUtils.GetCropConfig(cropId).@yield[level];
+            int yield = CropUtils.GetCropConfig(cropId).yield[level];
             int yieldInterval = CropUtils.GetCropConfig(cropId).yieldInterval[level];
             int capacity = CropUtils.GetCropConfig(cropId).capacity[level];
 
@@ -196,7 +196,7 @@ namespace BrataRen.Farmest{
                 else
                 {
                     float timer = entity.crop.data.timer + timeDiff - yieldInterval;
-                    int newFruitAmount = cyield + (int) (timer/yieldInterval)*cyield;
+                    int newFruitAmount = yield + (int) (timer/yieldInterval)*yield;
                     entity.crop.data.fruitAmount = Mathf.Clamp(entity.crop.data.fruitAmount + newFruitAmount, 0, capacity);
 
                     if (entity.crop.data.fruitAmount == capacity)
