@@ -17,8 +17,8 @@ namespace BrataRen.Farmest{
 		//Awake is always called before any Start functions
         void Awake()
         {
-            GameObject saveManagerPrefab = new GameObject("SaveManager");
-            saveManager = saveManagerPrefab.AddComponent<SaveManager>();
+            GameObject saveManagerObject = new GameObject("SaveManager");
+            saveManager = saveManagerObject.AddComponent<SaveManager>();
         }
 
         public SaveManager saveManager { get; private set; }

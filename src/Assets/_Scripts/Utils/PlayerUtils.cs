@@ -16,14 +16,14 @@ namespace BrataRen.Farmest
         }
         public static ulong xpForNextLevel()
         {
-            int xpForCurrentLevel = game.player.xpLevel;
+            int currentLevel = game.player.xpLevel;
 
             float[] xpPerLevel = ConfigUtils.config.orders.xpForNextLevel;
-            if(xpForCurrentLevel >= xpPerLevel.Length)
+            if(currentLevel >= xpPerLevel.Length)
             {
                 return (ulong)Mathf.RoundToInt(xpPerLevel[xpPerLevel.Length -1]);
             }
-            return (ulong)Mathf.RoundToInt(xpPerLevel[xpForCurrentLevel]);
+            return (ulong)Mathf.RoundToInt(xpPerLevel[currentLevel]);
         }
 
         public static PlayerData Load()
