@@ -227,10 +227,10 @@ namespace BrataRen.Farmest{
             }
             else if (entity.hasTile)
             {
-                Entity[,] tileEntities = entity.tile.gridEntity.grid.items;
+                Entity[,] items = entity.tile.gridEntity.grid.items;
                 IntVector2 position2d = entity.tile.position;
 
-                selectedEntity = tileEntities[position2d.x, position2d.y];
+                selectedEntity = items[position2d.x, position2d.y];
             }
         }
 

@@ -51,9 +51,9 @@ namespace BrataRen.Farmest
             if (tileEntity != null && tileEntity.hasTile)
             {
                 IntVector2 position2d = tileEntity.tile.position;
-                Entity[,] tileEntities = tileEntity.tile.gridEntity.grid.items;
+                Entity[,] items = tileEntity.tile.gridEntity.grid.items;
 
-                Entity item = tileEntities[position2d.x, position2d.y];
+                Entity item = items[position2d.x, position2d.y];
                 if (item != null)
                 {
                     return item;
