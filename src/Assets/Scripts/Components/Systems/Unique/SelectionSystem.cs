@@ -39,18 +39,18 @@ namespace BrataRen.Farmest
         {
             if (this.selectedCollector.collectedEntities.Count > 0)
             {
-                foreach (Entitas.Entity deselect in this.selectedCollector.collectedEntities.ToList())
+                foreach (Entitas.Entity entity in this.selectedCollector.collectedEntities.ToList())
                 {
-                    GameObject obj = deselect.view.controller.gameObject;
-                    if (deselect.isSelected)
+                    GameObject obj = entity.view.controller.gameObject;
+                    if (entity.isSelected)
                     {
                         LeanTween.scale(obj, Vector3.one * 1.2f, 0.1f).setEase(LeanTweenType.easeOutQuad);
-                        deselect.view.controller.MoveToSortingLayer("Foreground");
+                        entity.view.controller.MoveToSortingLayer("Foreground");
                     }
                     else
                     {
                         LeanTween.scale(obj, Vector3.one, 0.1f).setEase(LeanTweenType.easeOutQuad);
-                        deselect.view.controller.MoveToSortingLayer("Default");
+                        entity.view.controller.MoveToSortingLayer("Default");
                     }
                 }
                 this.selectedCollector.ClearCollectedEntities();
