@@ -58,7 +58,7 @@ namespace BrataRen.Farmest {
             }
         }
 	
-        static System.Action lv;
+        static System.Action onMoveComplete;
 
 		bool Swap(Entity e, Entity sourceGridEntity, IntVector2 sourcePosition, Entity targetEntity) {
             if (targetEntity != null &&
@@ -70,12 +70,12 @@ namespace BrataRen.Farmest {
 				GridUtils.Remove (targetGridEntity, targetEntity.gridElement.origin);
 
 				GridUtils.Place(sourceGridEntity, targetEntity, sourcePosition);
-					lv = () => {
+					onMoveComplete = () => {
 						targetEntity.ReplacePosition (GridUtils.GetWorldCenterOfNodes (sourceGridEntity.gridConfig, sourcePosition, targetEntity.gridElement.size));
 					};
 					LeanTween.move(targetEntity.view.controller.gameObject, 
 						GridUtils.GetWorldCenterOfNodes(sourceGridEntity.gridConfig, sourcePosition, targetEntity.gridElement.size), 0.1f)
-					.setOnComplete(lv);
+					.setOnComplete(onMoveComplete);
 
 				GridUtils.Place(targetGridEntity, e, targetPosition);
 				e.ReplacePosition (GridUtils.GetWorldCenterOfNodes (targetGridEntity.gridConfig, targetPosition, e.gridElement.size));
