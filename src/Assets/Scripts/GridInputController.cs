@@ -372,29 +372,29 @@ namespace BrataRen.Farmest{
             {
                 if (Mathf.Abs(Camera.main.transform.position.x-cameraStartPositionX)<0.16f)
                 {
-                    Entity tileEntity1 = GetEntity(dragStartPosition);
-                    Entity tileEntity2 = GetEntity(worldPoint);
-                    if (tileEntity2 != null && tileEntity1 != null && tileEntity1.hasTile && tileEntity2.hasTile && tileEntity2.tile.position.Equals(tileEntity1.tile.position))
+                    Entity startTile = GetEntity(dragStartPosition);
+                    Entity targetTile = GetEntity(worldPoint);
+                    if (targetTile != null && startTile != null && startTile.hasTile && targetTile.hasTile && targetTile.tile.position.Equals(startTile.tile.position))
                     {    
                         if (selectedTileEntity == null)
                         {
-                            selectedTileEntity = tileEntity2;
-                            tileEntity2.tile.data.isSelected = true;
-                            tileEntity2.view.controller.gameObject.GetComponent<TileViewController>().UpdateVisual();
+                            selectedTileEntity = targetTile;
+                            targetTile.tile.data.isSelected = true;
+                            targetTile.view.controller.gameObject.GetComponent<TileViewController>().UpdateVisual();
                         }
                         else
                         {
-                            if (selectedTileEntity.tile.position.Equals(tileEntity2.tile.position))
+                            if (selectedTileEntity.tile.position.Equals(targetTile.tile.position))
                             {
-                                GridUtils.PurchaseTile(tileEntity2);
+                                GridUtils.PurchaseTile(targetTile);
                                 DeSelectTileEntity();
                             }
                             else
                             {
                                 DeSelectTileEntity();
-                                selectedTileEntity = tileEntity2;
-                                tileEntity2.tile.data.isSelected = true;
-                                tileEntity2.view.controller.gameObject.GetComponent<TileViewController>().UpdateVisual();
+                                selectedTileEntity = targetTile;
+                                targetTile.tile.data.isSelected = true;
+                                targetTile.view.controller.gameObject.GetComponent<TileViewController>().UpdateVisual();
                             }
                         }
                     } 
