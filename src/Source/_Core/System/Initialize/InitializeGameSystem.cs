@@ -38,7 +38,7 @@ namespace BrataRen.Farmest {
 		}
 
 		void LoadGame() {
-			GameData player = PlayerUtils.game;
+			GameData game = PlayerUtils.game;
 			GridConfigData gridConfigData = ConfigUtils.config.grid;
 
 			// Grid
@@ -70,7 +70,7 @@ namespace BrataRen.Farmest {
 			}
 
 			// Calculate time difference
-			float timeDiff = (float)(System.DateTime.Now - player.world.savedTime).TotalSeconds;
+			float timeDiff = (float)(System.DateTime.Now - game.world.savedTime).TotalSeconds;
 			Debug.Log ("Game starts with: " + timeDiff + " extra seconds");
 
 			// Load crops 
@@ -98,17 +98,17 @@ namespace BrataRen.Farmest {
 				AddDecoration (decorationData);
 			}
 
-			if (player.player.harvestAccelerateTimer > timeDiff) {
-				Pools.sharedInstance.game.CreateEntity ().AddHarvestAccelerate (player.player.harvestAccelerateTimer - timeDiff);
+			if (game.player.harvestAccelerateTimer > timeDiff) {
+				Pools.sharedInstance.game.CreateEntity ().AddHarvestAccelerate (game.player.harvestAccelerateTimer - timeDiff);
 			}
-			if (player.player.harvestAccelerateTimer < 0) {
+			if (game.player.harvestAccelerateTimer < 0) {
 				Pools.sharedInstance.game.CreateEntity ().AddHarvestAccelerate (-1);
 			}
 
-			if (player.player.seedBoostTimer > timeDiff) {
-				Pools.sharedInstance.game.CreateEntity ().AddSeedBoost (player.player.seedBoostTimer - timeDiff);
+			if (game.player.seedBoostTimer > timeDiff) {
+				Pools.sharedInstance.game.CreateEntity ().AddSeedBoost (game.player.seedBoostTimer - timeDiff);
 			}
-			if (player.player.seedBoostTimer < 0) {
+			if (game.player.seedBoostTimer < 0) {
 				Pools.sharedInstance.game.CreateEntity ().AddSeedBoost (-1);
 			}
 
@@ -254,7 +254,7 @@ namespace BrataRen.Farmest {
 		}
 
 		void CreateNewGame() {
-			GameData player = PlayerUtils.game;
+			GameData game = PlayerUtils.game;
 			GridConfigData gridConfigData = ConfigUtils.config.grid;
 
 			// Grid
