@@ -110,13 +110,12 @@ public class OrderProvider : IProvider
     /// <returns></returns>
     public OrdersData newOrdersData()
     {
-        OrdersData ordersData = new OrdersData()
+        return new OrdersData()
         {
             activeOrders = new List<OrderData>(),
             lastGivenOrderId = 0,
             nextGenerationTime = DateTime.UtcNow,
         };
-        return ordersData;
     }
 
     /// <summary>
@@ -464,8 +463,7 @@ public class OrderProvider : IProvider
     public bool IsOrderRequirementCompleted(OrderData orderData, string requirement)
     {
         int requiredAmount = orderData.requirements[requirement];
-        bool isReady = ProductUtils.GetNumberOfProduct(requirement) >= requiredAmount;
-        return isReady;
+        return ProductUtils.GetNumberOfProduct(requirement) >= requiredAmount;
     }
     #endregion
 
@@ -663,9 +661,7 @@ public class OrderProvider : IProvider
     {
         TextAsset text = Resources.Load<TextAsset>(path);
 
-        OrdersConfigData newOrdersConfigData = JsonConvert.DeserializeObject<OrdersConfigData>(text.text);
-
-        return newOrdersConfigData;
+        return JsonConvert.DeserializeObject<OrdersConfigData>(text.text);
     } 
     #endregion
 }

@@ -193,8 +193,7 @@ namespace BrataRen.Farmest
         public static GridConfigData CreateGridConfigData(string path)
         {
             var configFile = Resources.Load<TextAsset>(path);
-            GridConfigData data = JsonConvert.DeserializeObject<GridConfigData>(configFile.text);
-            return data;
+            return JsonConvert.DeserializeObject<GridConfigData>(configFile.text);
         }
 
         public static bool IsGridEmpty(Entitas.Entity gridEntity)

@@ -8,8 +8,7 @@ namespace BrataRen.Farmest
 		public static AdsConfigData CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			AdsConfigData configData = JsonConvert.DeserializeObject<AdsConfigData>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<AdsConfigData>(jsonFile.text);
 		}
 	}
 }

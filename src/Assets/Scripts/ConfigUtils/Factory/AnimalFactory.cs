@@ -9,8 +9,7 @@ namespace BrataRen.Farmest
 		public static Dictionary<string, AnimalConfigData> CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			Dictionary<string, AnimalConfigData> configData = JsonConvert.DeserializeObject<Dictionary<string, AnimalConfigData>>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<Dictionary<string, AnimalConfigData>>(jsonFile.text);
 		}
 	}
 }

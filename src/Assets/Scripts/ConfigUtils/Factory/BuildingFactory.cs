@@ -9,8 +9,7 @@ namespace BrataRen.Farmest
 		public static Dictionary<string, BuildingConfigData> CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			Dictionary<string, BuildingConfigData> configData = JsonConvert.DeserializeObject<Dictionary<string, BuildingConfigData>>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<Dictionary<string, BuildingConfigData>>(jsonFile.text);
 		}
 	}
 }

@@ -40,7 +40,7 @@ namespace BrataRen.Farmest
             Debug.LogFormat("[ConfigFactory] Data variant key: {0}", variantKey);
 
 
-            ConfigData configData = new ConfigData
+            return new ConfigData
             {
                 crops = CropFactory.CreateDefault(GetDataPath(usedDataVariants["crop"], "crop")),
                 unidentifiedCrop = UnidentifiedCropFactory.CreateDefault(GetDataPath(usedDataVariants["unidentifiedCrop"], "unidentifiedCrop")),
@@ -53,8 +53,6 @@ namespace BrataRen.Farmest
                 dailyChallenges = DailyChallengeConfigFactory.CreateDefault(GetDataPath(usedDataVariants["dailyChallenge"], "dailyChallenge")),
                 ads = AdsConfigFactory.CreateDefault(GetDataPath(usedDataVariants["ads"], "ads")),
             };
-
-            return configData;
         }
 
         private static string GetDataPath(string folderName, string fileName)

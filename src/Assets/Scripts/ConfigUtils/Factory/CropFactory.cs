@@ -9,8 +9,7 @@ namespace BrataRen.Farmest
 		public static Dictionary<string, CropConfigData> CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			Dictionary<string, CropConfigData> configData = JsonConvert.DeserializeObject<Dictionary<string, CropConfigData>>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<Dictionary<string, CropConfigData>>(jsonFile.text);
 		}
 	}
 }

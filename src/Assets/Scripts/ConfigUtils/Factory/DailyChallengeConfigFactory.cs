@@ -8,8 +8,7 @@ namespace BrataRen.Farmest
 		public static DailyChallengeConfigData CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			DailyChallengeConfigData configData = JsonConvert.DeserializeObject<DailyChallengeConfigData>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<DailyChallengeConfigData>(jsonFile.text);
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace BrataRen.Farmest
 		public static Dictionary<string, DecorationConfigData> CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			Dictionary<string, DecorationConfigData> configData = JsonConvert.DeserializeObject<Dictionary<string, DecorationConfigData>>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<Dictionary<string, DecorationConfigData>>(jsonFile.text);
 		}
 	}
 }

@@ -6,13 +6,11 @@ namespace BrataRen.Farmest
 	{
 		public static GameData Create ()
 		{
-			GameData configData = new GameData
+			return new GameData
 			{
 				world = WorldUtils.Load(),
 				player = PlayerUtils.Load(),
 			};
-
-			return configData;
 		}
 	}
 }

@@ -9,8 +9,7 @@ namespace BrataRen.Farmest
 		public static Dictionary<string, ProductConfigData> CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			Dictionary<string, ProductConfigData> configData = JsonConvert.DeserializeObject<Dictionary<string, ProductConfigData>>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<Dictionary<string, ProductConfigData>>(jsonFile.text);
 		}
 	}
 }

@@ -9,9 +9,7 @@ namespace BrataRen.Farmest
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>( "Data/tutorial");
 			string parsedJson = TutorialJsonParser.Parse(UiUtils.uiContext, jsonFile.text);
-			TutorialData[] configData = JsonConvert.DeserializeObject<TutorialData[]>(parsedJson);
-
-			return configData;
+			return JsonConvert.DeserializeObject<TutorialData[]>(parsedJson);
 		}
 
 	}

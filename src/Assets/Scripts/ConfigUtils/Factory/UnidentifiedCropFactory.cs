@@ -8,8 +8,7 @@ namespace BrataRen.Farmest
 		public static UnidentifiedCropConfigData CreateDefault (string path)
 		{
 			TextAsset jsonFile = Resources.Load<TextAsset>(path);
-			UnidentifiedCropConfigData configData = JsonConvert.DeserializeObject<UnidentifiedCropConfigData>(jsonFile.text);
-			return configData;
+			return JsonConvert.DeserializeObject<UnidentifiedCropConfigData>(jsonFile.text);
 		}
 	}
 }

@@ -86,20 +86,17 @@ namespace BrataRen.Farmest
         public static Entity GetFloatingObject(LeanFinger finger)
         {
             Vector3 fingerWorldPosition = GetWorldPosition(finger);
-            Entity entity = GetFloatingObject(fingerWorldPosition);
-            return entity;
+            return GetFloatingObject(fingerWorldPosition);
         }
         public static Entity GetTile(LeanFinger finger)
         {
             Vector3 fingerWorldPosition = GetWorldPosition(finger);
-            Entity entity = GetTile(fingerWorldPosition);
-            return entity;
+            return GetTile(fingerWorldPosition);
         }
         public static Entity GetItem(LeanFinger finger)
         {
             Vector3 fingerWorldPosition = GetWorldPosition(finger);
-            Entity entity = GetItem(fingerWorldPosition);
-            return entity;
+            return GetItem(fingerWorldPosition);
         }
     }
 }

@@ -94,8 +94,7 @@ public static class OrderBalance
     {
         float periodCoefficient = BrataRen.Farmest.ConfigUtils.config.products[resourceType].periodCoefficient;
         float amplitudeCoefficient = BrataRen.Farmest.ConfigUtils.config.products[resourceType].amplitudeCoefficient;
-        float result = Mathf.Sin(Mathf.Deg2Rad * orderNum * periodCoefficient) * amplitudeCoefficient;
-        return result;
+        return Mathf.Sin(Mathf.Deg2Rad * orderNum * periodCoefficient) * amplitudeCoefficient;
     }
 
     private static int GetRequirementLog(
@@ -106,8 +105,7 @@ public static class OrderBalance
     {
         BrataRen.Farmest.OrdersConfigData orderCfg = BrataRen.Farmest.ConfigUtils.config.orders;
         int trueOrderNum = orderNum - startIndex;
-        int result = Mathf.RoundToInt(startValue + (orderCfg.logA * Mathf.Log(trueOrderNum) + orderCfg.logB));
-        return result;
+        return Mathf.RoundToInt(startValue + (orderCfg.logA * Mathf.Log(trueOrderNum) + orderCfg.logB));
     }
 
     private static int GetRequirementLinear(
