@@ -59,7 +59,6 @@ namespace BrataRen.Farmest
             List<BuildingGridData> buildings = new List<BuildingGridData>();
             List<DecorationGridData> decorations = new List<DecorationGridData>();
             List<AnimalGridData> animals = new List<AnimalGridData>();
-            Dictionary<string, bool> killTheWeeds = new Dictionary<string, bool>();
 
             Entity[] cropEntities = Pools.sharedInstance.game.GetGroup(Matcher.AllOf(GameMatcher.Crop).NoneOf(GameMatcher.Destroy)).GetEntities();
             Entity[] unidentifiedCropEntities = Pools.sharedInstance.game.GetGroup(Matcher.AllOf(GameMatcher.UnidentifiedCrop).NoneOf(GameMatcher.Destroy)).GetEntities();
