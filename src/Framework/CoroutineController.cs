@@ -8,7 +8,7 @@ namespace BrataRen.Framework.CoroutineController
         void StartCoroutine(IEnumerator routine);
     }
 
-    public class CoroutineContollerImpl : ICoroutineController
+    public class CoroutineControllerImpl : ICoroutineController
     {
         private CoroutineRunner runner;
 

@@ -14,7 +14,7 @@ namespace BrataRen.Framework.Services.DataPolicy
 
         public GDPRClientAPIAdapter()
         {
-            ICoroutineController coroutineController = new CoroutineContollerImpl();
+            ICoroutineController coroutineController = new CoroutineControllerImpl();
             const float optimalTimeOut = 20F;
             httpAdapter = new HttpAdapterUnityImpl(coroutineController, optimalTimeOut);
         }
