@@ -17,9 +17,8 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        public static Object Load(string path, Type systemTypeInstance)
+        public static Object Load(string path, Type type)
         {
-            Type type = systemTypeInstance;
             string file = Path.Combine(Root, path);
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
