@@ -14,7 +14,7 @@ namespace Entitas
         public Systems Add(ISystem system)
         {
             var reactiveSystem = system as ReactiveSystem;
-            var inner = reactiveSystem != null ? (ISystem)reactiveSystem.subsystem : system;
+            var inner = reactiveSystem != null ? reactiveSystem.subsystem : system;
 
             var initializeSystem = inner as IInitializeSystem;
             if (initializeSystem != null)
