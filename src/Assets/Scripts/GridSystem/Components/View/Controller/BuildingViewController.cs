@@ -202,7 +202,7 @@ namespace BrataRen.Farmest
             var e = gameObject.GetComponent<EntityLink>().entity;
 
             var grid = e.gridElement.gridEntity;
-            var gridOrigin = (IntVector2) e.gridElement.origin;
+            var gridOrigin = e.gridElement.origin;
 
             var spriteRenders = GetComponentsInChildren<SpriteRenderer>(true);
             foreach (var spriteRender in spriteRenders)

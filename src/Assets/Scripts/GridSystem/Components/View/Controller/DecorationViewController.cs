@@ -33,7 +33,7 @@ namespace BrataRen.Farmest
             var e = gameObject.GetComponent<EntityLink>().entity;
 
             var grid = e.gridElement.gridEntity;
-            var gridOrigin = (IntVector2) e.gridElement.origin;
+            var gridOrigin = e.gridElement.origin;
 
             visual.sortingOrder = (((grid.gridConfig.gridSize.y - gridOrigin.y) * 10) + 1);
         }
