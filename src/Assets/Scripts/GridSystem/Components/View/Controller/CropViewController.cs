@@ -59,11 +59,11 @@ namespace BrataRen.Farmest
 
             float currentAmount = (float) e.crop.data.fruitAmount;
             float maxAmount = (float) ConfigUtils.config.crops[e.crop.data.id].capacity[e.crop.data.level - 1];
-            var e2 = readyParticle.GetComponent<ParticleSystem>().emission;
-            e2.rateOverTime = 1.75f + (currentAmount / maxAmount) * 6 ;
-            var m = readyParticle.GetComponent<ParticleSystem>().main;
-            m.startSizeMultiplier = 0.3f  + (currentAmount / maxAmount) * 0.1f;
-            m.startColor = AnimationUtils.GetParticleColor(currentAmount / maxAmount);
+            var em = readyParticle.GetComponent<ParticleSystem>().emission;
+            em.rateOverTime = 1.75f + (currentAmount / maxAmount) * 6 ;
+            var main = readyParticle.GetComponent<ParticleSystem>().main;
+            main.startSizeMultiplier = 0.3f  + (currentAmount / maxAmount) * 0.1f;
+            main.startColor = AnimationUtils.GetParticleColor(currentAmount / maxAmount);
         }
 
         void CreateAnimation()
