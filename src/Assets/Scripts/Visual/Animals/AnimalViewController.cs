@@ -131,8 +131,8 @@ namespace BrataRen.Farmest
             Entity e = gameObject.GetComponent<EntityLink>().entity;
             if (e.animal.data.isUnderConstruction)
             {
-                AnimalConfigData cor = AnimalUtils.GetAnimalConfig(e.animal.data.id);
-                float secs = cor.constructionTime - e.animal.data.generalTimer;
+                AnimalConfigData config = AnimalUtils.GetAnimalConfig(e.animal.data.id);
+                float secs = config.constructionTime - e.animal.data.generalTimer;
                 constructionProgressText.text = UiUtils.FormatTime(TimeSpan.FromSeconds(secs));
             }
         }
