@@ -13,8 +13,6 @@ namespace BrataRen.Farmest
         {
             base.Show(animated);
 
-            var e = gameObject.GetComponent<EntityLink>().entity;
-
             UnlockGrid();
         }
 
