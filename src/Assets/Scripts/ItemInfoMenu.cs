@@ -26,7 +26,7 @@ namespace BrataRen.Farmest {
 			GameServices.GetAdService().AddListener(AdEvent.REWARDED_LOADED, OnRewardedLoaded);
 		}
 
-		private void OnRewardedLoaded(AdEvent arg1, AdEventData arg2)
+		private void OnRewardedLoaded(AdEvent adEvent, AdEventData eventData)
 		{
             ShowRewardedButton();
         }

@@ -53,7 +53,7 @@ namespace BrataRen.Farmest
             GameServices.GetAdService().RemoveListener(AdEvent.REWARDED_LOADED, OnRewardedLoaded);
         }
 
-        private void OnRewardedLoaded(AdEvent arg1, AdEventData arg2)
+        private void OnRewardedLoaded(AdEvent adEvent, AdEventData eventData)
         {
             ShowRewardedButton();
         }

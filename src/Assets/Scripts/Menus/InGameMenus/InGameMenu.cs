@@ -92,7 +92,7 @@ namespace BrataRen.Farmest
             UiUtils.UpdateSeedBoost();
         }
 
-        void ShowRewardedButtons(AdEvent arg1, AdEventData arg2)
+        void ShowRewardedButtons(AdEvent adEvent, AdEventData eventData)
         {
             UiUtils.UpdateHarvestAccelerate();
             UiUtils.UpdateSeedBoost();
