@@ -993,7 +993,7 @@ namespace BrataRen.Farmest
 						uiContext.SetValue(string.Format("order.list.item.{0}.state", count), "notReady");
 					}
 
-					for (int x = 0; x < 3; x++)
+					for (int x = 0; x < OrderProvider.MaxRequirements; x++)
 					{
 						if (x < order.requirements.Count)
 						{
@@ -1038,7 +1038,7 @@ namespace BrataRen.Farmest
 					uiContext.SetValue("order.tooltip.state", "notReady");
 				}
 
-				for (int x = 0; x < 3; x++)
+				for (int x = 0; x < OrderProvider.MaxRequirements; x++)
 				{
 					if (x < order.requirements.Count)
 					{
@@ -1085,7 +1085,7 @@ namespace BrataRen.Farmest
             {
                 uiContext.SetValue("order.rewarded.active", false);
 
-                if ((10 - PlayerUtils.game.player.orders.activeOrders.Count) > 4 && GameServices.GetAdManager().CanShowRewardedVideo() && ConfigUtils.config.tutorials[4].isCompleted)
+                if ((OrderProvider.MaxOrders - PlayerUtils.game.player.orders.activeOrders.Count) > 4 && GameServices.GetAdManager().CanShowRewardedVideo() && ConfigUtils.config.tutorials[4].isCompleted)
                 {
                     uiContext.SetValue("order.rewarded.active", true);
                 }
