@@ -23,8 +23,7 @@ namespace BrataRen.Farmest
 			get
 			{
                 BrataRen.Framework.Context.Context playerContext = BrataRen.Framework.Context.Context.GetInstance();
-                GameData gameData = (GameData)playerContext.GetData("game_context", "game_data");
-                return gameData;
+                return (GameData)playerContext.GetData("game_context", "game_data");
             }
         }
 
