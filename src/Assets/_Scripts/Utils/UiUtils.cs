@@ -556,7 +556,7 @@ namespace BrataRen.Farmest
 			}
 		}
 
-		// AMIMAL
+		// ANIMAL
 
 		public static class Animal
 		{
