@@ -30,8 +30,8 @@ namespace BrataRen.Farmest
 
             if(e.isUnidentifiedSeed && e.crop.data.level == 1)
             {
-                var id = ConfigUtils.config.unidentifiedCrop.maxLevel + 1;
-                visual.sprite = CropVisualFactory.Instance.GetCropImage("unidentified", id);
+                var level = ConfigUtils.config.unidentifiedCrop.maxLevel + 1;
+                visual.sprite = CropVisualFactory.Instance.GetCropImage("unidentified", level);
             }
             else
             {
