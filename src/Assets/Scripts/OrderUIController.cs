@@ -169,9 +169,9 @@ namespace BrataRen.Farmest {
 
 			float itemPositionInWorld = item.transform.position.x;
 
-			Vector2 halfItemSize = item.GetComponent<RectTransform> ().sizeDelta * Main.GetInstance ().menuManager.GetComponent<Canvas> ().scaleFactor;
+			Vector2 itemSizeOnScreen = item.GetComponent<RectTransform> ().sizeDelta * Main.GetInstance ().menuManager.GetComponent<Canvas> ().scaleFactor;
 
-			float itemSizeInWorld = Camera.main.ScreenToWorldPoint (halfItemSize).x - leftEdgeScreenBoundInWorld;
+			float itemSizeInWorld = Camera.main.ScreenToWorldPoint (itemSizeOnScreen).x - leftEdgeScreenBoundInWorld;
 
 			float itemFocusPointInWorldLeft = itemPositionInWorld - (itemSizeInWorld / 2.0f);
 			float itemFocusPointInWorldRight = itemPositionInWorld + (itemSizeInWorld / 2.0f);
@@ -190,9 +190,9 @@ namespace BrataRen.Farmest {
 
 			float itemPositionInWorld = item.transform.position.x;
 
-			Vector2 halfItemSize = item.GetComponent<RectTransform> ().sizeDelta * Main.GetInstance ().menuManager.GetComponent<Canvas> ().scaleFactor;
+			Vector2 itemSizeOnScreen = item.GetComponent<RectTransform> ().sizeDelta * Main.GetInstance ().menuManager.GetComponent<Canvas> ().scaleFactor;
 
-			float itemSizeInWorld = Camera.main.ScreenToWorldPoint (halfItemSize).x - leftEdgeScreenBoundInWorld;
+			float itemSizeInWorld = Camera.main.ScreenToWorldPoint (itemSizeOnScreen).x - leftEdgeScreenBoundInWorld;
 
 			float itemFocusPointInWorldLeft = itemPositionInWorld - (itemSizeInWorld / 2.0f);
 			float itemFocusPointInWorldRight = itemPositionInWorld + (itemSizeInWorld / 2.0f);
