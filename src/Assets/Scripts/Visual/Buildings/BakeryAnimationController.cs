@@ -29,7 +29,7 @@ namespace BrataRen.Farmest
             GetComponent<Animator>().Play("working");
         }
 
-        public void SetSortinglayer(int sortingOrder)
+        public void SetSortingLayer(int sortingOrder)
         {
             ground.sortingOrder = sortingOrder;
             body.sortingOrder = sortingOrder + 1;

@@ -218,7 +218,7 @@ namespace BrataRen.Farmest
             }
 
             visual.transform.GetChild(0).gameObject.GetComponent<IBuildingAnimationController>()
-                .SetSortinglayer(((grid.gridConfig.gridSize.y - gridOrigin.y) * 10) + 1);
+                .SetSortingLayer(((grid.gridConfig.gridSize.y - gridOrigin.y) * 10) + 1);
         }
 
         public override void SetActiveColor(bool value)

@@ -12,6 +12,6 @@ namespace BrataRen.Farmest
 
         void UpdateVisual(Entity e);
 
-        void SetSortinglayer(int sortingOrder);
+        void SetSortingLayer(int sortingOrder);
     }
 }

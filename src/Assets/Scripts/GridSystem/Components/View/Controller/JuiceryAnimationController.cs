@@ -82,7 +82,7 @@ namespace BrataRen.Farmest
             }
         }
 
-        public void SetSortinglayer(int sortingOrder)
+        public void SetSortingLayer(int sortingOrder)
         {
             ground.sortingOrder = sortingOrder + 0;
             baseImage.sortingOrder = sortingOrder + 1;
